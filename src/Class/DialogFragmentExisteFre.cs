@@ -1,0 +1,86 @@
+using System;
+using Android.App;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+
+namespace DralaLix.Droid.Class
+{
+    [Obsolete]
+    public class DialogFragmentExisteFre : DialogFragment
+    {
+        /// <summary>
+        /// Cancelable is false, so back and taps outside do nothing; the dialog closes only through
+        /// the accept or cancel buttons.
+        /// </summary>
+        public static DialogFragmentExisteFre NewInstance(Bundle bundle)
+        {
+            DialogFragmentExisteFre fragment = new DialogFragmentExisteFre();
+            fragment.Arguments = bundle;
+            fragment.Cancelable = false;
+            return fragment;
+        }
+
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        {
+            // Removing the title bar has to happen before the dialog's content is built; the view
+            // is created in this method, so it is requested here and not afterwards.
+            Dialog.Window.RequestFeature(WindowFeatures.NoTitle);
+
+            View view = inflater.Inflate(Resource.Layout.dialogfragment_existe_contacto, container, false);
+            var btnAceptar = view.FindViewById<ImageView>(Resource.Id.dlAceptar);
+            var btnCancelar = view.FindViewById<ImageView>(Resource.Id.dlCancelar);
+            var tvCuerpoMsg = view.FindViewById<TextView>(Resource.Id.tvMsgUpdateFavo);
+
+            // Both buttons set runReciboActivity back to true before dismissing, so the flag is
+            // false only while this dialog is open.
+            tvCuerpoMsg.Text = "El Beneficiario ya existe ¿Desea sobrescribir los datos?";
+            globalVar.runReciboActivity = false;
+
+            btnAceptar.Click += delegate {
+                try
+                {
+                    // This runs a blocking web call on the UI thread. Any failure is swallowed,
+                    // and the dialog closes either way.
+                    updateFrecuWithAsyncTask(globalVar.cedulaAfili, 
+                        globalVar.strCellBenefUpdateFavo, 
+                        globalVar.strBenefUpdateFavo,
+                        globalVar.strPrefijoCedUpdateFavo+globalVar.strCedBenefUpdateFavo, 
+                        globalVar.strBancoUpdateFavo);
+                }
+                catch (Exception ex) 
+                {
+                    string korv = ex.Message;
+                }
+
+                globalVar.runReciboActivity = true;
+                Dismiss();
+            };
+
+            btnCancelar.Click += delegate {
+                globalVar.runReciboActivity = true;
+                Dismiss();
+            };
+
+            return view;
+        }
+
+        /// <summary>
+        /// The returned server text is dropped, so the caller never learns whether the update
+        /// succeeded.
+        /// </summary>
+        private void updateFrecuWithAsyncTask(string cedulaAfili, 
+            string nroCelular, 
+            string beneficiario, 
+            string cedula, 
+            string banco)
+        {
+
+            updateFavoritoResult updateFavorito = new updateFavoritoResult();
+            updateFavorito.actualizarFavorito(cedulaAfili, nroCelular, beneficiario, cedula, banco);
+        }
+
+
+
+    }
+}

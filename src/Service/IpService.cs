@@ -1,0 +1,37 @@
+using System;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace DralaLix.Droid.Service
+{
+    public class IpService
+    {
+        private readonly HttpClient _client;
+
+        public IpService()
+        {
+            _client = new HttpClient();
+        }
+
+        public async Task<string> GetPublicIpAsync()
+        {
+            try
+            {
+                const string url = "http://api.ipify.org";
+                var response = await _client.GetAsync(url);
+                
+                if (response.IsSuccessStatusCode)
+                {
+                    var content = await response.Content.ReadAsStringAsync();
+                    return content; // Retrieved IP address
+                }
+                
+                return "Unable to get IP";
+            }
+            catch
+            {
+                return "Error occurred";
+            }
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+
+
+namespace DralaLix.Droid.Service
+{
+    public class SMSReceiver
+    {
+        public SMSReceiver()
+        {
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using Android.Content;
+using Android.OS;
+using Android.Views;
+using ZXing.Mobile;
+using System.Text;
+using Android.App;
+using Android.Graphics.Drawables;
+using Android.Net;
+using Android.Views.Animations;
+using Android.Widget;
+using Android.Content.PM;
+using Android.Content.Res;
+using Xamarin.Essentials;
+using System.Data;
+using Java.Util;
+
+namespace DralaLix.Droid
+{
+    #region manipula caracteres extraños en el response de bancos
+    /// <summary>
+    /// Clase para formatear caracteres erroneos por denso-utf8
+    /// </summary>
+    public class resetUTF8
+    {
+        /// <summary>
+        /// Reinterprets each char as a byte and decodes the bytes as UTF-8, repairing text whose
+        /// UTF-8 bytes were read one byte per char. Chars above 255 are truncated; for example "Ã©"
+        /// (0xC3, 0xA9) becomes "é".
+        /// </summary>
+        public string formatUTF8(string strVarIN)
+        {
+            string strVarOut = strVarIN;
+            string strVarRetorno = string.Empty;
+            // A null input throws here.
+            byte[] bytes = new byte[strVarOut.Length];
+            for (int i = 0; i < strVarOut.Length; i++)
+            {
+                bytes[i] = (byte)strVarOut[i];
+            }
+            strVarRetorno = Encoding.UTF8.GetString(bytes, 0, bytes.Length);
+            return strVarRetorno;
+        }
+    }
+
+    #endregion manipula caracteres extraños en el response de bancos
+}
