@@ -9,12 +9,9 @@ using Android.Graphics;
 using Android.Text;
 using Android.Content;
 using DralaLix.Droid.Class;
-using static Xamarin.Essentials.Platform;
 using Java.Lang;
-using static Android.Widget.Filter;
 using Object = Java.Lang.Object;
 using Android.Views.InputMethods;
-using static DralaLix.Droid.PagoMovil.Adapter.PagoMovilTelefonosRegistradosListViewAdapter.SearchFilter;
 
 
 namespace DralaLix.Droid

@@ -7,7 +7,6 @@ using Android.Content;
 using Android.Widget;
 using Android.OS;
 using System.Text.Json;
-using static Java.Util.Jar.Attributes;
 using System.Net.Http;
 using DralaLix.Droid.Models;
 using System.Text.Json.Nodes;

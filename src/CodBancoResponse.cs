@@ -6,7 +6,6 @@ using Android.Widget;
 using Android.OS;
 using Android.Net;
 using System.Text.Json;
-using static Java.Util.Jar.Attributes;
 using System.Net.Http;
 using System.Text.Json.Nodes;
 using DralaLix.Droid.Models;

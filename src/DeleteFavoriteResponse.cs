@@ -7,11 +7,9 @@ using Android.Content;
 using Android.Widget;
 using Android.OS;
 using System.Text.Json;
-using static Java.Util.Jar.Attributes;
 using System.Net.Http;
 using DralaLix.Droid.Models;
 using System.Text.Json.Nodes;
-using Org.Json;
 using Newtonsoft.Json;
 
 namespace DralaLix.Droid

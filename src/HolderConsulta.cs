@@ -4,7 +4,6 @@ using Android.Views;
 using Android.Widget;
 using Java.Lang;
 using System;
-using Java.Interop;
 
 namespace DralaLix.Droid
 {

@@ -18,7 +18,6 @@ using DralaLix.Droid.Models;
 using Android.Net;
 using Newtonsoft.Json;
 using System.Timers;
-using Android.Media;
 using DralaLix.Droid.Class;
 
 

@@ -16,7 +16,6 @@ using DralaLix.Droid.Class;
 using System.Collections.Generic;
 using System.Linq;
 using String = System.String;
-using Object = Java.Lang.Object;
 using Android.Content.PM;
 using Stream = System.IO.Stream;
 using File = Java.IO.File;

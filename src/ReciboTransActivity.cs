@@ -14,11 +14,9 @@ using Android.Provider;
 using System.Collections.Generic;
 using Android;
 using Android.Runtime;
-using Environment = Android.OS.Environment;
 using File = Java.IO.File;
 using DralaLix.Droid.Class;
 using DralaLix.Droid.Models;
-using DralaLix.Droid.Services;
 using DralaLix.Droid.Utils;
 
 namespace DralaLix.Droid
@@ -225,7 +223,7 @@ namespace DralaLix.Droid
                     if (prev != null) { ft.Remove(prev); }
                     ft.AddToBackStack(null);
                     // Create and show the dialog.
-                    Class.DialogFragmentMsj newFragment = Class.DialogFragmentMsj.NewInstance(null);
+                    Class.DialogFragmentMsj newFragment = DialogFragmentMsj.NewInstance(null);
                     newFragment.Show(ft, "dialog");
                 }
             };

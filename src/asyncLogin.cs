@@ -4,7 +4,6 @@
 using System;
 using Android.Views;
 using Android.Content.Res;
-using static Android.Views.Animations.Animation;
 
 namespace DralaLix.Droid
 {

@@ -1,4 +1,3 @@
-using Android.Media;
 using System;
 using System.Collections;
 using System.Data;

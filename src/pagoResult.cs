@@ -8,7 +8,6 @@ using Android.Widget;
 using Android.OS;
 using System.Text.Json;
 using System.Net;
-using static Java.Util.Jar.Attributes;
 using System.Net.Http;
 using System.Text.Json.Nodes;
 using DralaLix.Droid.Models;

@@ -6,13 +6,11 @@ using System.Text;
 using Android.App;
 using Android.Graphics.Drawables;
 using Android.Net;
-using Android.Views.Animations;
 using Android.Widget;
 using Android.Content.PM;
 using Android.Content.Res;
 using Xamarin.Essentials;
 using System.Data;
-using Java.Util;
 
 namespace DralaLix.Droid
 {

@@ -13,7 +13,6 @@ using System.Threading.Tasks;
 
 using System.Timers;
 using Android.Net;
-using DralaLix.Droid.Presenter;
 using System.Net;
 
 namespace DralaLix.Droid.Activitys

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 
 using Android.OS;
 using Android.App;
@@ -10,15 +9,12 @@ using Android.Content;
 using Android.Graphics;
 using Android.Telephony;
 using Android.Content.PM;
-using Android.Telecom;
 
-using Java.Net;
 
 using DralaLix.Droid.Class;
 using DralaLix.Droid.Utils;
 using DralaLix.Droid.Models;
 
-using Java.Interop;
 
 using ZXing;
 using ZXing.Common;

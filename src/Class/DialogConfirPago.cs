@@ -8,14 +8,12 @@ using Android.Content;
 using Android.Net;
 using Android.Webkit;
 using DralaLix.Droid.Models;
-using Android.Graphics.Pdf;
 using Android.Runtime;
 using Newtonsoft.Json;
 using System.Net.Http;
 using System.Security.Permissions;
 using Java.Lang;
 using Android.Views.InputMethods;
-using Javax.Net.Ssl;
 using System.Security.Cryptography.X509Certificates;
 
 

@@ -10,7 +10,6 @@ using System.Linq;
 using System.Security.Cryptography;
 using Android.Provider;
 using Android.Text;
-using Java.Math;
 using Java.Lang;
 using System.Numerics;
 using Java.IO;

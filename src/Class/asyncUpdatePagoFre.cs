@@ -39,7 +39,7 @@ namespace DralaLix.Droid.Class
         {
             base.OnPostExecute(result);
 
-            ((Activitys.PagoFrecuenteActivity)_context).resultListaPagoFrecu(Convert.ToString(result));
+            ((PagoFrecuenteActivity)_context).resultListaPagoFrecu(Convert.ToString(result));
 
             _progressDialog.Hide();
         }

@@ -6,7 +6,6 @@ using Android.OS;
 using Android.Telephony;
 using Xamarin.Contacts;
 using Android.Widget;
-using Account = Xamarin.Contacts.Account;
 using System.Collections;
 using Android.Graphics.Drawables;
 

@@ -9,6 +9,7 @@ using Android.Views;
 using Android.Text;
 using System.Timers;
 using Android.Views.InputMethods;
+using Android.Graphics.Drawables;
 
 namespace DralaLix.Droid.Class
 {

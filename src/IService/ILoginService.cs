@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using DralaLix.Model;
 
 namespace DralaLix.Droid.IService
 {

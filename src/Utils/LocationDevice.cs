@@ -4,7 +4,6 @@ using Xamarin.Essentials;
 using Android.Content.Res;
 using Android.Telephony;
 using Android.Content;
-using Android.Telephony.Gsm;
 
 namespace DralaLix.Droid.Utils
 {

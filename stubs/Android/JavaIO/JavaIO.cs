@@ -1,0 +1,72 @@
+// Stand-in of Java.IO (Mono.Android): files and output streams over the phone's storage folder.
+using System.IO;
+
+namespace Java.IO
+{
+    public class File : Java.Lang.Object
+    {
+        public static readonly string Separator = "/";
+
+        readonly string ruta;
+
+        public File(string path) { ruta = path; }
+
+        public File(string parent, string child) { ruta = System.IO.Path.Combine(parent, child); }
+
+        public File(File parent, string child) : this(parent.ruta, child) { }
+
+        public string AbsolutePath => System.IO.Path.GetFullPath(ruta);
+
+        public string Path => ruta;
+
+        public string Name => System.IO.Path.GetFileName(ruta);
+
+        public bool Exists() => System.IO.File.Exists(ruta) || Directory.Exists(ruta);
+
+        public bool Mkdirs()
+        {
+            if (Directory.Exists(ruta))
+            {
+                return false;
+            }
+            Directory.CreateDirectory(ruta);
+            return true;
+        }
+
+        public bool CreateNewFile()
+        {
+            if (System.IO.File.Exists(ruta))
+            {
+                return false;
+            }
+            System.IO.File.Create(ruta).Dispose();
+            return true;
+        }
+
+        public override string ToString() => ruta;
+    }
+
+    public abstract class OutputStream : Java.Lang.Object
+    {
+        public abstract void Write(byte[] buffer);
+
+        public virtual void Flush() { }
+
+        public virtual void Close() { }
+    }
+
+    public class FileOutputStream : OutputStream
+    {
+        readonly FileStream archivo;
+
+        public FileOutputStream(File file) { archivo = new FileStream(file.Path, FileMode.Create, FileAccess.Write); }
+
+        public FileOutputStream(string path) : this(new File(path)) { }
+
+        public override void Write(byte[] buffer) => archivo.Write(buffer, 0, buffer.Length);
+
+        public override void Flush() => archivo.Flush();
+
+        public override void Close() => archivo.Dispose();
+    }
+}
