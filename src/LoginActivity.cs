@@ -134,8 +134,7 @@ namespace DralaLix.Droid
 
                 String tempIp = globalVar.publicIp;
 
-                // This progress dialog is hidden only in resultLoginAsync, on the path where the
-                // response is not the communication-error text.
+                // This progress dialog is hidden in resultLoginAsync, whatever the response.
                 _progressLogin = ProgressDialog.Show(this, "", "Iniciando sesión...");
 
                 LoginHome loginHome = new LoginHome();
@@ -829,6 +828,7 @@ namespace DralaLix.Droid
             }
             else
             {
+                _progressLogin.Hide();
                 string codMsj = "MPS0010";
                 string retornMSJ = instanceCodErrorApp.msjErroApp(codMsj);
                 Toast.MakeText(this, retornMSJ, ToastLength.Long).Show();

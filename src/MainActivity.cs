@@ -31,6 +31,11 @@ namespace DralaLix.Droid
             globalVar.pdfTerminos = "http://203.0.113.10:40167/ServiceRestP2P/terminos_condiciones_1.pdf";
             // URL base de los servicios
             globalVar.urlAPI = "https://api.p2p-service.example:40167/ServiceAPIp2p/api/";               
+            string servidor = System.Environment.GetEnvironmentVariable("P2P_SERVIDOR");
+            if (!string.IsNullOrEmpty(servidor))
+            {
+                globalVar.urlAPI = servidor + "/ServiceAPIp2p/api/";
+            }
 
             // Variables inicializadas
 

@@ -81,7 +81,7 @@ namespace DralaLix.Droid
             catch (Exception ex)
             {
                 string msgerr = ex.Message;
-                dataResult = msgerr;
+                dataResult = "error de comunicacion";
 
             }
 

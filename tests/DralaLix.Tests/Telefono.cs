@@ -20,7 +20,7 @@ namespace DralaLix.Tests
         protected readonly WebApplication servidor;
         protected readonly Banco banco;
 
-        protected Telefono(bool conServidor = true)
+        protected Telefono(bool conServidor = true, bool iniciarServidor = true)
         {
             if (conServidor)
             {
@@ -29,11 +29,26 @@ namespace DralaLix.Tests
                 var puerto = PuertoLibre();
                 servidor = ServidorBanco.Construir(new string[0], datos);
                 servidor.Urls.Add("http://127.0.0.1:" + puerto);
-                servidor.StartAsync().GetAwaiter().GetResult();
                 banco = servidor.Services.GetRequiredService<Banco>();
                 Environment.SetEnvironmentVariable("P2P_SERVIDOR", "http://127.0.0.1:" + puerto);
+                if (iniciarServidor)
+                {
+                    servidor.StartAsync().GetAwaiter().GetResult();
+                }
             }
             phone = new Phone();
+        }
+
+        protected Cliente ClienteDe(string usuario) => banco.Clientes.Single(c => c.Usuario == usuario);
+
+        protected bool SesionAbierta(string usuario) => banco.Sesiones.Any(s => s.Rif == ClienteDe(usuario).Rif && s.Estado == "A");
+
+        /// <summary>Signs in from the login screen; answers what the phone printed.</summary>
+        protected string Ingresar(string usuario, string clave)
+        {
+            phone.Type("etUsuario", usuario);
+            phone.Type("etClave", clave);
+            return phone.Tap("btOK");
         }
 
         static int PuertoLibre()

@@ -35,7 +35,7 @@ namespace Android.Content
             var proceso = Proceso;
             if (intent.Componente != null)
             {
-                proceso.Post(() => proceso.Lanzar(intent));
+                proceso.PostLanzar(intent);
                 return;
             }
             proceso.Phone.AnotarOtraApp(intent.Describir());

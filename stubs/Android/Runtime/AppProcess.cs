@@ -21,6 +21,7 @@ namespace Android.StandIn
         public readonly Application Application;
         internal readonly List<Activity> Actividades = new List<Activity>();
         public volatile bool Muerto;
+        internal int LanzamientosPendientes;
 
         public static AppProcess Actual => Phone.Actual?.Proceso;
 
@@ -44,6 +45,12 @@ namespace Android.StandIn
             Phone.Anotar("app crashed: " + ex.GetType().Name + ": " + ex.Message);
             Phone.Anotar(ex.StackTrace ?? "");
             Matar();
+        }
+
+        internal void PostLanzar(Intent intent)
+        {
+            System.Threading.Interlocked.Increment(ref LanzamientosPendientes);
+            Post(() => Lanzar(intent));
         }
 
         public void Post(Action accion)
@@ -82,6 +89,7 @@ namespace Android.StandIn
         /// <summary>Starts the activity an explicit intent names (on the UI thread).</summary>
         internal void Lanzar(Intent intent)
         {
+            System.Threading.Interlocked.Decrement(ref LanzamientosPendientes);
             if (Muerto)
             {
                 return;
@@ -137,6 +145,10 @@ namespace Android.StandIn
             }
             actividad.RealizarDestruccion();
             if (Muerto)
+            {
+                return;
+            }
+            if (System.Threading.Volatile.Read(ref LanzamientosPendientes) > 0)
             {
                 return;
             }

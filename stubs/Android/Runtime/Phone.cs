@@ -165,7 +165,7 @@ namespace Android.StandIn
             var proceso = Proceso;
             var intent = new Android.Content.Intent();
             intent.SetClass(proceso.Application, proceso.Lanzador);
-            proceso.Post(() => proceso.Lanzar(intent));
+            proceso.PostLanzar(intent);
             EsperarQuieto();
             return Desde(marca);
         }
