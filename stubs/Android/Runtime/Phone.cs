@@ -130,7 +130,8 @@ namespace Android.StandIn
             return Desde(marca);
         }
 
-        /// <summary>Waits until the UI queue has been idle for half a second and no network call is under way.</summary>
+        /// <summary>Waits until the UI queue has been idle for half a second, no network call or queued work is under
+        /// way, and no progress dialog is up (a person waits for it, 15 seconds at most).</summary>
         public void EsperarQuieto(double maximoSegundos = 90)
         {
             var reloj = Stopwatch.StartNew();
@@ -140,7 +141,9 @@ namespace Android.StandIn
                 {
                     return;
                 }
-                if (Proceso.Looper.Quieto >= TimeSpan.FromMilliseconds(500) && HttpEnCurso.Cantidad == 0)
+                bool progreso = !EnSegundoPlano && Proceso.Arriba?.DialogoArriba is ProgressDialog && reloj.Elapsed.TotalSeconds < 15;
+                if (Proceso.Looper.Quieto >= TimeSpan.FromMilliseconds(500) && HttpEnCurso.Cantidad == 0
+                    && ThreadPool.PendingWorkItemCount == 0 && !progreso)
                 {
                     return;
                 }
