@@ -130,8 +130,6 @@ namespace DralaLix.Droid.Class
                     {
                         apiResponse.StatusSessionOut = await response.Content.ReadAsStringAsync();
                     }
-
-                    return true;
                 }
 
             }
