@@ -189,9 +189,7 @@ namespace DralaLix.Droid.Activitys
             tmTimerBackground.Stop();
 
             var backIntent = new Intent();
-            // Unlike MiQRActivity, a background timeout here returns to ResumenActivity, not to
-            // login.
-            backIntent.SetClass(this, typeof(ResumenActivity));
+            backIntent.SetClass(this, typeof(LoginActivity));
             blEstaBackground = false;
             this.StartActivity(backIntent);
             this.Finish();
