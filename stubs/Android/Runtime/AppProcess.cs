@@ -109,9 +109,11 @@ namespace Android.StandIn
                 }
             }
             var anterior = Arriba;
-            if (anterior != null && anterior.Reanudada)
+            // The one in front is paused before the new one starts, even when it has already called Finish.
+            var enFrente = Pila.LastOrDefault(a => a.Reanudada);
+            if (enFrente != null)
             {
-                anterior.RealizarPausa();
+                enFrente.RealizarPausa();
             }
             var actividad = (Activity)Activator.CreateInstance(tipo);
             actividad.Adjuntar(this, intent, atributo);
