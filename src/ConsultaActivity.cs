@@ -377,7 +377,7 @@ namespace DralaLix.Droid
             }
         }
 
-        private void spPeriodosBusq_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+        private async void spPeriodosBusq_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
             // Reassigning the adapters puts both filter spinners back on their first item whenever
             // the period changes.
@@ -399,14 +399,13 @@ namespace DralaLix.Droid
             // which hides this field.
             strExpr = instanceFormatFecha.queryConsulta(strGetPeriodoConsult, out fInicio, out fFin, out queryFechas, out fvalInicio);
 
-            // The two requests run concurrently, and neither waits for the other. The person
-            // handler clears datosPagoColumn, while the merchant handler appends to it. The final
-            // list therefore depends on which response arrives last.
-            listaConsultaWithAsyncTask(globalVar.cedulaAfiliConsult, queryFechas, fvalInicio, fInicio, fFin, "T");
+            // The merchant request waits for the person result, because the person handler clears
+            // datosPagoColumn while the merchant handler appends to it.
+            await listaConsultaWithAsyncTask(globalVar.cedulaAfiliConsult, queryFechas, fvalInicio, fInicio, fFin, "T");
             listaConsultaWithAsyncTask01Async(globalVar.cedulaAfiliConsult, queryFechas, fvalInicio, fInicio, fFin, "T");
         }
 
-        private async void listaConsultaWithAsyncTask(string cedAfili, string tipoConsult, string cantRows, string fechaInicio, string fechaFin, string listaValor)
+        private async System.Threading.Tasks.Task listaConsultaWithAsyncTask(string cedAfili, string tipoConsult, string cantRows, string fechaInicio, string fechaFin, string listaValor)
         {
             consultaResult connectionWebService = new consultaResult();
             QueryTransRequest queryTransRequest = new QueryTransRequest();
@@ -487,8 +486,10 @@ namespace DralaLix.Droid
                     datosPagoColumn.Add(column);
                 }
 
-                // Each person row is copied into dsPersonas01, which the "Personas" filter reads.
-                // ImportRow keeps the row state, so the rows still match the Added filter.
+                // Each person row is copied into dsPersonas01, which the "Personas" filter reads, in
+                // place of the rows of the period shown before. ImportRow keeps the row state, so
+                // the rows still match the Added filter.
+                dsPersonas01.Tables[0].Clear();
                 for (int i = 0; i < dsPersonas.Tables[0].Rows.Count; i++)
                 {
                     // Importing a collection of rows from another DataTable  
