@@ -1,7 +1,6 @@
 // Stand-in of the Android platform: counts the network calls under way, so the phone knows when the app has settled.
 using System;
-using System.Collections.Generic;
-using System.Diagnostics;
+using System.Diagnostics.Tracing;
 using System.Threading;
 
 namespace Android.StandIn
@@ -17,37 +16,33 @@ namespace Android.StandIn
         {
             if (Interlocked.Exchange(ref iniciado, 1) == 0)
             {
-                DiagnosticListener.AllListeners.Subscribe(new Observador<DiagnosticListener>(l =>
-                {
-                    if (l.Name == "HttpHandlerDiagnosticListener")
-                    {
-                        l.Subscribe(new Observador<KeyValuePair<string, object>>(e =>
-                        {
-                            if (e.Key == "System.Net.Http.HttpRequestOut.Start")
-                            {
-                                Interlocked.Increment(ref cantidad);
-                            }
-                            else if (e.Key == "System.Net.Http.HttpRequestOut.Stop")
-                            {
-                                Interlocked.Decrement(ref cantidad);
-                            }
-                        }), (nombre, a, b) => true);
-                    }
-                }));
+                new Oyente();
             }
         }
 
-        sealed class Observador<T> : IObserver<T>
+        /// <summary>HttpClient's own telemetry: a request starts in SendAsync and stops once its answer is read,
+        /// just before the caller's continuation is posted to the UI thread.</summary>
+        sealed class Oyente : EventListener
         {
-            readonly Action<T> alLlegar;
+            protected override void OnEventSourceCreated(EventSource fuente)
+            {
+                if (fuente.Name == "System.Net.Http")
+                {
+                    EnableEvents(fuente, EventLevel.Informational);
+                }
+            }
 
-            public Observador(Action<T> alLlegar) { this.alLlegar = alLlegar; }
-
-            public void OnCompleted() { }
-
-            public void OnError(Exception error) { }
-
-            public void OnNext(T value) => alLlegar(value);
+            protected override void OnEventWritten(EventWrittenEventArgs e)
+            {
+                if (e.EventName == "RequestStart")
+                {
+                    Interlocked.Increment(ref cantidad);
+                }
+                else if (e.EventName == "RequestStop")
+                {
+                    Interlocked.Decrement(ref cantidad);
+                }
+            }
         }
     }
 }
