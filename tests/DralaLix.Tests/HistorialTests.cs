@@ -21,6 +21,7 @@ namespace DralaLix.Tests
             string referencia = Pagar("pedro", "P2P", "0414 1234567", "V87654321", "12,34");
             Assert.Contains("screen: ConsultaActivity", phone.Tap("imvConsulta"));
             Assert.Equal("PEDRO PEREZ", Texto("tvNombAfili"));
+            Assert.StartsWith("Último acceso: 01/12/2026", Texto("tvUltimoAcceso"));
             Assert.Equal(new[] { "Últ. 20 Movimientos" }.Concat(Enumerable.Range(0, 5).Select(i => Mes(i))), Items("spPeriodosBusq"));
             Assert.Equal(new[]
             {
