@@ -1123,7 +1123,7 @@ namespace DralaLix.Droid
                     var dialog = DialogFragmentExisteFre.NewInstance(null);
                     dialog.Show(trans, "dialog");
                 }
-                else if (resultAsyncAgregadoFrecu.ToString() == "error de comunicacio")
+                else if (resultAsyncAgregadoFrecu.ToString() == "error de comunicacion")
                 {
                     Toast.MakeText(this, "Error en proceso de guardado de datos", ToastLength.Long).Show();
                 }
@@ -1164,8 +1164,9 @@ namespace DralaLix.Droid
                 object resultValue = JsonConvert.DeserializeObject(valorResult);
 
                 // Releases tmRunReciboActivity, which then stops itself and routes the stored
-                // payment response to the receipt or rejection screen.
-                globalVar.runReciboActivity = true; //BOOLEAN PARA CORRER ACTIVIDAD QUE ME LLAMA A RECIBO
+                // payment response to the receipt or rejection screen. While DialogFragmentExisteFre
+                // is open, its buttons release it instead.
+                globalVar.runReciboActivity = !(FragmentManager.FindFragmentByTag("dialog") is DialogFragmentExisteFre); //BOOLEAN PARA CORRER ACTIVIDAD QUE ME LLAMA A RECIBO
                 tmRunReciboActivity.Start();
 
 

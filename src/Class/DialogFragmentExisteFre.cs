@@ -3,6 +3,9 @@ using Android.App;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
+using DralaLix.Droid.Models;
+using DralaLix.Droid.Utils;
+using System.Threading.Tasks;
 
 namespace DralaLix.Droid.Class
 {
@@ -40,8 +43,7 @@ namespace DralaLix.Droid.Class
             btnAceptar.Click += delegate {
                 try
                 {
-                    // This runs a blocking web call on the UI thread. Any failure is swallowed,
-                    // and the dialog closes either way.
+                    // The update call is not awaited; the dialog closes without its answer.
                     updateFrecuWithAsyncTask(globalVar.cedulaAfili, 
                         globalVar.strCellBenefUpdateFavo, 
                         globalVar.strBenefUpdateFavo,
@@ -69,7 +71,7 @@ namespace DralaLix.Droid.Class
         /// The returned server text is dropped, so the caller never learns whether the update
         /// succeeded.
         /// </summary>
-        private void updateFrecuWithAsyncTask(string cedulaAfili, 
+        private async Task updateFrecuWithAsyncTask(string cedulaAfili, 
             string nroCelular, 
             string beneficiario, 
             string cedula, 
@@ -77,7 +79,18 @@ namespace DralaLix.Droid.Class
         {
 
             updateFavoritoResult updateFavorito = new updateFavoritoResult();
-            updateFavorito.actualizarFavorito(cedulaAfili, nroCelular, beneficiario, cedula, banco);
+            CreateUUID createUUID = new CreateUUID();
+            Favorites parametrosIN = new Favorites();
+            parametrosIN.IdModelFavorite = createUUID.GetRandomNumber(1, 21474836);
+            parametrosIN.IdClient = cedulaAfili;
+            parametrosIN.CellFavorite = nroCelular;
+            parametrosIN.NameFavorite = beneficiario;
+            parametrosIN.IdFavorite = cedula;
+            parametrosIN.BankFavorite = banco;
+            parametrosIN.AccountType = Convert.ToString(globalVar.tipoTransaccion);
+            parametrosIN.UUIDref = createUUID.BuildUUID();
+
+            await updateFavorito.actualizarPagoFrecuAPI(parametrosIN);
         }
 
 

@@ -202,6 +202,25 @@ namespace Android.StandIn
             return null;
         }
 
+        /// <summary>The view with that id inside row N of a list under the given view, or null.</summary>
+        static View EnFila(View vista, string id, int fila)
+        {
+            if (vista is ListView lista)
+            {
+                var vistaFila = lista.Fila(fila);
+                return vistaFila == null ? null : Buscar(vistaFila, id);
+            }
+            foreach (var hija in vista?.Hijas ?? Enumerable.Empty<View>())
+            {
+                var v = EnFila(hija, id, fila);
+                if (v != null)
+                {
+                    return v;
+                }
+            }
+            return null;
+        }
+
         /// <summary>The root view of the top window and its title.</summary>
         View VentanaArriba(out string titulo)
         {
@@ -314,14 +333,18 @@ namespace Android.StandIn
 
         public string Tap(string id, int? fila = null) => Hacer(() =>
         {
-            var vista = Objetivo(id, out var error);
-            if (error != null)
+            var vista = fila != null ? EnFila(VentanaArriba(out _), id, fila.Value) : null;
+            if (vista == null)
             {
-                return error;
-            }
-            if (fila != null)
-            {
-                return vista.TocarFila(fila.Value);
+                vista = Objetivo(id, out var error);
+                if (error != null)
+                {
+                    return error;
+                }
+                if (fila != null)
+                {
+                    return vista.TocarFila(fila.Value);
+                }
             }
             if (!vista.Mostrada)
             {

@@ -355,7 +355,11 @@ namespace Android.Widget
                 return NombreId + " has no row " + fila;
             }
             vista.Tocar();
-            Pulsar(vista, fila);
+            // A row with its own click listener takes the click; the list's ItemClick fires otherwise, as on Android.
+            if (!vista.PerformClick())
+            {
+                Pulsar(vista, fila);
+            }
             return null;
         }
 
