@@ -1,0 +1,252 @@
+using System;
+using System.IO;
+using System.Linq;
+using Microsoft.AspNetCore.Builder;
+using Server;
+using Xunit;
+
+namespace DralaLix.Tests
+{
+    /// <summary>The phone at pedro's frequent payments: opening them, reading the list, paying with "Agregar a favoritos".</summary>
+    public abstract class TelefonoFavoritos : Telefono
+    {
+        protected TelefonoFavoritos(bool iniciarServidor = true) : base(iniciarServidor: iniciarServidor) { }
+
+        /// <summary>Signs in (pedro by default) and opens the frequent payments from the summary; answers what the phone printed.</summary>
+        protected string AbrirFavoritos(string usuario = "pedro", string clave = "Clave123")
+        {
+            AlLogin();
+            Ingresar(usuario, clave);
+            return phone.Tap("imvPagoFrecu") + "\n" + phone.Wait(2.5);
+        }
+
+        /// <summary>The payees' names as the list shows them, row by row.</summary>
+        protected string[] Nombres() => phone.Screen().Split('\n')
+            .Where(l => l.Contains("nombreBeneficiarioPagoMovilTelefonViewADesing") || l.Contains("tvBeneficiarioPagoFre"))
+            .Select(l => l.Substring(l.IndexOf('"') + 1).TrimEnd().TrimEnd('"')).ToArray();
+
+        /// <summary>From the summary, pays 10,50 to a person with "Agregar a favoritos" ticked, through the one-time code,
+        /// until the receipt or the overwrite question; answers what the phone printed.</summary>
+        protected string PagarGuardando(int operadora, string numero, string nombre, string cedula, int entidad)
+        {
+            phone.Tap("imvPagoNuevo");
+            phone.Pick("spnTlfCel", operadora);
+            phone.Type("etTlfDest", numero);
+            phone.Type("etBenef", nombre);
+            phone.Pick("spnTipoCed", 1);
+            phone.Type("etCedRifDest", cedula);
+            phone.Pick("spnBanco", entidad);
+            phone.Type("etMonto", "10,50");
+            phone.Type("etConcepto", "cena");
+            phone.Check("checkAddFavoritos");
+            phone.Tap("imvPagoCon");
+            phone.Tap("ok");
+            phone.Wait(1.2);
+            phone.Pick("spCanales", 1);
+            phone.Type("etToken01", banco.Codigos.Last(c => c.Rif == ClienteDe("pedro").Rif).Valor);
+            return phone.Tap("imvRecuperar") + "\n" + phone.Wait(2.5);
+        }
+    }
+
+    public class PagoFrecuenteTests : TelefonoFavoritos
+    {
+
+        [Fact]
+        public void GuardarAlPagar()
+        {
+            AlLogin();
+            Ingresar("pedro", "Clave123");
+            PagarGuardando(1, "7654321", "Jose Rodriguez", "11222333", 2);
+            Assert.StartsWith("ReciboTransActivity", phone.Screen());
+            Assert.Equal("Jose Rodriguez", Texto("tvBenef"));
+            var favorito = Assert.Single(banco.Favoritos, f => f.Telefono == "0412 7654321");
+            Assert.Equal(("V12345678", "0102", "Jose Rodriguez", "V11222333", "0"),
+                (favorito.Cliente, favorito.Banco, favorito.Nombre, favorito.Cedula, favorito.Tipo));
+        }
+
+        [Theory]
+        [InlineData("dlAceptar", "Maria de los Angeles")]
+        [InlineData("dlCancelar", "MARIA GOMEZ")]
+        public void BeneficiarioExistente(string boton, string nombreGuardado)
+        {
+            AlLogin();
+            Ingresar("pedro", "Clave123");
+            Assert.Contains("dialog: DialogFragmentExisteFre", PagarGuardando(2, "1234567", "Maria de los Angeles", "87654321", 1));
+            Assert.StartsWith("DialogFragmentExisteFre", phone.Screen());
+            Assert.Equal("El Beneficiario ya existe ¿Desea sobrescribir los datos?", Texto("tvMsgUpdateFavo"));
+            phone.Tap(boton);
+            phone.Wait(1.2);
+            Assert.StartsWith("ReciboTransActivity", phone.Screen());
+            var favorito = Assert.Single(banco.Favoritos, f => f.Telefono == "0414 1234567");
+            Assert.Equal((nombreGuardado, "V87654321", "0"), (favorito.Nombre, favorito.Cedula, favorito.Tipo));
+            Assert.Equal(2, banco.Favoritos.Count);
+        }
+
+        [Fact]
+        public void ListarFavoritos()
+        {
+            var salida = AbrirFavoritos();
+            Assert.Contains("dialog: progress \"Obteniendo listado de favoritos...\"", salida);
+            Assert.StartsWith("PagoFrecuenteActivity", phone.Screen());
+            Assert.Equal("PEDRO PEREZ", Texto("tvNombAfili"));
+            Assert.Equal(new[] { "BODEGA LA ESQUINA C A", "MARIA GOMEZ" }, Nombres());
+            Assert.Contains("\"0414 1234567           0000 Entidad Ejemplo\"", phone.Screen());
+        }
+
+        [Fact]
+        public void ListarSinFavoritos()
+        {
+            Assert.Contains("toast: No existen registros que mostrar", AbrirFavoritos("maria", "Clave456"));
+            Assert.StartsWith("ResumenActivity", phone.Screen());
+        }
+
+        [Fact]
+        public void BuscarYFiltrar()
+        {
+            AbrirFavoritos();
+            phone.Type("edtBenefBusq", "mar");
+            Assert.Equal(new[] { "MARIA GOMEZ" }, Nombres());
+            phone.Pick("spinnerTipoCuenta", 2);
+            Assert.Equal("", Texto("edtBenefBusq"));
+            Assert.Equal(new[] { "BODEGA LA ESQUINA C A" }, Nombres());
+        }
+
+        [Fact]
+        public void BusquedaYTipo()
+        {
+            AbrirFavoritos();
+            phone.Type("edtBenefBusq", "ESQUINA");
+            Assert.Equal(new[] { "BODEGA LA ESQUINA C A" }, Nombres());
+            phone.Type("edtBenefBusq", "pedro");
+            Assert.Empty(Nombres());
+            phone.Type("edtBenefBusq", "");
+            Assert.Equal(new[] { "BODEGA LA ESQUINA C A", "MARIA GOMEZ" }, Nombres());
+            phone.Pick("spinnerTipoCuenta", 1);
+            Assert.Equal(new[] { "MARIA GOMEZ" }, Nombres());
+            phone.Pick("spinnerTipoCuenta", 0);
+            Assert.Equal(new[] { "BODEGA LA ESQUINA C A", "MARIA GOMEZ" }, Nombres());
+            phone.Pick("spinnerTipoCuenta", 2);
+            phone.Tap("listDatosWidget", 0);
+            Assert.Contains("rbSeleccion  RadioButton  \"\"  [checked]", phone.Screen());
+            phone.Tap("imgEliminarPago");
+            phone.Tap("imgSalirDiagMELDAVIA");
+            Assert.Equal(new[] { "MARIA GOMEZ" }, Nombres());
+            Assert.Equal("MARIA GOMEZ", Assert.Single(banco.Favoritos).Nombre);
+        }
+
+        [Fact]
+        public void EliminarFavorito()
+        {
+            AbrirFavoritos();
+            Assert.Contains("toast: No ha seleccionado ningún favorito para eliminar", phone.Tap("imgEliminarPago"));
+            phone.Tap("listDatosWidget", 1);
+            Assert.Contains("chekBoxElementosPagoFre  RadioButton  \"\"  [checked]", phone.Screen());
+            Assert.Contains("dialog: DialogFragmentDelete", phone.Tap("imgEliminarPago"));
+            Assert.Equal("¿Desea eliminar el favorito seleccionado?", Texto("tvShowMessajeMELDAVIA"));
+            phone.Tap("imgCerrarDiagMELDAVIA");
+            Assert.Equal(2, banco.Favoritos.Count);
+            phone.Tap("imgEliminarPago");
+            phone.Tap("imgSalirDiagMELDAVIA");
+            Assert.Equal(new[] { "BODEGA LA ESQUINA C A" }, Nombres());
+            Assert.DoesNotContain(banco.Favoritos, f => f.Nombre == "MARIA GOMEZ");
+        }
+
+        [Theory]
+        [InlineData(0, "BODEGA LA ESQUINA C A", "RIF del Beneficiario", "P2C", "J401234567")]
+        [InlineData(1, "MARIA GOMEZ", "Cédula del Beneficiario", "P2P", "V87654321")]
+        public void PagarFavorito(int fila, string nombre, string tituloCedula, string servicio, string rif)
+        {
+            AbrirFavoritos();
+            Assert.Contains("toast: No ha seleccionado ningún favorito para realizar pago", phone.Tap("imgNuevoPago"));
+            phone.Tap("listDatosWidget", fila);
+            phone.Tap("imgNuevoPago");
+            Assert.StartsWith("PagoFreDatosActivity", phone.Screen());
+            Assert.Equal(nombre, Texto("tvBeneficiario"));
+            Assert.Equal(tituloCedula, Texto("tvCanalPago"));
+            phone.Type("etMontoPagar", "12,00");
+            phone.Type("etConcepto", "pan");
+            Assert.Contains("dialog: DialogConfirPago", phone.Tap("imvContinuar"));
+            phone.Tap("ok");
+            phone.Wait(1.2);
+            Assert.StartsWith("ReciboTransActivity", phone.Screen());
+            Assert.Equal(nombre, Texto("tvBenef"));
+            var pago = banco.Transacciones.Last();
+            Assert.Equal((servicio, rif, 12m), (pago.Servicio, pago.RifReceptor, pago.Monto));
+        }
+    }
+
+    public class PagoFrecuenteSinComunicacionTests : TelefonoFavoritos
+    {
+        public PagoFrecuenteSinComunicacionTests() : base(false)
+        {
+            servidor.Use(async (contexto, siguiente) =>
+            {
+                if (contexto.Request.Path.Value.EndsWith("FrequentPay/AddFrequentPay"))
+                {
+                    contexto.Abort();
+                    return;
+                }
+                await siguiente();
+            });
+            servidor.StartAsync().GetAwaiter().GetResult();
+        }
+
+        [Fact]
+        public void GuardadoSinComunicacion()
+        {
+            AlLogin();
+            Ingresar("pedro", "Clave123");
+            Assert.Contains("toast: Error en proceso de guardado de datos", PagarGuardando(1, "7654321", "Jose Rodriguez", "11222333", 2));
+            Assert.StartsWith("ReciboTransActivity", phone.Screen());
+            Assert.Equal(2, banco.Favoritos.Count);
+        }
+    }
+
+    /// <summary>The bank's rules for favourites: one per client, bank and phone; overwrite in place; delete whatever the type sent.</summary>
+    public class PagoFrecuenteServidorTests
+    {
+        readonly Banco banco = Banco.Cargar(Path.Combine(AppContext.BaseDirectory, "datos.json"));
+
+        static FrequentPayRequest Nuevo(string cliente, string telefono, string entidad, string tipo) => new FrequentPayRequest
+        {
+            IdClient = cliente, CellNumberFromClient = telefono, NameFromClient = "JOSE RODRIGUEZ", IdFromClient = "V11222333",
+            CodBankFromClient = entidad, TypeAmnount = tipo
+        };
+
+        static Favorites Favorito(string cliente, string telefono, string entidad, string tipo) => new Favorites
+        {
+            IdClient = cliente, CellFavorite = telefono, BankFavorite = entidad, AccountType = tipo,
+            NameFavorite = "MARIA G", IdFavorite = "E87654321"
+        };
+
+        [Fact]
+        public void AgregarUnoPorBancoYTelefono()
+        {
+            Assert.Equal("existe", banco.AgregarFavorito(Nuevo("V12345678", "04141234567", "0000", "1")));
+            Assert.Equal("OK", banco.AgregarFavorito(Nuevo("V12345678", "0414 1234567", "0102", "1")));
+            Assert.Equal("OK", banco.AgregarFavorito(Nuevo("V87654321", "0414 1234567", "0000", "0")));
+            Assert.Equal("error", banco.AgregarFavorito(Nuevo("V99999999", "0414 1234567", "0000", "0")));
+            var nuevo = banco.Favoritos.Single(f => f.Cliente == "V12345678" && f.Banco == "0102");
+            Assert.Equal(("JOSE RODRIGUEZ", "V11222333", "1"), (nuevo.Nombre, nuevo.Cedula, nuevo.Tipo));
+            Assert.Equal(4, banco.Favoritos.Count);
+        }
+
+        [Fact]
+        public void SobrescribirEnSuLugar()
+        {
+            Assert.Equal("OK", banco.ActualizarFavorito(Favorito("V12345678", "0414 1234567", "0000 Entidad Ejemplo", "1")));
+            var maria = banco.Favoritos.Single(f => f.Telefono == "0414 1234567");
+            Assert.Equal(("MARIA G", "E87654321", "1"), (maria.Nombre, maria.Cedula, maria.Tipo));
+            Assert.Equal(2, banco.Favoritos.Count);
+        }
+
+        [Fact]
+        public void EliminarSoloElDelCliente()
+        {
+            Assert.Equal("no existe", banco.BorrarFavorito(Favorito("V87654321", "0414 1234567", "0000", "0")));
+            Assert.Equal("OK", banco.BorrarFavorito(Favorito("V12345678", "0414 1234567", "0000", "1")));
+            Assert.Equal("no existe", banco.BorrarFavorito(Favorito("V12345678", "0414 1234567", "0000", "0")));
+            Assert.Equal("BODEGA LA ESQUINA C A", Assert.Single(banco.Favoritos).Nombre);
+        }
+    }
+}
