@@ -1047,9 +1047,9 @@ namespace DralaLix.Droid
         public void resultGetContacts(string value)
         {
             var resultAsyncGetCont = value;
-            // The contacts task reports its result as the text "True" or "False". "False" means
-            // contact permission is missing.
-            if (resultAsyncGetCont == "True")
+            // The contacts task reports its result as the Java Boolean's text "true" or "false".
+            // "false" means contact permission is missing.
+            if (resultAsyncGetCont == "true")
             {
                 if (Convert.ToBoolean(resultAsyncGetCont))
                 {
@@ -1064,7 +1064,7 @@ namespace DralaLix.Droid
 
                 }
             }
-            else if (resultAsyncGetCont == "False")
+            else if (resultAsyncGetCont == "false")
             {
                 Toast.MakeText(this, "No posee permisos para acceder a lista de contactos,por favor verifique en Ajustes/Aplicaciones/Pago Móvil MELDAVIA/Permisos", ToastLength.Long).Show();
             }
@@ -1197,8 +1197,9 @@ namespace DralaLix.Droid
 
             //PARA CORTAR FLUJO DE TOKEN
             globalVar.waitToDismiss = true;
-            // "error" is the sentinel returned by the payment call for a failed request.
-            if (value == "error")
+            // "error de comunicacion" is the sentinel returned by the payment call for a failed
+            // request.
+            if (value == "error de comunicacion")
             {
                 _progressPago.Hide();
 

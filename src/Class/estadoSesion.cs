@@ -131,7 +131,6 @@ namespace DralaLix.Droid.Class
                         apiResponse.StatusSessionOut = await response.Content.ReadAsStringAsync();
                     }
 
-                    return true;
                 }
 
             }
