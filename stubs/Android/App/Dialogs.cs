@@ -119,7 +119,10 @@ namespace Android.App
 
         public bool IsAdded => Activity != null;
 
-        public FragmentManager FragmentManager => Activity?.FragmentManager;
+        // A fragment that has been removed is no longer attached to a FragmentManager, as on Android.
+        public FragmentManager FragmentManager => quitado ? null : Activity?.FragmentManager;
+
+        bool quitado;
 
         public Context Context => Activity;
 
@@ -139,6 +142,7 @@ namespace Android.App
         {
             Activity = actividad;
             Tag = tag;
+            quitado = false;
             OnCreate(Arguments);
             View = OnCreateView(new LayoutInflater(actividad), null, Arguments);
             OnActivityCreated(Arguments);
@@ -148,6 +152,7 @@ namespace Android.App
         internal virtual void Quitar()
         {
             OnDestroyView();
+            quitado = true;
         }
     }
 

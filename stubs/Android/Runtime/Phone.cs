@@ -28,6 +28,7 @@ namespace Android.StandIn
         public AppProcess Proceso { get; private set; }
         public bool Conectado { get; set; } = true;
         public bool EnSegundoPlano { get; private set; }
+        bool EnOtraApp;
         public string CarpetaDatos { get; }
         public double Latitud { get; set; } = 10.4806;
         public double Longitud { get; set; } = -66.9036;
@@ -64,6 +65,7 @@ namespace Android.StandIn
             }
         }
 
+        /// <summary>The other app comes to the front and pauses ours, until the person comes back (back or return).</summary>
         internal void AnotarOtraApp(string texto)
         {
             lock (eventos)
@@ -71,6 +73,9 @@ namespace Android.StandIn
                 OtrasApps.Add(texto);
                 eventos.Add("opened in another app: " + texto);
             }
+            EnOtraApp = true;
+            EnSegundoPlano = true;
+            Proceso?.Arriba?.RealizarPausa();
         }
 
         public string[] Eventos
@@ -162,6 +167,7 @@ namespace Android.StandIn
                 Anotar("process " + Proceso.Pid + " started");
             }
             EnSegundoPlano = false;
+            EnOtraApp = false;
             var proceso = Proceso;
             var intent = new Android.Content.Intent();
             intent.SetClass(proceso.Application, proceso.Lanzador);
@@ -208,7 +214,7 @@ namespace Android.StandIn
             titulo = "home screen";
             if (!Vivo || EnSegundoPlano)
             {
-                titulo = Vivo ? "home screen (the app is in the background)" : "home screen";
+                titulo = !Vivo ? "home screen" : EnOtraApp ? "another app (the app is in the background)" : "home screen (the app is in the background)";
                 return null;
             }
             var actividad = Proceso.Arriba;
@@ -371,6 +377,10 @@ namespace Android.StandIn
                 escaneo.TrySetResult(null);
                 return Hacer(() => null);
             }
+            if (EnOtraApp && Vivo && Proceso.Arriba != null)
+            {
+                return Return();
+            }
             return Hacer(() =>
             {
                 if (EnSegundoPlano)
@@ -421,6 +431,7 @@ namespace Android.StandIn
                     return "the app is already in front";
                 }
                 EnSegundoPlano = false;
+                EnOtraApp = false;
                 var arriba = Proceso.Arriba;
                 if (arriba != null && !arriba.Reanudada)
                 {

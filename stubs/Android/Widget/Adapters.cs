@@ -98,6 +98,7 @@ namespace Android.Widget
             var vista = convertView ?? LayoutInflater.FromContext(contexto).Inflate(recurso, parent, false);
             var texto = vista as TextView ?? Buscar(vista);
             texto.Text = Convert.ToString(items[position]);
+            texto.DescribeSinId = true;
             return vista;
         }
 
@@ -355,7 +356,15 @@ namespace Android.Widget
                 return NombreId + " has no row " + fila;
             }
             vista.Tocar();
-            Pulsar(vista, fila);
+            // A row with its own click listener takes the tap, as on Android; otherwise the list reports the item click.
+            if (vista.HasOnClickListeners)
+            {
+                vista.PerformClick();
+            }
+            else
+            {
+                Pulsar(vista, fila);
+            }
             return null;
         }
 
