@@ -42,9 +42,7 @@ namespace DralaLix.Droid.Class
 
             buttonOk.Click += delegate
             {
-                // Disabled first so that repeated taps cannot start the same action twice. The
-                // button is never re-enabled, so in the default case the dialog stays open but
-                // inert.
+                // Disabled first so that repeated taps cannot start the same action twice.
                 buttonOk.Enabled = false;
                 switch (globalVar.codeDetectId)
                 {
@@ -87,8 +85,8 @@ namespace DralaLix.Droid.Class
                         Activity.Finish();
                         break;
                     default:
-                        // Any other code is reset, and the dialog stays shown.
-                        globalVar.codeDetectId = "";
+                        // Any other code (a refused payment after "914") closes the message.
+                        Dismiss();
                         break;
                 }
             };

@@ -13,6 +13,11 @@ namespace Android.StandIn
 
         public static int Cantidad => Volatile.Read(ref cantidad);
 
+        static long ultimoFin;
+
+        /// <summary>Time since the last call ended: its body and the code awaiting it still run after that.</summary>
+        public static TimeSpan DesdeUltimoFin => TimeSpan.FromTicks(DateTime.UtcNow.Ticks - Interlocked.Read(ref ultimoFin));
+
         public static void Iniciar()
         {
             if (Interlocked.Exchange(ref iniciado, 1) == 0)
@@ -29,6 +34,7 @@ namespace Android.StandIn
                             }
                             else if (e.Key == "System.Net.Http.HttpRequestOut.Stop")
                             {
+                                Interlocked.Exchange(ref ultimoFin, DateTime.UtcNow.Ticks);
                                 Interlocked.Decrement(ref cantidad);
                             }
                         }), (nombre, a, b) => true);

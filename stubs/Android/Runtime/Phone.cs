@@ -145,7 +145,8 @@ namespace Android.StandIn
                 {
                     return;
                 }
-                if (Proceso.Looper.Quieto >= TimeSpan.FromMilliseconds(500) && HttpEnCurso.Cantidad == 0)
+                if (Proceso.Looper.Quieto >= TimeSpan.FromMilliseconds(500) && HttpEnCurso.Cantidad == 0
+                    && HttpEnCurso.DesdeUltimoFin >= TimeSpan.FromMilliseconds(500))
                 {
                     return;
                 }
