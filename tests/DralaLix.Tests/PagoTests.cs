@@ -293,6 +293,19 @@ namespace DralaLix.Tests
         }
 
         [Fact]
+        public void SesionAbiertaEnOtroDispositivo()
+        {
+            AlPago();
+            lock (banco)
+            {
+                banco.IniciarSesion(new LoginHome { UserName = "pedro", HashApp = ClienteDe("pedro").HashClave });
+            }
+            var salida = phone.Tap("btn_select_contact");
+            Assert.Contains("toast: Sesión se encuentra activa en otro dispositivo, la aplicación se cerrara.", salida);
+            Assert.StartsWith("LoginActivity", phone.Screen());
+        }
+
+        [Fact]
         public void CompartirRecibo()
         {
             AlPago();
