@@ -44,6 +44,9 @@ namespace Android.StandIn
             CultureInfo.DefaultThreadCurrentCulture = Cultura;
             CultureInfo.DefaultThreadCurrentUICulture = Cultura;
             HttpEnCurso.Iniciar();
+            // The app's timers block pool threads while they wait for the UI thread; a phone has threads to spare.
+            ThreadPool.GetMinThreads(out int hilos, out int hilosES);
+            ThreadPool.SetMinThreads(Math.Max(hilos, 64), hilosES);
             Actual?.Dispose();
             Actual = this;
         }
@@ -135,7 +138,8 @@ namespace Android.StandIn
             return Desde(marca);
         }
 
-        /// <summary>Waits until the UI queue has been idle for half a second and no network call is under way.</summary>
+        /// <summary>Waits until the UI queue has been idle for half a second, no network call is under way or just ended,
+        /// and no background work waits for a thread.</summary>
         public void EsperarQuieto(double maximoSegundos = 90)
         {
             var reloj = Stopwatch.StartNew();
@@ -146,7 +150,7 @@ namespace Android.StandIn
                     return;
                 }
                 if (Proceso.Looper.Quieto >= TimeSpan.FromMilliseconds(500) && HttpEnCurso.Cantidad == 0
-                    && HttpEnCurso.DesdeUltimoFin >= TimeSpan.FromMilliseconds(500))
+                    && HttpEnCurso.DesdeUltimoFin >= TimeSpan.FromMilliseconds(500) && ThreadPool.PendingWorkItemCount == 0)
                 {
                     return;
                 }
