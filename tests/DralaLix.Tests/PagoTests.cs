@@ -188,12 +188,7 @@ namespace DralaLix.Tests
             }
             else
             {
-                for (int i = 1; i < Banco.MaxFallosOTP; i++)
-                {
-                    IngresarCodigo("000000");
-                    phone.Tap("buttonOk");
-                    Elegir("spCanales", "SMS Token");
-                }
+                ClienteDe("pedro").FallosOTP = Banco.MaxFallosOTP - 1;
             }
             IngresarCodigo("000000");
             Assert.StartsWith(mensaje, Texto("tv_mensaje"));
