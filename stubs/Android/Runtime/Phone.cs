@@ -28,7 +28,7 @@ namespace Android.StandIn
         public AppProcess Proceso { get; private set; }
         public bool Conectado { get; set; } = true;
         public bool EnSegundoPlano { get; private set; }
-        bool EnOtraApp;
+        bool enOtraApp;
         public string CarpetaDatos { get; }
         public double Latitud { get; set; } = 10.4806;
         public double Longitud { get; set; } = -66.9036;
@@ -44,7 +44,7 @@ namespace Android.StandIn
             CultureInfo.DefaultThreadCurrentCulture = Cultura;
             CultureInfo.DefaultThreadCurrentUICulture = Cultura;
             HttpEnCurso.Iniciar();
-            // The app's timers block pool threads while they wait for the UI thread; a phone has threads to spare.
+            // Background work must not queue behind blocked pool threads (timers waiting for the UI thread, the phone's waits).
             ThreadPool.GetMinThreads(out int hilos, out int hilosES);
             ThreadPool.SetMinThreads(Math.Max(hilos, 64), hilosES);
             Actual?.Dispose();
@@ -76,7 +76,7 @@ namespace Android.StandIn
                 OtrasApps.Add(texto);
                 eventos.Add("opened in another app: " + texto);
             }
-            EnOtraApp = true;
+            enOtraApp = true;
             EnSegundoPlano = true;
             Proceso?.Arriba?.RealizarPausa();
         }
@@ -172,7 +172,7 @@ namespace Android.StandIn
                 Anotar("process " + Proceso.Pid + " started");
             }
             EnSegundoPlano = false;
-            EnOtraApp = false;
+            enOtraApp = false;
             var proceso = Proceso;
             var intent = new Android.Content.Intent();
             intent.SetClass(proceso.Application, proceso.Lanzador);
@@ -219,7 +219,7 @@ namespace Android.StandIn
             titulo = "home screen";
             if (!Vivo || EnSegundoPlano)
             {
-                titulo = !Vivo ? "home screen" : EnOtraApp ? "another app (the app is in the background)" : "home screen (the app is in the background)";
+                titulo = !Vivo ? "home screen" : enOtraApp ? "another app (the app is in the background)" : "home screen (the app is in the background)";
                 return null;
             }
             var actividad = Proceso.Arriba;
@@ -382,7 +382,7 @@ namespace Android.StandIn
                 escaneo.TrySetResult(null);
                 return Hacer(() => null);
             }
-            if (EnOtraApp && Vivo && Proceso.Arriba != null)
+            if (enOtraApp && Vivo && Proceso.Arriba != null)
             {
                 return Return();
             }
@@ -436,7 +436,7 @@ namespace Android.StandIn
                     return "the app is already in front";
                 }
                 EnSegundoPlano = false;
-                EnOtraApp = false;
+                enOtraApp = false;
                 var arriba = Proceso.Arriba;
                 if (arriba != null && !arriba.Reanudada)
                 {
