@@ -12,6 +12,11 @@ namespace Android.StandIn
 
         public static int Cantidad => Volatile.Read(ref cantidad);
 
+        static long ultimoFin;
+
+        /// <summary>Time since the last call ended: the code awaiting it still runs after that.</summary>
+        public static TimeSpan DesdeUltimoFin => TimeSpan.FromTicks(DateTime.UtcNow.Ticks - Interlocked.Read(ref ultimoFin));
+
         public static void Iniciar()
         {
             if (Interlocked.Exchange(ref iniciado, 1) == 0)
@@ -40,6 +45,7 @@ namespace Android.StandIn
                 }
                 else if (e.EventName == "RequestStop")
                 {
+                    Interlocked.Exchange(ref ultimoFin, DateTime.UtcNow.Ticks);
                     Interlocked.Decrement(ref cantidad);
                 }
             }

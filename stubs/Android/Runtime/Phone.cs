@@ -28,6 +28,7 @@ namespace Android.StandIn
         public AppProcess Proceso { get; private set; }
         public bool Conectado { get; set; } = true;
         public bool EnSegundoPlano { get; private set; }
+        bool enOtraApp;
         public string CarpetaDatos { get; }
         public double Latitud { get; set; } = 10.4806;
         public double Longitud { get; set; } = -66.9036;
@@ -43,6 +44,9 @@ namespace Android.StandIn
             CultureInfo.DefaultThreadCurrentCulture = Cultura;
             CultureInfo.DefaultThreadCurrentUICulture = Cultura;
             HttpEnCurso.Iniciar();
+            // Background work must not queue behind blocked pool threads (timers waiting for the UI thread, the phone's waits).
+            ThreadPool.GetMinThreads(out int hilos, out int hilosES);
+            ThreadPool.SetMinThreads(Math.Max(hilos, 64), hilosES);
             Actual?.Dispose();
             Actual = this;
         }
@@ -64,6 +68,7 @@ namespace Android.StandIn
             }
         }
 
+        /// <summary>The other app comes to the front and pauses ours, until the person comes back (back or return).</summary>
         internal void AnotarOtraApp(string texto)
         {
             lock (eventos)
@@ -71,6 +76,9 @@ namespace Android.StandIn
                 OtrasApps.Add(texto);
                 eventos.Add("opened in another app: " + texto);
             }
+            enOtraApp = true;
+            EnSegundoPlano = true;
+            Proceso?.Arriba?.RealizarPausa();
         }
 
         public string[] Eventos
@@ -130,8 +138,8 @@ namespace Android.StandIn
             return Desde(marca);
         }
 
-        /// <summary>Waits until the UI queue has been idle for half a second, no network call or queued work is under
-        /// way, and no progress dialog is up (a person waits for it, 15 seconds at most).</summary>
+        /// <summary>Waits until the UI queue has been idle for half a second, no network call is under way or just ended,
+        /// no background work waits for a thread, and no progress dialog is up (a person waits for it, 15 seconds at most).</summary>
         public void EsperarQuieto(double maximoSegundos = 90)
         {
             var reloj = Stopwatch.StartNew();
@@ -143,7 +151,7 @@ namespace Android.StandIn
                 }
                 bool progreso = !EnSegundoPlano && Proceso.Arriba?.DialogoArriba is ProgressDialog && reloj.Elapsed.TotalSeconds < 15;
                 if (Proceso.Looper.Quieto >= TimeSpan.FromMilliseconds(500) && HttpEnCurso.Cantidad == 0
-                    && ThreadPool.PendingWorkItemCount == 0 && !progreso)
+                    && HttpEnCurso.DesdeUltimoFin >= TimeSpan.FromMilliseconds(500) && ThreadPool.PendingWorkItemCount == 0 && !progreso)
                 {
                     return;
                 }
@@ -165,6 +173,7 @@ namespace Android.StandIn
                 Anotar("process " + Proceso.Pid + " started");
             }
             EnSegundoPlano = false;
+            enOtraApp = false;
             var proceso = Proceso;
             var intent = new Android.Content.Intent();
             intent.SetClass(proceso.Application, proceso.Lanzador);
@@ -230,7 +239,7 @@ namespace Android.StandIn
             titulo = "home screen";
             if (!Vivo || EnSegundoPlano)
             {
-                titulo = Vivo ? "home screen (the app is in the background)" : "home screen";
+                titulo = !Vivo ? "home screen" : enOtraApp ? "another app (the app is in the background)" : "home screen (the app is in the background)";
                 return null;
             }
             var actividad = Proceso.Arriba;
@@ -397,6 +406,10 @@ namespace Android.StandIn
                 escaneo.TrySetResult(null);
                 return Hacer(() => null);
             }
+            if (enOtraApp && Vivo && Proceso.Arriba != null)
+            {
+                return Return();
+            }
             return Hacer(() =>
             {
                 if (EnSegundoPlano)
@@ -447,6 +460,7 @@ namespace Android.StandIn
                     return "the app is already in front";
                 }
                 EnSegundoPlano = false;
+                enOtraApp = false;
                 var arriba = Proceso.Arriba;
                 if (arriba != null && !arriba.Reanudada)
                 {

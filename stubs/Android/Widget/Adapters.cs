@@ -98,6 +98,7 @@ namespace Android.Widget
             var vista = convertView ?? LayoutInflater.FromContext(contexto).Inflate(recurso, parent, false);
             var texto = vista as TextView ?? Buscar(vista);
             texto.Text = Convert.ToString(items[position]);
+            texto.DescribeSinId = true;
             return vista;
         }
 
