@@ -26,6 +26,7 @@ namespace DralaLix.Tests
             foreach (var id in new[] { "ivEmailSend", "ivFaceSend", "ivYoutubeSend", "ivTwitterSend", "ivInstagramSend" })
             {
                 phone.Tap(id);
+                phone.Back();
             }
             Assert.Equal(new[]
             {
@@ -35,6 +36,7 @@ namespace DralaLix.Tests
                 "android.intent.action.VIEW, https://twitter.com/EntidadEjemplo",
                 "android.intent.action.VIEW, https://www.instagram.com/entidadejemplo",
             }, phone.OtrasApps);
+            Assert.StartsWith("EscribenosActivity", phone.Screen());
             Assert.Contains("screen: LoginActivity", phone.Back());
         }
 

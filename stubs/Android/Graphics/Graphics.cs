@@ -1,8 +1,8 @@
-// Stand-in of Android.Graphics (Mono.Android): colours, bitmaps that keep their pixels and write PNG, drawables.
+// Stand-in of Android.Graphics (Mono.Android): colours, bitmaps that keep their pixels and write PNG or JPEG, drawables.
 using System;
 using System.IO;
-using System.IO.Compression;
 using System.Globalization;
+using StbImageWriteSharp;
 
 namespace Android.Graphics
 {
@@ -52,78 +52,28 @@ namespace Android.Graphics
 
         public static Bitmap CreateBitmap(Bitmap source) => source == null ? null : new Bitmap(source.Width, source.Height, (int[])source.pixeles.Clone());
 
-        /// <summary>Writes the pixels as a PNG file (8-bit RGBA).</summary>
+        /// <summary>Writes the pixels as a PNG or JPEG file (StbImageWriteSharp encodes them).</summary>
         public bool Compress(CompressFormat format, int quality, Stream stream)
         {
-            if (format != CompressFormat.Png)
+            var rgba = new byte[pixeles.Length * 4];
+            for (int i = 0; i < pixeles.Length; i++)
             {
-                throw new NotImplementedException("the stand-in bitmap writes PNG only");
+                int p = pixeles[i];
+                rgba[i * 4] = (byte)(p >> 16);
+                rgba[i * 4 + 1] = (byte)(p >> 8);
+                rgba[i * 4 + 2] = (byte)p;
+                rgba[i * 4 + 3] = (byte)(p >> 24);
             }
-            var crudo = new MemoryStream();
-            for (int y = 0; y < Height; y++)
+            var escritor = new ImageWriter();
+            if (format == CompressFormat.Jpeg)
             {
-                crudo.WriteByte(0);
-                for (int x = 0; x < Width; x++)
-                {
-                    int p = pixeles[y * Width + x];
-                    crudo.WriteByte((byte)(p >> 16));
-                    crudo.WriteByte((byte)(p >> 8));
-                    crudo.WriteByte((byte)p);
-                    crudo.WriteByte((byte)(p >> 24));
-                }
+                escritor.WriteJpg(rgba, Width, Height, ColorComponents.RedGreenBlueAlpha, stream, quality);
             }
-            var comprimido = new MemoryStream();
-            using (var z = new ZLibStream(comprimido, CompressionLevel.Fastest, true))
+            else
             {
-                crudo.Position = 0;
-                crudo.CopyTo(z);
+                escritor.WritePng(rgba, Width, Height, ColorComponents.RedGreenBlueAlpha, stream);
             }
-            stream.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-            var cabecera = new byte[13];
-            EscribirEntero(cabecera, 0, Width);
-            EscribirEntero(cabecera, 4, Height);
-            cabecera[8] = 8;
-            cabecera[9] = 6;
-            Trozo(stream, "IHDR", cabecera);
-            Trozo(stream, "IDAT", comprimido.ToArray());
-            Trozo(stream, "IEND", new byte[0]);
             return true;
-        }
-
-        static void EscribirEntero(byte[] b, int i, int v)
-        {
-            b[i] = (byte)(v >> 24);
-            b[i + 1] = (byte)(v >> 16);
-            b[i + 2] = (byte)(v >> 8);
-            b[i + 3] = (byte)v;
-        }
-
-        static void Trozo(Stream s, string tipo, byte[] datos)
-        {
-            var largo = new byte[4];
-            EscribirEntero(largo, 0, datos.Length);
-            s.Write(largo);
-            var cuerpo = new byte[4 + datos.Length];
-            System.Text.Encoding.ASCII.GetBytes(tipo).CopyTo(cuerpo, 0);
-            datos.CopyTo(cuerpo, 4);
-            s.Write(cuerpo);
-            var crc = new byte[4];
-            EscribirEntero(crc, 0, (int)Crc32(cuerpo));
-            s.Write(crc);
-        }
-
-        static uint Crc32(byte[] datos)
-        {
-            uint c = 0xFFFFFFFF;
-            foreach (var b in datos)
-            {
-                c ^= b;
-                for (int k = 0; k < 8; k++)
-                {
-                    c = (c & 1) != 0 ? 0xEDB88320 ^ (c >> 1) : c >> 1;
-                }
-            }
-            return c ^ 0xFFFFFFFF;
         }
 
         public sealed class Config : Java.Lang.Object
