@@ -15,7 +15,6 @@ namespace Android.App
     {
         public bool Exported { get; set; }
         public string Icon { get; set; }
-        public string Label { get; set; }
         public bool MainLauncher { get; set; }
         public bool NoHistory { get; set; }
         public ScreenOrientation ScreenOrientation { get; set; }
@@ -55,8 +54,6 @@ namespace Android.App
         public bool IsFinishing { get; private set; }
 
         public bool IsDestroyed => destruida;
-
-        public LayoutInflater LayoutInflater => new LayoutInflater(this);
 
         internal Dialog DialogoArriba
         {
@@ -141,11 +138,6 @@ namespace Android.App
             Contenido = new LayoutInflater(this).Inflate(layoutResID, null, false);
         }
 
-        public void SetContentView(View view)
-        {
-            Contenido = view;
-        }
-
         public View FindViewById(int id) => Contenido?.FindViewById(id) ?? throw new InvalidOperationException(
             "no view " + (Proceso.Recursos.NombreId(id) ?? id.ToString()) + " in the content of " + GetType().Name);
 
@@ -178,8 +170,6 @@ namespace Android.App
             var resultados = permissions.Select(x => CheckSelfPermission(x)).ToArray();
             p.Post(() => OnRequestPermissionsResult(requestCode, permissions, resultados));
         }
-
-        public bool ShouldShowRequestPermissionRationale(string permission) => false;
 
         internal void MostrarDialogo(Dialog dialogo)
         {

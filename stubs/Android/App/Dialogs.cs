@@ -29,8 +29,6 @@ namespace Android.App
 
         internal bool Cancelable { get; set; } = true;
 
-        public void SetCancelable(bool flag) => Cancelable = flag;
-
         public void SetTitle(string title) { }
 
         public void SetContentView(View view) => Vista = view;
@@ -117,24 +115,14 @@ namespace Android.App
 
         public View View { get; internal set; }
 
-        public bool IsAdded => Activity != null;
-
         // A fragment that has been removed is no longer attached to a FragmentManager, as on Android.
         public FragmentManager FragmentManager => quitado ? null : Activity?.FragmentManager;
 
         bool quitado;
 
-        public Context Context => Activity;
-
         public virtual void OnCreate(Bundle savedInstanceState) { }
 
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
-
-        public virtual void OnActivityCreated(Bundle savedInstanceState) { }
-
-        public virtual void OnResume() { }
-
-        public virtual void OnDestroyView() { }
 
         public void StartActivity(Intent intent) => Activity.StartActivity(intent);
 
@@ -145,13 +133,10 @@ namespace Android.App
             quitado = false;
             OnCreate(Arguments);
             View = OnCreateView(new LayoutInflater(actividad), null, Arguments);
-            OnActivityCreated(Arguments);
-            OnResume();
         }
 
         internal virtual void Quitar()
         {
-            OnDestroyView();
             quitado = true;
         }
     }
@@ -183,8 +168,6 @@ namespace Android.App
             return transaction.Commit();
         }
 
-        public void Show(FragmentManager manager, string tag) => Show(manager.BeginTransaction(), tag);
-
         internal override void Agregar(Activity actividad, string tag)
         {
             Activity = actividad;
@@ -213,15 +196,12 @@ namespace Android.App
             var p = actividad.Proceso;
             p.Looper.Ejecutar(() => actividad.FragmentManager.Eliminar(this));
         }
-
-        public virtual void OnDismiss(IDialogInterface dialog) { }
     }
 
     public class FragmentManager : Java.Lang.Object
     {
         internal readonly Activity actividad;
         readonly List<Fragment> fragmentos = new List<Fragment>();
-        internal readonly List<FragmentTransaction> PilaAtras = new List<FragmentTransaction>();
 
         internal FragmentManager(Activity actividad) { this.actividad = actividad; }
 
@@ -234,26 +214,6 @@ namespace Android.App
                 return fragmentos.LastOrDefault(f => f.Tag == tag);
             }
         }
-
-        public bool PopBackStackImmediate()
-        {
-            FragmentTransaction ultima;
-            lock (PilaAtras)
-            {
-                ultima = PilaAtras.LastOrDefault();
-                if (ultima == null)
-                {
-                    return false;
-                }
-                PilaAtras.Remove(ultima);
-            }
-            ultima.Revertir();
-            return true;
-        }
-
-        public void PopBackStack() => actividad.Proceso.Post(() => PopBackStackImmediate());
-
-        public bool ExecutePendingTransactions() => true;
 
         internal void Agregar(Fragment fragmento, string tag)
         {
@@ -279,10 +239,6 @@ namespace Android.App
             {
                 fragmento.Quitar();
             }
-            lock (PilaAtras)
-            {
-                PilaAtras.RemoveAll(t => t.Agrega(fragmento));
-            }
         }
     }
 
@@ -290,8 +246,6 @@ namespace Android.App
     {
         readonly FragmentManager manager;
         readonly List<(bool agregar, Fragment fragmento, string tag)> operaciones = new List<(bool, Fragment, string)>();
-        bool alaPila;
-
         internal FragmentTransaction(FragmentManager manager) { this.manager = manager; }
 
         public FragmentTransaction Add(Fragment fragment, string tag)
@@ -306,13 +260,7 @@ namespace Android.App
             return this;
         }
 
-        public FragmentTransaction AddToBackStack(string name)
-        {
-            alaPila = true;
-            return this;
-        }
-
-        internal bool Agrega(Fragment fragmento) => operaciones.Any(o => o.agregar && o.fragmento == fragmento);
+        public FragmentTransaction AddToBackStack(string name) => this;
 
         /// <summary>Commits on the UI thread, as Android runs pending transactions there.</summary>
         public int Commit()
@@ -330,24 +278,6 @@ namespace Android.App
                     manager.Agregar(fragmento, tag);
                 }
                 else
-                {
-                    manager.Eliminar(fragmento);
-                }
-            }
-            if (alaPila)
-            {
-                lock (manager.PilaAtras)
-                {
-                    manager.PilaAtras.Add(this);
-                }
-            }
-        }
-
-        internal void Revertir()
-        {
-            foreach (var (agregar, fragmento, _) in operaciones.AsEnumerable().Reverse())
-            {
-                if (agregar)
                 {
                     manager.Eliminar(fragmento);
                 }

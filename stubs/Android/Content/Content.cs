@@ -15,7 +15,6 @@ namespace Android.Content
     {
         public const string ConnectivityService = "connectivity";
         public const string InputMethodService = "input_method";
-        public const string TelephonyService = "phone";
 
         internal abstract AppProcess Proceso { get; }
 
@@ -27,8 +26,6 @@ namespace Android.Content
         public virtual Context ApplicationContext => Proceso.Application;
 
         public virtual AssetManager Assets => new AssetManager(Proceso);
-
-        public virtual string PackageName => "com.dralalix.droid";
 
         public virtual void StartActivity(Intent intent)
         {
@@ -97,8 +94,6 @@ namespace Android.Content
     public enum ActivityFlags
     {
         GrantReadUriPermission = 1,
-        NewTask = 268435456,
-        ClearTop = 67108864,
     }
 
     public class Intent : Java.Lang.Object
@@ -122,8 +117,6 @@ namespace Android.Content
         public Intent(string action) { Action = action; }
 
         public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
-
-        public Intent(Context packageContext, Type type) { Componente = type; }
 
         public string Action { get; set; }
 
@@ -165,27 +158,13 @@ namespace Android.Content
             return this;
         }
 
-        public Intent SetFlags(ActivityFlags flags)
-        {
-            Flags = flags;
-            return this;
-        }
-
         public Intent PutExtra(string name, string value) { Extras[name] = value; return this; }
 
         public Intent PutExtra(string name, string[] value) { Extras[name] = value; return this; }
 
         public Intent PutExtra(string name, Android.OS.IParcelable value) { Extras[name] = value; return this; }
 
-        public Intent PutExtra(string name, bool value) { Extras[name] = value; return this; }
-
-        public Intent PutExtra(string name, int value) { Extras[name] = value; return this; }
-
         public string GetStringExtra(string name) => Extras.TryGetValue(name, out var v) ? v as string : null;
-
-        public bool GetBooleanExtra(string name, bool defaultValue) => Extras.TryGetValue(name, out var v) && v is bool b ? b : defaultValue;
-
-        public int GetIntExtra(string name, int defaultValue) => Extras.TryGetValue(name, out var v) && v is int i ? i : defaultValue;
 
         public static Intent CreateChooser(Intent target, string title)
         {
@@ -245,7 +224,6 @@ namespace Android.Content
         public bool Exported { get; set; }
         public string Label { get; set; }
         public string Permission { get; set; }
-        public string Name { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -253,8 +231,6 @@ namespace Android.Content
     {
         public IntentFilterAttribute(string[] actions) { Actions = actions; }
         public string[] Actions { get; }
-        public int Priority { get; set; }
-        public string[] Categories { get; set; }
     }
 
     public interface IDialogInterface { }
@@ -286,8 +262,6 @@ namespace Android.Content.Res
 
         public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics();
 
-        public Configuration Configuration { get; } = new Configuration();
-
         public Android.Graphics.Drawables.Drawable GetDrawable(int id)
         {
             var nombre = proceso.Recursos.Nombre("Drawable", id);
@@ -311,9 +285,7 @@ namespace Android.Content.Res
 
     public class Configuration : Java.Lang.Object
     {
-        public float FontScale { get; set; } = 1f;
-
-        public void SetToDefaults() { FontScale = 1f; }
+        public void SetToDefaults() { }
     }
 
     public class AssetManager : Java.Lang.Object
@@ -334,10 +306,6 @@ namespace Android
         {
             public const string Camera = "android.permission.CAMERA";
             public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
-            public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
-            public const string ReadContacts = "android.permission.READ_CONTACTS";
-            public const string AccessFineLocation = "android.permission.ACCESS_FINE_LOCATION";
-            public const string ReceiveSms = "android.permission.RECEIVE_SMS";
         }
     }
 }

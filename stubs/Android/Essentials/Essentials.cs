@@ -22,8 +22,6 @@ namespace Xamarin.Essentials
 
         public static DevicePlatform Android { get; } = new DevicePlatform("Android");
 
-        public static DevicePlatform iOS { get; } = new DevicePlatform("iOS");
-
         public bool Equals(DevicePlatform other) => nombre == other.nombre;
 
         public override bool Equals(object obj) => obj is DevicePlatform p && Equals(p);

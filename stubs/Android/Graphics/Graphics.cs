@@ -18,10 +18,6 @@ namespace Android.Graphics
             var valor = uint.Parse(hex, NumberStyles.HexNumber);
             return new Color((int)(hex.Length == 6 ? 0xFF000000 | valor : valor));
         }
-
-        public static Color White => new Color(unchecked((int)0xFFFFFFFF));
-
-        public static Color Black => new Color(unchecked((int)0xFF000000));
     }
 
     public class Bitmap : Java.Lang.Object

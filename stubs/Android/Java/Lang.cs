@@ -27,11 +27,6 @@ namespace Java.Lang
 
         public static implicit operator Object(string value) => value == null ? null : new String(value);
         public static implicit operator Object(bool value) => new Boolean(value);
-        public static implicit operator Object(int value) => new Object(value);
-        public static implicit operator Object(long value) => new Object(value);
-        public static implicit operator Object(double value) => new Object(value);
-        public static explicit operator string(Object value) => value?.ToString();
-        public static explicit operator bool(Object value) => value is Boolean b ? b.Valor is true : Convert.ToBoolean(value?.Valor);
 
         public static Object FromArray<T>(T[] value) => value == null ? null : new Object(value);
 
@@ -41,8 +36,6 @@ namespace Java.Lang
     public sealed class Boolean : Object
     {
         public Boolean(bool value) : base(value) { }
-
-        public bool BooleanValue() => (bool)Valor;
 
         public override string ToString() => (bool)Valor ? "true" : "false";
     }

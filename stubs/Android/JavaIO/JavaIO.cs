@@ -13,25 +13,9 @@ namespace Java.IO
 
         public File(string parent, string child) { ruta = System.IO.Path.Combine(parent, child); }
 
-        public File(File parent, string child) : this(parent.ruta, child) { }
-
         public string AbsolutePath => System.IO.Path.GetFullPath(ruta);
 
         public string Path => ruta;
-
-        public string Name => System.IO.Path.GetFileName(ruta);
-
-        public bool Exists() => System.IO.File.Exists(ruta) || Directory.Exists(ruta);
-
-        public bool Mkdirs()
-        {
-            if (Directory.Exists(ruta))
-            {
-                return false;
-            }
-            Directory.CreateDirectory(ruta);
-            return true;
-        }
 
         public bool CreateNewFile()
         {
@@ -50,8 +34,6 @@ namespace Java.IO
     {
         public abstract void Write(byte[] buffer);
 
-        public virtual void Flush() { }
-
         public virtual void Close() { }
     }
 
@@ -61,11 +43,7 @@ namespace Java.IO
 
         public FileOutputStream(File file) { archivo = new FileStream(file.Path, FileMode.Create, FileAccess.Write); }
 
-        public FileOutputStream(string path) : this(new File(path)) { }
-
         public override void Write(byte[] buffer) => archivo.Write(buffer, 0, buffer.Length);
-
-        public override void Flush() => archivo.Flush();
 
         public override void Close() => archivo.Dispose();
     }

@@ -17,8 +17,6 @@ namespace Android.Net
     public class NetworkInfo : Java.Lang.Object
     {
         public bool IsConnected => true;
-
-        public bool IsConnectedOrConnecting => true;
     }
 
     public abstract class Uri : Java.Lang.Object, Android.OS.IParcelable

@@ -12,14 +12,7 @@ namespace Android.OS
 
     public interface IParcelable { }
 
-    public class Bundle : Java.Lang.Object
-    {
-        readonly System.Collections.Generic.Dictionary<string, object> valores = new System.Collections.Generic.Dictionary<string, object>();
-
-        public void PutString(string key, string value) => valores[key] = value;
-
-        public string GetString(string key) => valores.TryGetValue(key, out var v) ? v as string : null;
-    }
+    public class Bundle : Java.Lang.Object { }
 
     public abstract class AsyncTask : Java.Lang.Object
     {
@@ -65,8 +58,6 @@ namespace Android.OS
     {
         public static string DirectoryDcim => "DCIM";
 
-        public static string DirectoryDownloads => "Download";
-
         static string Raiz => Path.Combine(Phone.Actual.CarpetaDatos, "storage", "emulated", "0");
 
         public static Java.IO.File ExternalStorageDirectory
@@ -90,8 +81,6 @@ namespace Android.OS
     {
         public static void SetVmPolicy(VmPolicy policy) { }
 
-        public static void SetThreadPolicy(ThreadPolicy policy) { }
-
         public sealed class VmPolicy : Java.Lang.Object
         {
             public sealed class Builder : Java.Lang.Object
@@ -99,31 +88,5 @@ namespace Android.OS
                 public VmPolicy Build() => new VmPolicy();
             }
         }
-
-        public sealed class ThreadPolicy : Java.Lang.Object
-        {
-            public sealed class Builder : Java.Lang.Object
-            {
-                public Builder PermitAll() => this;
-
-                public ThreadPolicy Build() => new ThreadPolicy();
-            }
-        }
-    }
-
-    public static class Build
-    {
-        public static class VERSION
-        {
-            public static BuildVersionCodes SdkInt => BuildVersionCodes.P;
-        }
-    }
-
-    public enum BuildVersionCodes
-    {
-        M = 23,
-        N = 24,
-        O = 26,
-        P = 28,
     }
 }

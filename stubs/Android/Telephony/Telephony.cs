@@ -13,11 +13,7 @@ namespace Android.Telephony
 
         public string OriginatingAddress { get; }
 
-        public string DisplayOriginatingAddress => OriginatingAddress;
-
         public string MessageBody { get; }
-
-        public string DisplayMessageBody => MessageBody;
     }
 }
 
@@ -29,8 +25,6 @@ namespace Android.Provider
         {
             public static class Intents
             {
-                public const string SmsReceivedAction = BroadcastReceiver.SmsRecibido;
-
                 public static Android.Telephony.SmsMessage[] GetMessagesFromIntent(Intent intent)
                     => intent.Extras.TryGetValue("pdus", out var pdus) ? (Android.Telephony.SmsMessage[])pdus : new Android.Telephony.SmsMessage[0];
             }

@@ -21,15 +21,9 @@ namespace Android.Util
             return 0;
         }
 
-        public static int Debug(string tag, string msg) => Escribir("D", tag, msg);
-
         public static int Info(string tag, string msg) => Escribir("I", tag, msg);
 
-        public static int Warn(string tag, string msg) => Escribir("W", tag, msg);
-
         public static int Error(string tag, string msg) => Escribir("E", tag, msg);
-
-        public static int Verbose(string tag, string msg) => Escribir("V", tag, msg);
     }
 
     /// <summary>A 1080 x 2160 phone screen at 420 dpi.</summary>
@@ -38,10 +32,6 @@ namespace Android.Util
         public int WidthPixels { get; set; } = 1080;
         public int HeightPixels { get; set; } = 2160;
         public float Density { get; set; } = 2.625f;
-        public float ScaledDensity { get; set; } = 2.625f;
-        public int DensityDpi { get; set; } = 420;
-        public float Xdpi { get; set; } = 420f;
-        public float Ydpi { get; set; } = 420f;
     }
 
     public class AndroidRuntimeException : Java.Lang.RuntimeException

@@ -26,34 +26,27 @@ namespace Android.Views
     public enum WindowManagerFlags
     {
         KeepScreenOn = 128,
-        Secure = 8192,
     }
 
     [Flags]
     public enum SoftInput
     {
         AdjustPan = 32,
-        AdjustResize = 16,
-        StateHidden = 2,
     }
 
     public enum MotionEventActions
     {
         Down = 0,
         Up = 1,
-        Move = 2,
-        Cancel = 3,
     }
 
     public enum KeyEventActions
     {
         Down = 0,
-        Up = 1,
     }
 
     public enum Keycode
     {
-        Back = 4,
         Enter = 66,
     }
 
@@ -115,11 +108,7 @@ namespace Android.Views
 
         public bool FocusableInTouchMode { get; set; }
 
-        public bool Clickable { get; set; }
-
         public bool HasFocus { get; private set; }
-
-        public bool IsFocused => HasFocus;
 
         public event EventHandler Click;
 
@@ -139,8 +128,6 @@ namespace Android.Views
         public void SetOnTouchListener(IOnTouchListener l) => escuchaToque = l;
 
         public void SetBackgroundColor(Android.Graphics.Color color) { }
-
-        public void SetBackgroundResource(int resid) { }
 
         public View RootView
         {
@@ -167,10 +154,6 @@ namespace Android.Views
             return Android.Graphics.Bitmap.CreateBitmap(metricas.WidthPixels, metricas.HeightPixels, Android.Graphics.Bitmap.Config.Argb8888);
         }
 
-        public void BuildDrawingCache(bool autoScale) { }
-
-        public void DestroyDrawingCache() { }
-
         public bool RequestFocus()
         {
             if (!Focusable || !FocusableInTouchMode || !Mostrada)
@@ -192,16 +175,6 @@ namespace Android.Views
             HasFocus = true;
             FocusChange?.Invoke(this, new FocusChangeEventArgs(true));
             return true;
-        }
-
-        public void ClearFocus()
-        {
-            if (HasFocus)
-            {
-                HasFocus = false;
-                RootView.enfocada = null;
-                FocusChange?.Invoke(this, new FocusChangeEventArgs(false));
-            }
         }
 
         public View FindViewById(int id) => Buscar(id);
@@ -269,11 +242,6 @@ namespace Android.Views
             }
         }
 
-        internal void PulsarTecla(Keycode codigo)
-        {
-            KeyPress?.Invoke(this, new KeyEventArgs(false, codigo, new KeyEvent(KeyEventActions.Down, codigo)));
-        }
-
         public interface IOnTouchListener
         {
             bool OnTouch(View v, MotionEvent e);
@@ -320,10 +288,6 @@ namespace Android.Views
             }
         }
 
-        public int ChildCount => hijas.Count;
-
-        public View GetChildAt(int index) => hijas[index];
-
         public void AddView(View child)
         {
             lock (hijas)
@@ -331,14 +295,6 @@ namespace Android.Views
                 hijas.Add(child);
             }
             child.Padre = this;
-        }
-
-        public void RemoveAllViews()
-        {
-            lock (hijas)
-            {
-                hijas.Clear();
-            }
         }
     }
 
@@ -349,10 +305,6 @@ namespace Android.Views
         internal LayoutInflater(Context contexto) { this.contexto = contexto; }
 
         public static LayoutInflater FromContext(Context context) => new LayoutInflater(context);
-
-        public static LayoutInflater From(Context context) => new LayoutInflater(context);
-
-        public View Inflate(int resource, ViewGroup root) => Inflate(resource, root, root != null);
 
         /// <summary>Builds the views the layout XML lists: type from the tag, id, text and visibility from the attributes.</summary>
         public View Inflate(int resource, ViewGroup root, bool attachToRoot)
@@ -437,10 +389,6 @@ namespace Android.Views
 
         public void AddFlags(WindowManagerFlags flags) { }
 
-        public void ClearFlags(WindowManagerFlags flags) { }
-
-        public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) { }
-
         public void SetSoftInputMode(SoftInput mode) { }
     }
 }
@@ -450,13 +398,10 @@ namespace Android.Views.InputMethods
     public enum HideSoftInputFlags
     {
         None = 0,
-        ImplicitOnly = 1,
     }
 
     public class InputMethodManager : Java.Lang.Object
     {
         public bool HideSoftInputFromWindow(Android.OS.IBinder windowToken, HideSoftInputFlags flags) => true;
-
-        public bool HideSoftInputFromWindow(Android.OS.IBinder windowToken, int flags) => true;
     }
 }

@@ -45,7 +45,6 @@ namespace Android.Widget
 
         public virtual void NotifyDataSetChanged() => Cambio?.Invoke();
 
-        public virtual void NotifyDataSetInvalidated() => Cambio?.Invoke();
     }
 
     public abstract class BaseAdapter<T> : BaseAdapter
@@ -71,8 +70,6 @@ namespace Android.Widget
             recurso = textViewResourceId;
             items = objects.Cast<object>().ToList();
         }
-
-        public ArrayAdapter(Context context, int textViewResourceId, Java.Lang.Object[] objects) : this(context, textViewResourceId, (IList)objects) { }
 
         public static ArrayAdapter CreateFromResource(Context context, int textArrayResId, int textViewResId)
             => new ArrayAdapter(context, textViewResId, context.Resources.GetStringArray(textArrayResId));
@@ -140,8 +137,6 @@ namespace Android.Widget
 
         public event EventHandler<ItemClickEventArgs> ItemClick;
 
-        public event EventHandler<NothingSelectedEventArgs> NothingSelected;
-
         internal abstract IAdapter AdaptadorBase { get; }
 
         public int Count => AdaptadorBase?.Count ?? 0;
@@ -177,10 +172,6 @@ namespace Android.Widget
                     if (seleccion >= 0)
                     {
                         ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, null, seleccion, seleccion));
-                    }
-                    else
-                    {
-                        NothingSelected?.Invoke(this, new NothingSelectedEventArgs(this));
                     }
                 }
             });
@@ -218,13 +209,6 @@ namespace Android.Widget
             public View View { get; }
             public int Position { get; }
             public long Id { get; }
-        }
-
-        public class NothingSelectedEventArgs : EventArgs
-        {
-            public NothingSelectedEventArgs(AdapterView parent) { Parent = parent; }
-
-            public AdapterView Parent { get; }
         }
     }
 
@@ -300,8 +284,6 @@ namespace Android.Widget
                 Redibujar();
             }
         }
-
-        public int ChoiceMode { get; set; }
 
         void Redibujar()
         {

@@ -34,15 +34,9 @@ namespace Android.Widget
 
         public float TextSize { get; set; } = 14f;
 
-        public string Hint { get; set; }
-
         public void SetFilters(IInputFilter[] filters) => filtros = filters ?? new IInputFilter[0];
 
-        public IInputFilter[] GetFilters() => filtros;
-
         public void SetCursorVisible(bool visible) { }
-
-        public void SetTextColor(Color color) { }
 
         public void SetCompoundDrawablesRelativeWithIntrinsicBounds(Drawable start, Drawable top, Drawable end, Drawable bottom)
         {
@@ -133,17 +127,14 @@ namespace Android.Widget
     public class ImageView : View
     {
         internal Bitmap Imagen;
-        internal Drawable Dibujo;
 
         public ImageView(Context context) : base(context) { }
 
         public void SetImageBitmap(Bitmap bm) => Imagen = bm;
 
-        public void SetImageDrawable(Drawable drawable) => Dibujo = drawable;
-
         public Bitmap Bitmap => Imagen;
 
-        internal override string Describir() => Imagen != null ? "image " + Imagen.Width + "x" + Imagen.Height : Dibujo?.Nombre;
+        internal override string Describir() => Imagen != null ? "image " + Imagen.Width + "x" + Imagen.Height : null;
     }
 
     public class LinearLayout : ViewGroup
