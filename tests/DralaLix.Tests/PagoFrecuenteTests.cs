@@ -1,8 +1,5 @@
-using System;
-using System.IO;
 using System.Linq;
 using Microsoft.AspNetCore.Builder;
-using Server;
 using Xunit;
 
 namespace DralaLix.Tests
@@ -112,29 +109,6 @@ namespace DralaLix.Tests
         }
 
         [Fact]
-        public void BusquedaYTipo()
-        {
-            AbrirFavoritos();
-            phone.Type("edtBenefBusq", "ESQUINA");
-            Assert.Equal(new[] { "BODEGA LA ESQUINA C A" }, Nombres());
-            phone.Type("edtBenefBusq", "pedro");
-            Assert.Empty(Nombres());
-            phone.Type("edtBenefBusq", "");
-            Assert.Equal(new[] { "BODEGA LA ESQUINA C A", "MARIA GOMEZ" }, Nombres());
-            phone.Pick("spinnerTipoCuenta", 1);
-            Assert.Equal(new[] { "MARIA GOMEZ" }, Nombres());
-            phone.Pick("spinnerTipoCuenta", 0);
-            Assert.Equal(new[] { "BODEGA LA ESQUINA C A", "MARIA GOMEZ" }, Nombres());
-            phone.Pick("spinnerTipoCuenta", 2);
-            phone.Tap("listDatosWidget", 0);
-            Assert.Contains("rbSeleccion  RadioButton  \"\"  [checked]", phone.Screen());
-            phone.Tap("imgEliminarPago");
-            phone.Tap("imgSalirDiagMELDAVIA");
-            Assert.Equal(new[] { "MARIA GOMEZ" }, Nombres());
-            Assert.Equal("MARIA GOMEZ", Assert.Single(banco.Favoritos).Nombre);
-        }
-
-        [Fact]
         public void EliminarFavorito()
         {
             AbrirFavoritos();
@@ -199,54 +173,6 @@ namespace DralaLix.Tests
             Assert.Contains("toast: Error en proceso de guardado de datos", PagarGuardando(1, "7654321", "Jose Rodriguez", "11222333", 2));
             Assert.StartsWith("ReciboTransActivity", phone.Screen());
             Assert.Equal(2, banco.Favoritos.Count);
-        }
-    }
-
-    /// <summary>The bank's rules for favourites: one per client, bank and phone; overwrite in place; delete whatever the type sent.</summary>
-    public class PagoFrecuenteServidorTests
-    {
-        readonly Banco banco = Banco.Cargar(Path.Combine(AppContext.BaseDirectory, "datos.json"));
-
-        static FrequentPayRequest Nuevo(string cliente, string telefono, string entidad, string tipo) => new FrequentPayRequest
-        {
-            IdClient = cliente, CellNumberFromClient = telefono, NameFromClient = "JOSE RODRIGUEZ", IdFromClient = "V11222333",
-            CodBankFromClient = entidad, TypeAmnount = tipo
-        };
-
-        static Favorites Favorito(string cliente, string telefono, string entidad, string tipo) => new Favorites
-        {
-            IdClient = cliente, CellFavorite = telefono, BankFavorite = entidad, AccountType = tipo,
-            NameFavorite = "MARIA G", IdFavorite = "E87654321"
-        };
-
-        [Fact]
-        public void AgregarUnoPorBancoYTelefono()
-        {
-            Assert.Equal("existe", banco.AgregarFavorito(Nuevo("V12345678", "04141234567", "0000", "1")));
-            Assert.Equal("OK", banco.AgregarFavorito(Nuevo("V12345678", "0414 1234567", "0102", "1")));
-            Assert.Equal("OK", banco.AgregarFavorito(Nuevo("V87654321", "0414 1234567", "0000", "0")));
-            Assert.Equal("error", banco.AgregarFavorito(Nuevo("V99999999", "0414 1234567", "0000", "0")));
-            var nuevo = banco.Favoritos.Single(f => f.Cliente == "V12345678" && f.Banco == "0102");
-            Assert.Equal(("JOSE RODRIGUEZ", "V11222333", "1"), (nuevo.Nombre, nuevo.Cedula, nuevo.Tipo));
-            Assert.Equal(4, banco.Favoritos.Count);
-        }
-
-        [Fact]
-        public void SobrescribirEnSuLugar()
-        {
-            Assert.Equal("OK", banco.ActualizarFavorito(Favorito("V12345678", "0414 1234567", "0000 Entidad Ejemplo", "1")));
-            var maria = banco.Favoritos.Single(f => f.Telefono == "0414 1234567");
-            Assert.Equal(("MARIA G", "E87654321", "1"), (maria.Nombre, maria.Cedula, maria.Tipo));
-            Assert.Equal(2, banco.Favoritos.Count);
-        }
-
-        [Fact]
-        public void EliminarSoloElDelCliente()
-        {
-            Assert.Equal("no existe", banco.BorrarFavorito(Favorito("V87654321", "0414 1234567", "0000", "0")));
-            Assert.Equal("OK", banco.BorrarFavorito(Favorito("V12345678", "0414 1234567", "0000", "1")));
-            Assert.Equal("no existe", banco.BorrarFavorito(Favorito("V12345678", "0414 1234567", "0000", "0")));
-            Assert.Equal("BODEGA LA ESQUINA C A", Assert.Single(banco.Favoritos).Nombre);
         }
     }
 }

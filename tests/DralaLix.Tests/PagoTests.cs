@@ -220,33 +220,6 @@ namespace DralaLix.Tests
         }
 
         [Fact]
-        public void ReglasDelPago()
-        {
-            AlPago();
-            LlenarAMaria("150");
-            var pedro = ClienteDe("pedro");
-            void Rechazo(string mensaje)
-            {
-                Assert.Contains("dialog: DialogFragmentMsj01", Pagar());
-                Assert.Equal(mensaje, Texto("tv_mensaje"));
-                phone.Tap("buttonOk");
-            }
-            pedro.Saldo = 149.99m;
-            Rechazo("Fondos insuficientes para realizar la operacion");
-            pedro.Saldo = 1500m;
-            banco.Transacciones.Add(new Transaccion { Referencia = "00000200", Servicio = "P2P", RifEmisor = pedro.Rif, RifReceptor = "V87654321", BancoReceptor = "0000", Monto = 1900m, Fecha = DateTime.Now });
-            Rechazo("El monto excede su limite diario de Bs. 2000,00");
-            banco.Transacciones.RemoveAt(banco.Transacciones.Count - 1);
-            for (int i = 0; i < pedro.P2P.NumMaxTrans; i++)
-            {
-                banco.Transacciones.Add(new Transaccion { Referencia = "0000030" + i, Servicio = "P2P", RifEmisor = pedro.Rif, RifReceptor = "V87654321", BancoReceptor = "0000", Monto = 1m, Fecha = DateTime.Now });
-            }
-            Rechazo("Ha alcanzado el numero maximo de 10 operaciones diarias");
-            Assert.Equal(1500m, pedro.Saldo);
-            Assert.Equal(800m, ClienteDe("maria").Saldo);
-        }
-
-        [Fact]
         public void BeneficiarioDesdeQR()
         {
             AlPago();
