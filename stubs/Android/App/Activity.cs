@@ -27,6 +27,8 @@ namespace Android.App
         internal View Contenido;
         internal readonly List<Dialog> Dialogos = new List<Dialog>();
         internal bool Reanudada;
+        // Android saves the state of an activity that leaves the front; fragment commits then throw until it resumes.
+        internal bool EstadoGuardado;
         internal bool SinHistoria;
         bool destruida;
 
@@ -101,6 +103,7 @@ namespace Android.App
                 return;
             }
             Reanudada = true;
+            EstadoGuardado = false;
             OnResume();
         }
 
@@ -111,6 +114,7 @@ namespace Android.App
                 return;
             }
             Reanudada = false;
+            EstadoGuardado = true;
             OnPause();
         }
 

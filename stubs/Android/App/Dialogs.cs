@@ -184,7 +184,11 @@ namespace Android.App
         {
             dialogo?.Dismiss();
             base.Quitar();
+            OnDismiss(dialogo);
         }
+
+        /// <summary>Called once the fragment's dialog is closed, whether by Dismiss, Back or a removal.</summary>
+        public virtual void OnDismiss(IDialogInterface dialog) { }
 
         public virtual void Dismiss()
         {
@@ -264,6 +268,15 @@ namespace Android.App
 
         /// <summary>Commits on the UI thread, as Android runs pending transactions there.</summary>
         public int Commit()
+        {
+            if (manager.actividad.EstadoGuardado)
+            {
+                throw new Java.Lang.IllegalStateException("Can not perform this action after onSaveInstanceState");
+            }
+            return CommitAllowingStateLoss();
+        }
+
+        public int CommitAllowingStateLoss()
         {
             manager.actividad.Proceso.Post(Ejecutar);
             return 0;

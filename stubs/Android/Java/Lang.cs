@@ -79,4 +79,9 @@ namespace Java.Lang
         public RuntimeException() { }
         public RuntimeException(string message) : base(message) { }
     }
+
+    public class IllegalStateException : RuntimeException
+    {
+        public IllegalStateException(string message) : base(message) { }
+    }
 }
