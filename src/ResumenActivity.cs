@@ -220,19 +220,19 @@ namespace DralaLix.Droid
             }
 
             String strUltDigitCta;
-            if (globalVar.nroCuentaAfili != null || globalVar.nroCuentaAfili != "")
+            if (globalVar.nroCuentaAfili != null && globalVar.nroCuentaAfili != "")
             {
                 strUltDigitCta = globalVar.nroCuentaAfili;
                 // Shows only the last four characters of the account. An account string shorter
-                // than four characters throws an ArgumentOutOfRangeException here. For example,
+                // than four characters is shown whole. For example,
                 // "01020000001234567890" gives "...7890".
-                strUltDigitCta = strUltDigitCta.Substring(strUltDigitCta.Length - 4);
+                strUltDigitCta = strUltDigitCta.Substring(Math.Max(0, strUltDigitCta.Length - 4));
                 tvNroCtaAfili.Text = strVal + strUltDigitCta;
             }
             else
             {
                 strUltDigitCta = globalVar.varINibsCtaCliente;
-                strUltDigitCta = strUltDigitCta.Substring(strUltDigitCta.Length - 4);
+                strUltDigitCta = strUltDigitCta.Substring(Math.Max(0, strUltDigitCta.Length - 4));
                 tvNroCtaAfili.Text = strUltDigitCta;
             }
 
@@ -966,17 +966,21 @@ namespace DralaLix.Droid
             // Any dialog tagged "dialog" is removed first, so only one such dialog is shown at a
             // time. The same pattern appears in CustomMessage, OnBackPressed and the sign-out
             // button.
-            FragmentTransaction fragmentTx = FragmentManager.BeginTransaction();
-            Fragment prev = FragmentManager.FindFragmentByTag("dialog");
-            if (prev != null)
+            RunOnUiThread(() =>
             {
-                fragmentTx.Remove(prev);
-            }
-            fragmentTx.AddToBackStack(null);
+                FragmentTransaction fragmentTx = FragmentManager.BeginTransaction();
+                Fragment prev = FragmentManager.FindFragmentByTag("dialog");
+                if (prev != null)
+                {
+                    fragmentTx.Remove(prev);
+                }
+                fragmentTx.AddToBackStack(null);
 
-            DialogFragment1 alert = DialogFragment1.NewInstance(null);
+                DialogFragment1 alert = DialogFragment1.NewInstance(null);
 
-            alert.Show(fragmentTx, "dialog");
+                fragmentTx.Add(alert, "dialog");
+                fragmentTx.CommitAllowingStateLoss();
+            });
             tmInactividad.Start();
         }
 
@@ -1009,7 +1013,7 @@ namespace DralaLix.Droid
         protected void tmReconectando_Elapsed(Object sender, ElapsedEventArgs e)
         {
             tmReconectando.Stop();
-            _progressReconectando.Hide();
+            RunOnUiThread(() => _progressReconectando.Hide());
         }
 
         /// <summary>
@@ -1047,8 +1051,11 @@ namespace DralaLix.Droid
         protected void tmTimerGetFavoritos_Elapsed(Object sender, ElapsedEventArgs e)
         {
             tmTimerGetFavoritos.Stop();
-            listaFavoritos();
-            _progressGetFavoritos.Hide();
+            RunOnUiThread(() =>
+            {
+                listaFavoritos();
+                _progressGetFavoritos.Hide();
+            });
         }
 
         /// <summary>

@@ -18,6 +18,10 @@ namespace DralaLix.Tests
             Assert.Equal("Cuenta Corriente", Texto("tvTipoCta"));
             Assert.StartsWith("Último acceso: 01/12/2026", Texto("tvUltimoAcceso"));
             Assert.True(SesionAbierta("pedro"));
+            phone.Home();
+            phone.Wait(181);
+            phone.Return();
+            Assert.StartsWith("DialogFragment1 over ResumenActivity", phone.Screen());
         }
 
         [Theory]
