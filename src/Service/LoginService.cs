@@ -44,7 +44,7 @@ namespace DralaLix.Droid.Service
                 string json = JsonSerializer.Serialize<fromIBSLoginP2P>(itemSend, serializerOptions);
 
                 StringContent content = new StringContent(json, Encoding.UTF8, "application/json");
-                HttpResponseMessage response = await client.GetAsync(uri);
+                HttpResponseMessage response = await client.PostAsync(uri, content);
 
                 if (response.IsSuccessStatusCode)
                 {
