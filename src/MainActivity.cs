@@ -27,8 +27,8 @@ namespace DralaLix.Droid
             
             SetContentView(Resource.Layout.activity_main);
             // Ruta de los pdf
-            globalVar.pdfInformacion = "http://203.0.113.10:40167/ServiceRestP2P/informacion_datos01.pdf";
-            globalVar.pdfTerminos = "http://203.0.113.10:40167/ServiceRestP2P/terminos_condiciones_1.pdf";
+            globalVar.pdfInformacion = "https://203.0.113.10:40167/ServiceRestP2P/informacion_datos01.pdf";
+            globalVar.pdfTerminos = "https://203.0.113.10:40167/ServiceRestP2P/terminos_condiciones_1.pdf";
             // URL base de los servicios
             globalVar.urlAPI = "https://api.p2p-service.example:40167/ServiceAPIp2p/api/";               
             string servidor = System.Environment.GetEnvironmentVariable("P2P_SERVIDOR");
