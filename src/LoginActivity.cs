@@ -652,8 +652,8 @@ namespace DralaLix.Droid
                      
                     else if (jsonResult.ibsCodResp == "ISO0014"  || jsonResult.ibsCodResp == "P2P0030")
                     {
-                        // Session-close branch for these two codes. The close request here is
-                        // built without HashSession, unlike CerrarSesionAccinAsync.
+                        // Session-close branch for these two codes. The close request carries
+                        // HashSession, as in CerrarSesionAccinAsync.
                         await updateTermWithAsyncTaskAsync(jsonResult.homeBankRif, "0");
                         string newStrMsjUTF8 = instanceResetUTF8.formatUTF8(jsonResult.ibsMsjCliente);
                         string newStrISO88591 = instanceISO88591.formatISO88591(jsonResult.ibsMsjCliente);
@@ -669,6 +669,7 @@ namespace DralaLix.Droid
                             StatusSessionRequest statusSession = new StatusSessionRequest();
                             statusSession.IdStatusSession = createUUID.GetRandomNumber(1, 21474836);
                             statusSession.UUIDref = createUUID.BuildUUID();
+                            statusSession.HashSession = globalVar.hashIdLogin;
                             bool url = await srvInstance.CerrarSesionAPI(statusSession);
                         }
                         catch (System.Exception ex)
@@ -743,7 +744,7 @@ namespace DralaLix.Droid
                         }
 
                     }
-                    else if (jsonResult.ibsMsjCliente != ""  || jsonResult.ibsMsjCliente != null)
+                    else if (jsonResult.ibsMsjCliente != ""  && jsonResult.ibsMsjCliente != null)
                     {
                         string newStrMsjUTF8 = instanceResetUTF8.formatUTF8(jsonResult.ibsMsjCliente);
                         string newStrISO88591 = instanceISO88591.formatISO88591(jsonResult.ibsMsjCliente);

@@ -38,7 +38,7 @@ namespace DralaLix.Droid
         {
             base.OnPostExecute(result);
             ((LoginActivity)_context).resultLoginAsync(Convert.ToString(result));
-            this._progressDialog.Hide();
+            this._progressDialog.Dismiss();
 
         }
 

@@ -25,7 +25,7 @@ namespace DralaLix.Droid.Class
         protected override void OnPreExecute()
         {
             base.OnPreExecute();
-            // Blocks the screen until OnPostExecute hides it.
+            // Blocks the screen until OnPostExecute dismisses it.
             _progressDialog = ProgressDialog.Show(_context, "", "Cargando información...");
         }
 
@@ -41,7 +41,7 @@ namespace DralaLix.Droid.Class
         {
             base.OnPostExecute(result);
             ((LoginActivity)_context).resultInfoMensaje(Convert.ToString(result));
-            _progressDialog.Hide();
+            _progressDialog.Dismiss();
 
         }
     }
