@@ -18,9 +18,9 @@ namespace DralaLix.Droid
             DateTime date = DateTime.Now;
             DateTime dateFF = new DateTime(date.Year, date.Month, 1);
 
-            // Format then strip the slashes to get eight digits, e.g. 1 March 2024 becomes
-            // 20240301.
-            string firstDayMonth = dateFF.ToString("yyyy/MM/dd");
+            // Format with the invariant culture, whose separator is '/', then strip the slashes to
+            // get eight digits, e.g. 1 March 2024 becomes 20240301.
+            string firstDayMonth = dateFF.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture);
 
             firstLastDay = firstDayMonth.Replace("/","");
             return firstLastDay;
@@ -36,7 +36,7 @@ namespace DralaLix.Droid
             // day, so leap years and 30/31-day months need no table, e.g. February 2024 gives
             // 20240229.
             DateTime lastDate = dateFF.AddMonths(1).AddDays(-1);
-            string lastDayMonth = lastDate.ToString("yyyy/MM/dd");
+            string lastDayMonth = lastDate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture);
 
             firstLastDay = lastDayMonth.Replace("/", "");
             return firstLastDay;

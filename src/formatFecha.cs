@@ -40,8 +40,9 @@ namespace DralaLix.Droid
 
         /// <summary>
         /// For day-first input such as "25/12/2023 10:30". Day and month are swapped before
-        /// parsing, giving "12/25/2023 10:30", so the text is read month-first. Input with fewer
-        /// than three '/' parts throws inside the try and falls back to the current time.
+        /// parsing, giving "12/25/2023 10:30", which the invariant culture reads month-first.
+        /// Input with fewer than three '/' parts throws inside the try and falls back to the
+        /// current time.
         /// </summary>
         public string fomatFechaVisita01(string strFechaIN)
         {
@@ -59,7 +60,7 @@ namespace DralaLix.Droid
                 string year = array1[2];
                 strNewFecha = mes + caracter + dia + caracter + year;
 
-                DateTime fecConvertida = Convert.ToDateTime(strNewFecha);
+                DateTime fecConvertida = Convert.ToDateTime(strNewFecha, CultureInfo.InvariantCulture);
                 strFechaStandar = String.Format("{0:dd/MM/yyyy - hh:mm tt}", fecConvertida);
             }
             catch (Exception ex)
@@ -528,10 +529,10 @@ namespace DralaLix.Droid
             DateTimeOffset now = DateTimeOffset.Now;
             System.Globalization.CultureInfo culture = new System.Globalization.CultureInfo("es-ES");
 
-            // Month names come from the current culture, because ToString gets no culture
-            // argument. In a custom format the '/' is replaced by the culture's date separator.
+            // Month names come from the Spanish culture, whatever the device's culture, and its
+            // date separator is the '/' of the format.
             // AddMonths crosses year boundaries, so January steps back to the previous December.
-            var arrayMeses = Enumerable.Range(0, 5).Select(i => now.AddMonths(-i).ToString("MMMM/yyyy"));
+            var arrayMeses = Enumerable.Range(0, 5).Select(i => now.AddMonths(-i).ToString("MMMM/yyyy", culture));
 
             ArrayList arrayMesesList = new ArrayList(arrayMeses.ToArray());
             ArrayList newArrayMeses = new ArrayList();
@@ -548,8 +549,7 @@ namespace DralaLix.Droid
 
             foreach (string stra in newArrayMeses)
             {
-                // queryConsulta splits on a space. If the culture's date separator is not '/',
-                // this replace leaves the text unchanged and the split will not find the year.
+                // queryConsulta splits on a space.
                 string strBis = stra.Replace('/', ' ');
                 arrConsulta.Add(strBis);
             }
