@@ -80,8 +80,8 @@ namespace DralaLix.Droid
             catch (Exception ex)
             {
                 string errorComunica = ex.Message;
-                // On failure the exception message is returned instead of JSON.
-                jsonRespFinal = errorComunica;
+                // On failure the fixed text "error de comunicacion" is returned instead of JSON.
+                jsonRespFinal = "error de comunicacion";
             }
             return jsonRespFinal;
         }
@@ -121,7 +121,7 @@ namespace DralaLix.Droid
             catch (Exception ex)
             {
                 string errorComunica = ex.Message;
-                jsonRespFinal = errorComunica;
+                jsonRespFinal = "error de comunicacion";
             }
             return jsonRespFinal;
         }

@@ -41,8 +41,8 @@ namespace DralaLix.Droid.Class
         {
             base.OnPostExecute(result);
             ((ConsultaActivity)_context).resultListaConsultaRif(Convert.ToString(result));
-            // Hidden only after the activity has handled the result.
-            _progressDialog.Hide();
+            // Dismissed only after the activity has handled the result.
+            _progressDialog.Dismiss();
 
         }
     }
