@@ -153,6 +153,12 @@ namespace DralaLix.Droid
             adapterTipo.SetDropDownViewResource(Resource.Layout.support_simple_spinner_dropdown_item);
             spTipoCons.Adapter = adapterTipo;
 
+            // Each touch on the filters or the list restarts the inactivity count.
+            spPeriodosBusq.SetOnTouchListener(this);
+            spTransTipoCons.SetOnTouchListener(this);
+            spTipoCons.SetOnTouchListener(this);
+            listaDatos.SetOnTouchListener(this);
+
             imvPago.Click += delegate
             {
                 Intent intResumen = new Intent();
@@ -738,9 +744,9 @@ namespace DralaLix.Droid
                 if (!v.HasFocus)
                 {
                     v.RequestFocus();
-                    tmInactividad.Stop();
-                    tmInactividad.Start();
                 }
+                tmInactividad.Stop();
+                tmInactividad.Start();
                
             }
 
@@ -762,18 +768,22 @@ namespace DralaLix.Droid
                 tmTimerBackground.Start();
             }
 
-            FragmentTransaction ft = FragmentManager.BeginTransaction();
-            Android.App.Fragment prev = FragmentManager.FindFragmentByTag("dialog");
-            if (prev != null)
+            RunOnUiThread(() =>
             {
-                ft.Remove(prev);
-            }
+                FragmentTransaction ft = FragmentManager.BeginTransaction();
+                Android.App.Fragment prev = FragmentManager.FindFragmentByTag("dialog");
+                if (prev != null)
+                {
+                    ft.Remove(prev);
+                }
 
-            ft.AddToBackStack(null);
+                ft.AddToBackStack(null);
 
-            // Create and show the dialog.
-            DialogFragment1 newFragment = DialogFragment1.NewInstance(null);
-            newFragment.Show(ft, "dialog");
+                // Create and show the dialog. The screen may be paused, so the state loss is allowed.
+                DialogFragment1 newFragment = DialogFragment1.NewInstance(null);
+                ft.Add(newFragment, "dialog");
+                ft.CommitAllowingStateLoss();
+            });
 
             tmInactividad.Start();
            

@@ -116,6 +116,19 @@ namespace DralaLix.Tests
             Assert.True(SesionAbierta("pedro"));
         }
 
+        [Fact]
+        public void InactividadConToquesYEnSegundoPlano()
+        {
+            AlHistorial();
+            phone.Wait(91);
+            phone.Pick("spTransTipoCons", 1);
+            Assert.DoesNotContain("dialog: DialogFragment1", phone.Wait(91));
+            phone.Home();
+            Assert.Contains("dialog: DialogFragment1", phone.Wait(95));
+            phone.Return();
+            Assert.StartsWith("DialogFragment1 over ConsultaActivity", phone.Screen());
+        }
+
         void AlHistorial()
         {
             AlLogin();
