@@ -834,21 +834,21 @@ namespace DralaLix.Droid
                     //Obtengo Cedula de la persona em caso de que tenga la cedula de +1.000.000.000
                     try
                     {
-                        // Tries 8 digits after the letter, then 7, then 9. Substring throws when
+                        // Tries 9 digits after the letter, then 8, then 7. Substring throws when
                         // the text is too short, which moves on to the next length.
-                        etCedDest.Text = strTipoCedulaSub.Substring(1, 8);
+                        etCedDest.Text = strTipoCedulaSub.Substring(1, 9);
                     }
                     catch (System.Exception exStr)
                     {
                         string exMsgStr = exStr.Message;
                         try
                         {
-                            etCedDest.Text = strTipoCedulaSub.Substring(1, 7);
+                            etCedDest.Text = strTipoCedulaSub.Substring(1, 8);
                         }
                         catch (System.Exception exStr2)
                         {
                             string exMsgStr2 = exStr2.Message;
-                            etCedDest.Text = strTipoCedulaSub.Substring(1, 9);
+                            etCedDest.Text = strTipoCedulaSub.Substring(1, 7);
                         }
                     }
 
@@ -949,6 +949,23 @@ namespace DralaLix.Droid
             }
         }
 
+        protected override void OnDestroy()
+        {
+            tmInactividad.Stop();
+            tmInactividad.Dispose();
+            tmRunReciboActivity.Stop();
+            tmRunReciboActivity.Dispose();
+            tmReconectando.Stop();
+            tmReconectando.Dispose();
+            tmEstadoOper.Stop();
+            tmEstadoOper.Dispose();
+            tmTimerBackground.Stop();
+            tmTimerBackground.Dispose();
+            tmOTPscreen.Stop();
+            tmOTPscreen.Dispose();
+            base.OnDestroy();
+        }
+
 
         /// <summary>
         /// Runs every second while the confirmation dialog is open and acts only on states 2 and 3.
@@ -971,24 +988,27 @@ namespace DralaLix.Droid
                 tmOTPscreen.Start();
 
                 // Instantiate the dialog and display it.
-                var trans = FragmentManager.BeginTransaction();
-
-                var prev = FragmentManager.FindFragmentByTag("dialog");
-                if (prev != null)
+                RunOnUiThread(() =>
                 {
-                    trans.Remove(prev);
-                }
-                trans.AddToBackStack(null);
-                var dialogOTP = FragmentOTP.NewInstance(null);
-                dialogOTP.Show(trans, "dialog");
-                imvContinuar.Enabled = true;
+                    var trans = FragmentManager.BeginTransaction();
+
+                    var prev = FragmentManager.FindFragmentByTag("dialog");
+                    if (prev != null)
+                    {
+                        trans.Remove(prev);
+                    }
+                    trans.AddToBackStack(null);
+                    var dialogOTP = FragmentOTP.NewInstance(null);
+                    dialogOTP.Show(trans, "dialog");
+                    imvContinuar.Enabled = true;
+                });
             }
             else if (globalVar.estadoOperacion == 3)
             {
 
                 //Detiendo timer
                 tmEstadoOper.Stop();
-                imvContinuar.Enabled = true;
+                RunOnUiThread(() => imvContinuar.Enabled = true);
             }
         }
         private void StopUIThreadExecution()
@@ -1159,9 +1179,6 @@ namespace DralaLix.Droid
             try
             {
                 string valorResult = value;
-                // The list response is parsed only to check that it is valid JSON, then stored as
-                // text. On a parse error rafagaFavoritos becomes empty.
-                object resultValue = JsonConvert.DeserializeObject(valorResult);
 
                 // Releases tmRunReciboActivity, which then stops itself and routes the stored
                 // payment response to the receipt or rejection screen. While DialogFragmentExisteFre
@@ -1170,8 +1187,10 @@ namespace DralaLix.Droid
                 tmRunReciboActivity.Start();
 
 
-                // Runs after the receipt timer is released. A parse exception above skips both the
-                // flag and the timer start.
+                // The list response is parsed only to check that it is valid JSON, then stored as
+                // text. On a parse error rafagaFavoritos becomes empty. This runs after the receipt
+                // timer is released, so a failed list does not hold back the payment result.
+                object resultValue = JsonConvert.DeserializeObject(valorResult);
                 globalVar.rafagaFavoritos = resultValue.ToString();
             }
             catch (System.Exception exGoo)
@@ -1411,6 +1430,7 @@ namespace DralaLix.Droid
                         catch (System.Exception exA)
                         {
                             var exMsg = exA.Message;
+                            Toast.MakeText(this, instanceCodErrorApp.msjErroApp("MPS0011"), ToastLength.Long).Show();
                         }
                     }
                     else
@@ -1524,16 +1544,20 @@ namespace DralaLix.Droid
                 tmTimerBackground.Start();
             }
 
-            var trans = FragmentManager.BeginTransaction();
-
-            var prev = FragmentManager.FindFragmentByTag("dialog");
-            if (prev != null)
+            RunOnUiThread(() =>
             {
-                trans.Remove(prev);
-            }
-            trans.AddToBackStack(null);
-            var dialog = DialogFragment1.NewInstance(null);
-            dialog.Show(trans, "dialog");
+                var trans = FragmentManager.BeginTransaction();
+
+                var prev = FragmentManager.FindFragmentByTag("dialog");
+                if (prev != null)
+                {
+                    trans.Remove(prev);
+                }
+                trans.AddToBackStack(null);
+                var dialog = DialogFragment1.NewInstance(null);
+                trans.Add(dialog, "dialog");
+                trans.CommitAllowingStateLoss();
+            });
             // Restarted after showing the dialog, so the inactivity dialog repeats every 3 minutes
             // while idle.
             tmInactividad.Start();
@@ -1619,7 +1643,7 @@ namespace DralaLix.Droid
                             var msgErrorApp = "MPS0011";
                             var msgResult = instanceCodErrorApp.msjErroApp(msgErrorApp);
                             //Look at me, now I'm a Toast (Me)
-                            Toast.MakeText(this, msgResult, ToastLength.Long).Show();
+                            RunOnUiThread(() => Toast.MakeText(this, msgResult, ToastLength.Long).Show());
                         }
                         else
                         {
@@ -1716,11 +1740,12 @@ namespace DralaLix.Droid
                     catch (System.Exception exA)
                     {
                         var exMsg = exA.Message;
+                        RunOnUiThread(() => Toast.MakeText(this, instanceCodErrorApp.msjErroApp("MPS0011"), ToastLength.Long).Show());
                     }
                 }
                 else
                 {
-                    Toast.MakeText(this, "Error en proceso de pago, por favor intente mas tarde", ToastLength.Long).Show();
+                    RunOnUiThread(() => Toast.MakeText(this, "Error en proceso de pago, por favor intente mas tarde", ToastLength.Long).Show());
                 }
             }
         }
@@ -1732,7 +1757,7 @@ namespace DralaLix.Droid
             tmReconectando.Stop();
             // Closes the dialog shown by the last "Reconectando" tap. Each tap replaces the stored
             // reference.
-            _progressReconectando.Hide();
+            RunOnUiThread(() => _progressReconectando.Hide());
         }
     }
 }

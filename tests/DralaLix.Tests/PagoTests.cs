@@ -16,6 +16,10 @@ namespace DralaLix.Tests
         // Set by a test to drop the line to the bank while the payment is sent.
         bool lineaCaida;
 
+        // Set by a test: the route answered with a text in place of the bank's JSON; a slow payment reply.
+        (string ruta, string texto) respuesta;
+        bool pagoLento;
+
         public PagoTests() : base(iniciarServidor: false)
         {
             servidor.Use(async (HttpContext contexto, Func<System.Threading.Tasks.Task> siguiente) =>
@@ -24,6 +28,15 @@ namespace DralaLix.Tests
                 {
                     contexto.Abort();
                     return;
+                }
+                if (respuesta.ruta != null && contexto.Request.Path.Value.Contains(respuesta.ruta))
+                {
+                    await contexto.Response.WriteAsync(respuesta.texto);
+                    return;
+                }
+                if (pagoLento && contexto.Request.Path.Value.Contains("PayWithData"))
+                {
+                    await System.Threading.Tasks.Task.Delay(1500);
                 }
                 await siguiente();
             });
@@ -104,6 +117,14 @@ namespace DralaLix.Tests
             Assert.Equal(("P2P", "V12345678", "V87654321", 150.50m), (t.Servicio, t.RifEmisor, t.RifReceptor, t.Monto));
             phone.Tap("imvPago");
             Assert.Equal("Bs. 1.349,50", Texto("tvMontoDisp"));
+            phone.Tap("imvPagoNuevo");
+            LlenarAMaria("10");
+            phone.Check("checkAddFavoritos");
+            banco.Favoritos.Clear();
+            respuesta = ("GetListFrequentPay", "Internal Server Error");
+            Pagar();
+            phone.Wait(2);
+            Assert.StartsWith("ReciboTransActivity", phone.Screen());
         }
 
         [Fact]
@@ -205,6 +226,9 @@ namespace DralaLix.Tests
             lineaCaida = true;
             Assert.Contains("toast: Esta transacción presento problemas en su ejecución, por favor intente más tarde.", Pagar());
             lineaCaida = false;
+            respuesta = ("PayWithData", "Internal Server Error");
+            Assert.Contains("toast: No se obtuvo una respuesta válida, intente nuevamente más tarde", Pagar());
+            respuesta = default;
             Assert.Contains("dialog: DialogFragmentMsj01", Pagar());
             Assert.Equal("El monto excede su limite por operacion de Bs. 500,00", Texto("tv_mensaje"));
             phone.Tap("buttonOk");
@@ -232,6 +256,9 @@ namespace DralaLix.Tests
             Assert.Equal("1234567", Texto("etTlfDest"));
             Assert.Equal("MARIA GOMEZ", Texto("etBenef"));
             Assert.Equal("87654321", Texto("etCedRifDest"));
+            phone.Tap("btn_qr");
+            phone.Scan("584141234567-MARIA GOMEZ-V123456789-0000 Entidad Ejemplo");
+            Assert.Equal("123456789", Texto("etCedRifDest"));
             phone.Tap("btn_qr");
             Assert.Contains("toast: Código QR inválido, por favor verifique.", phone.Scan("MARIA GOMEZ"));
         }
@@ -300,6 +327,31 @@ namespace DralaLix.Tests
             Assert.Contains("ended", phone.Tap("imgSalirDiagMELDAVIA"));
             Assert.Equal("home screen", phone.Screen());
             Assert.False(SesionAbierta("pedro"));
+        }
+
+        [Fact]
+        public void PagoAbandonadoNoSeEnvia()
+        {
+            AlPago();
+            LlenarAMaria("20");
+            PedirCodigo();
+            Assert.Contains("screen: ResumenActivity", phone.Tap("imvResumen"));
+            phone.Tap("imvPagoNuevo");
+            LlenarAMaria("30");
+            pagoLento = true;
+            Pagar();
+            phone.Wait(3);
+            Assert.Equal(1470m, ClienteDe("pedro").Saldo);
+        }
+
+        [Fact]
+        public void InactividadEnElPago()
+        {
+            AlPago();
+            phone.Home();
+            phone.Wait(181);
+            phone.Return();
+            Assert.StartsWith("DialogFragment1 over PagoActivity", phone.Screen());
         }
 
         [Fact]
