@@ -15,41 +15,40 @@ namespace DralaLix.Droid.Class
             var value = 0;
             var scale = 0;
 
-            // Enumerable.Range takes a start and a count, not an end, so Range(420, 450) covers
-            // 420 to 869 and these spans overlap.
+            // Enumerable.Range takes a start and a count, not an end, so Range(420, 31) covers
+            // 420 to 450.
             if (Enumerable.Range(1, 320).Contains(widthScreen))
             {
                 scale = 1;
             }
-            if (Enumerable.Range(420, 450).Contains(widthScreen))
+            if (Enumerable.Range(420, 31).Contains(widthScreen))
             {
                 scale = 2;
             }
-            // Later checks overwrite earlier ones, so order decides the result: width 430 matches
-            // both Range(420, 450) and Range(411, 419) and ends as scale 4.
-            if (Enumerable.Range(340, 380).Contains(widthScreen))
+            // Later checks overwrite earlier ones, so order decides the result where bands overlap.
+            if (Enumerable.Range(340, 41).Contains(widthScreen))
             {
                 scale = 3;
             }
-            if (Enumerable.Range(411, 419).Contains(widthScreen))
+            if (Enumerable.Range(411, 9).Contains(widthScreen))
             {
                 scale = 4;
             }
 
             // Height checks run after width and override it whenever any of them matches.
-            if (Enumerable.Range(400, 533).Contains(heightScreen))
+            if (Enumerable.Range(400, 134).Contains(heightScreen))
             {
                 scale = 1;
             }
-            if (Enumerable.Range(690, 730).Contains(heightScreen))
+            if (Enumerable.Range(690, 41).Contains(heightScreen))
             {
                 scale = 2;
             }
-            if (Enumerable.Range(610, 650).Contains(heightScreen))
+            if (Enumerable.Range(610, 41).Contains(heightScreen))
             {
                 scale = 3;
             }
-            if (Enumerable.Range(731, 740).Contains(heightScreen))
+            if (Enumerable.Range(731, 10).Contains(heightScreen))
             {
                 scale = 4;
             }
@@ -100,38 +99,38 @@ namespace DralaLix.Droid.Class
             {
                 scale = 1;
             }
-            if (Enumerable.Range(400, 450).Contains(widthScreen))
+            if (Enumerable.Range(400, 51).Contains(widthScreen))
             {
                 scale = 2;
             }
-            if (Enumerable.Range(400, 450).Contains(widthScreen))
+            if (Enumerable.Range(400, 51).Contains(widthScreen))
             {
                 scale = 2;
             }
-            if (Enumerable.Range(340, 380).Contains(widthScreen))
+            if (Enumerable.Range(340, 41).Contains(widthScreen))
             {
                 scale = 3;
             }
-            if (Enumerable.Range(411, 419).Contains(widthScreen))
+            if (Enumerable.Range(411, 9).Contains(widthScreen))
             {
                 scale = 4;
             }
 
-            if (Enumerable.Range(400, 533).Contains(heightScreen))
+            if (Enumerable.Range(400, 134).Contains(heightScreen))
             {
                 scale = 1;
             }
-            // Range(690, 751) spans 690 to 1440, so a later band such as 731 still wins only
-            // because it is tested after this one.
-            if (Enumerable.Range(690, 751).Contains(heightScreen))
+            // Range(690, 62) spans 690 to 751, so the 731 band inside it wins only because it is
+            // tested after this one.
+            if (Enumerable.Range(690, 62).Contains(heightScreen))
             {
                 scale = 2;
             }
-            if (Enumerable.Range(610, 650).Contains(heightScreen))
+            if (Enumerable.Range(610, 41).Contains(heightScreen))
             {
                 scale = 3;
             }
-            if (Enumerable.Range(731, 740).Contains(heightScreen))
+            if (Enumerable.Range(731, 10).Contains(heightScreen))
             {
                 scale = 4;
             }
