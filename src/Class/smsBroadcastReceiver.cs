@@ -31,12 +31,12 @@ namespace DralaLix.Droid.Class
             }
             var messages = Telephony.Sms.Intents.GetMessagesFromIntent(intent);
             StringBuilder body = new StringBuilder();
-            // The flag is overwritten on each part, so only the last message decides. The body
-            // still joins every part with a "Body: " prefix.
+            // The flag is taken from the first part, where a long message begins. The body
+            // joins every part with a "Body: " prefix.
             for (int i = 0; i < messages.Length; i++)
             {
                 body.Append(string.Format("Body: {0}", messages[i].MessageBody));
-                blEnviarMsj = messages[i].MessageBody.StartsWith("MELDAVIA informa: Su clave dinamica", StringComparison.CurrentCulture);
+                blEnviarMsj = messages[0].MessageBody.StartsWith("MELDAVIA informa: Su clave dinamica", StringComparison.CurrentCulture);
             }
 
             if (blEnviarMsj == true)
