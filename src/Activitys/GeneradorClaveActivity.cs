@@ -204,18 +204,22 @@ namespace DralaLix.Droid.Activitys
                 tmTimerBackground.Start();
             }
 
-            var ft = FragmentManager.BeginTransaction();
-            var prev = FragmentManager.FindFragmentByTag("dialog");
-            if (prev != null)
+            RunOnUiThread(() =>
             {
-                ft.Remove(prev);
-            }
+                var ft = FragmentManager.BeginTransaction();
+                var prev = FragmentManager.FindFragmentByTag("dialog");
+                if (prev != null)
+                {
+                    ft.Remove(prev);
+                }
 
-            ft.AddToBackStack(null);
+                ft.AddToBackStack(null);
 
-            // Create and show the dialog.
-            DialogFragment1 newFragment = DialogFragment1.NewInstance(null);
-            newFragment.Show(ft, "dialog");
+                // Create and show the dialog.
+                DialogFragment1 newFragment = DialogFragment1.NewInstance(null);
+                ft.Add(newFragment, "dialog");
+                ft.CommitAllowingStateLoss();
+            });
 
             tmInactividad.Start();
 
@@ -233,9 +237,9 @@ namespace DralaLix.Droid.Activitys
         protected void tmReconectando_Elapsed(object sender, ElapsedEventArgs e)
         {
             tmReconectando.Stop();
-            // The dialog is hidden from a timer thread; _progressReconectando is the dialog from
+            // The dialog is hidden on the UI thread; _progressReconectando is the dialog from
             // the most recent tap.
-            _progressReconectando.Hide();
+            RunOnUiThread(() => _progressReconectando.Hide());
         }
 
         #region Invocación de Proceso Generar Clave ASYNC
@@ -301,6 +305,18 @@ namespace DralaLix.Droid.Activitys
             globalVar.blCloseSession = false;
 
             base.OnResume();
+        }
+
+        protected override void OnDestroy()
+        {
+            tmInactividad.Stop();
+            tmInactividad.Dispose();
+            tmTimerBackground.Stop();
+            tmTimerBackground.Dispose();
+            tmReconectando.Stop();
+            tmReconectando.Dispose();
+
+            base.OnDestroy();
         }
     }
 }

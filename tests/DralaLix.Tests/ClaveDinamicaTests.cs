@@ -22,7 +22,13 @@ namespace DralaLix.Tests
             var segunda = ClaveDe("pedro");
             Assert.NotSame(primera, segunda);
             Assert.Equal(string.Join(" ", segunda.Valor.ToCharArray()), Texto("etClaveShow"));
+            phone.Home();
+            phone.Wait(181);
+            phone.Return();
+            phone.Tap("imvCerrarPopupConfirmacion");
             Assert.Contains("screen: ResumenActivity", phone.Tap("imgBackResumen"));
+            phone.Wait(31);
+            Assert.StartsWith("ResumenActivity", phone.Screen());
         }
 
         [Fact]
