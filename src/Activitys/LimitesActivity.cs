@@ -318,6 +318,15 @@ namespace DralaLix.Droid.Activitys
             this.StartActivity(testIntent);
         }
 
+        protected override void OnDestroy()
+        {
+            tmInactividad.Stop();
+            tmInactividad.Dispose();
+            tmTimerBackground.Stop();
+            tmTimerBackground.Dispose();
+            base.OnDestroy();
+        }
+
         protected void tmInactividad_Elapsed(object sender, ElapsedEventArgs e)
         {
             tmInactividad.Stop();
@@ -327,17 +336,21 @@ namespace DralaLix.Droid.Activitys
                 tmTimerBackground.Start();
             }
 
-            FragmentTransaction ft = FragmentManager.BeginTransaction();
-            Fragment prev = FragmentManager.FindFragmentByTag("dialog");
-
-            if (prev != null)
+            RunOnUiThread(() =>
             {
-                ft.Remove(prev);
-            }
+                FragmentTransaction ft = FragmentManager.BeginTransaction();
+                Fragment prev = FragmentManager.FindFragmentByTag("dialog");
 
-            ft.AddToBackStack(null);
-            DialogFragment1 alert = DialogFragment1.NewInstance(null);
-            alert.Show(ft, "dialog");
+                if (prev != null)
+                {
+                    ft.Remove(prev);
+                }
+
+                ft.AddToBackStack(null);
+                DialogFragment1 alert = DialogFragment1.NewInstance(null);
+                ft.Add(alert, "dialog");
+                ft.CommitAllowingStateLoss();
+            });
             tmInactividad.Start();
         }
 

@@ -41,7 +41,14 @@ namespace DralaLix.Tests
             phone.Tap("imgCerrarDiagMELDAVIA");
             Assert.Contains("screen: ResumenActivity", phone.Tap("imvPago"));
             phone.Tap("imvLimites");
+            phone.Home();
+            phone.Wait(181);
+            phone.Return();
+            Assert.StartsWith("DialogFragment1 over LimitesActivity", phone.Screen());
+            phone.Tap("imvCerrarPopupConfirmacion");
             Assert.Contains("screen: ResumenActivity", phone.Back());
+            phone.Wait(31);
+            Assert.StartsWith("ResumenActivity", phone.Screen());
         }
     }
 }
