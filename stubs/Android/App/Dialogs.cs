@@ -160,7 +160,7 @@ namespace Android.App
         }
 
         /// <summary>The fragment's window; it exists from the fragment's creation, as OnCreateView already uses it.</summary>
-        public Dialog Dialog => dialogo ??= new Dialog(Activity) { Titulo = GetType().Name, Cancelable = cancelable, AlCancelar = Dismiss };
+        public Dialog Dialog => dialogo ??= new Dialog(Activity) { Titulo = GetType().Name, Cancelable = cancelable, AlCancelar = () => { OnCancel(dialogo); Dismiss(); } };
 
         public int Show(FragmentTransaction transaction, string tag)
         {
@@ -189,6 +189,9 @@ namespace Android.App
 
         /// <summary>Called once the fragment's dialog is closed, whether by Dismiss, Back or a removal.</summary>
         public virtual void OnDismiss(IDialogInterface dialog) { }
+
+        /// <summary>Called when the user cancels the dialog (Back), before it is dismissed.</summary>
+        public virtual void OnCancel(IDialogInterface dialog) { }
 
         public virtual void Dismiss()
         {
