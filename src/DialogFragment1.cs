@@ -73,6 +73,16 @@ namespace DralaLix.Droid
         }
 
         /// <summary>
+        /// Back or a tap outside closes the dialog without the buttons, so the countdown is ended here.
+        /// </summary>
+        public override void OnCancel(IDialogInterface dialog)
+        {
+            tmInactividadMsj.Stop();
+            tmInactividadMsj.Dispose();
+            base.OnCancel(dialog);
+        }
+
+        /// <summary>
         /// Called from the timer thread; it does the same hand-off to LoginActivity as the login
         /// button.
         /// </summary>

@@ -92,20 +92,24 @@ namespace DralaLix.Droid.Activitys
                 tmTimerBackground.Start();
             }
 
-            var ft = FragmentManager.BeginTransaction();
-            var prev = FragmentManager.FindFragmentByTag("dialog");
-            if (prev != null)
+            RunOnUiThread(() =>
             {
-                ft.Remove(prev);
-            }
+                var ft = FragmentManager.BeginTransaction();
+                var prev = FragmentManager.FindFragmentByTag("dialog");
+                if (prev != null)
+                {
+                    ft.Remove(prev);
+                }
 
-            // Old "dialog" fragments are removed first so that only one inactivity dialog is ever
-            // shown.
-            ft.AddToBackStack(null);
+                // Old "dialog" fragments are removed first so that only one inactivity dialog is ever
+                // shown.
+                ft.AddToBackStack(null);
 
-            // Create and show the dialog.
-            DialogFragment1 newFragment = DialogFragment1.NewInstance(null);
-            newFragment.Show(ft, "dialog");
+                // Create and show the dialog.
+                DialogFragment1 newFragment = DialogFragment1.NewInstance(null);
+                ft.Add(newFragment, "dialog");
+                ft.CommitAllowingStateLoss();
+            });
 
             // The inactivity timer is restarted, so the dialog shows again every 3 minutes while
             // the user stays idle.
@@ -140,6 +144,16 @@ namespace DralaLix.Droid.Activitys
 
             base.OnResume();
 
+        }
+
+        protected override void OnDestroy()
+        {
+            tmInactividad.Stop();
+            tmInactividad.Dispose();
+            tmTimerBackground.Stop();
+            tmTimerBackground.Dispose();
+
+            base.OnDestroy();
         }
     }
 }

@@ -29,7 +29,15 @@ namespace DralaLix.Tests
             }
             var leido = new BarcodeReaderGeneric().Decode(rgb, imagen.Width, imagen.Height, RGBLuminanceSource.BitmapFormat.RGB24);
             Assert.Equal("584121234567-PEDRO PEREZ-V12345678-0000 Entidad Ejemplo", leido.Text);
+            phone.Home();
+            phone.Wait(181);
+            phone.Return();
+            Assert.StartsWith("DialogFragment1 over MiQRActivity", phone.Screen());
+            Assert.Contains("dialog closed: DialogFragment1", phone.Back());
             Assert.Contains("screen: ResumenActivity", phone.Back());
+            phone.Wait(31);
+            Assert.StartsWith("ResumenActivity", phone.Screen());
+            Assert.DoesNotContain("screen: LoginActivity", phone.Wait(150));
         }
     }
 }
