@@ -23,6 +23,7 @@ namespace DralaLix.Droid
         public IList<columnasPago> _originalColumnasPagoList;
         private Context _context;
         RadioButton selected;
+        columnasPago seleccionado;
         string getPosicion = "";
 
         public adapterPagoFre(Context context, IList<columnasPago> items)
@@ -98,7 +99,8 @@ namespace DralaLix.Droid
                 holder.tvTipoCuentaPagoFre.Visibility = ViewStates.Gone;
             }
 
-            view.Click += (a, d) =>
+            view.Click -= holder.clickSeleccion;
+            holder.clickSeleccion = (a, d) =>
             {
 
                 globalVar.telefonoPagoFre = item.telefonoPagoFre;
@@ -112,7 +114,7 @@ namespace DralaLix.Droid
                 if (selected != null)
                 {
                     selected.Checked = false;
-                    item.seleccion = false;
+                    seleccionado.seleccion = false;
                     globalVar.chekPagoFre = false;
                 }
 
@@ -121,10 +123,12 @@ namespace DralaLix.Droid
                 globalVar.chekPagoFre = true;
 
                 selected = holder.radioSeleccion;
+                seleccionado = item;
                 getPosicion = position.ToString();
 
                 return;
             };
+            view.Click += holder.clickSeleccion;
 
             if ((!holder.radioSeleccion.HasOnClickListeners))
             {
@@ -176,7 +180,7 @@ namespace DralaLix.Droid
 
             if (constraint == null)
             {
-                return results;
+                constraint = new Java.Lang.String("");
             }
 
             if (this._adapterPago._originalColumnasPagoList != null && this._adapterPago._originalColumnasPagoList.Any())
@@ -205,7 +209,7 @@ namespace DralaLix.Droid
                 this._adapterPago._items = ResultValues.ToArray<Object>().Select(a => a.ToNetObject<columnasPago>()).ToArray();
 
             this._adapterPago.NotifyDataSetChanged();
-            constraint.Dispose();
+            constraint?.Dispose();
             results.Dispose();
         }
     }

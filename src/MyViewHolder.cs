@@ -16,5 +16,7 @@ namespace DralaLix.Droid
         public TextView tvBeneficiarioPagoFre { get; set; }
         public TextView tvCedulaPagoFre { get; set; }
         public TextView tvTipoCuentaPagoFre { get; set; }
+        // The row's click handler, so a recycled row drops the one bound for its earlier item.
+        public EventHandler clickSeleccion { get; set; }
     }
 }

@@ -34,6 +34,7 @@ namespace DralaLix.Droid.Class
         public IList<columnasPago> _originalColumnasPagoList;
         private Context _context;
         private RadioButton selected;
+        private columnasPago seleccionado;
         private string getPosicion = "";
 
         public adapterPagoFreTipo( Context context,IList<columnasPago> items)
@@ -111,7 +112,8 @@ namespace DralaLix.Droid.Class
             }
             //Events
 
-            view.Click += delegate
+            view.Click -= holder.clickSeleccion;
+            holder.clickSeleccion = delegate
             {
                 // Tapping a row publishes the chosen payee through globalVar for the next screen.
                 globalVar.telefonoPagoFre = item.telefonoPagoFre;
@@ -119,12 +121,11 @@ namespace DralaLix.Droid.Class
                 globalVar.bancoPagoFre = item.bancoPagoFre;
                 globalVar.beneficiarioPagoFre = item.beneficiarioPagoFre;
                 globalVar.tipoCuentaPagoFreValue = item.tipoCuentaPagoFre;
-                 // Unchecks the previously tapped radio so that only one stays checked. The item
-                 // field cleared here belongs to the newly tapped item, not to the old one.
+                 // Unchecks the previously tapped radio and item so that only one stays checked.
                  if (selected != null)
                     {
                         selected.Checked = false;
-                        item.seleccion = false;
+                        seleccionado.seleccion = false;
                         globalVar.chekPagoFre = false;
                     }
 
@@ -133,9 +134,11 @@ namespace DralaLix.Droid.Class
                 globalVar.chekPagoFre = true;
                 // Remembered so the next tap can uncheck it.
                 selected = holder.radioSeleccion;
+                seleccionado = item;
                 getPosicion = position.ToString();
                 
                 };
+            view.Click += holder.clickSeleccion;
 
             // On a recycled view this unchecks a radio whose position is not the one last tapped,
             // so that the check does not leak onto other rows.
@@ -183,8 +186,8 @@ namespace DralaLix.Droid.Class
             if (_adapterPago._originalColumnasPagoList == null)
                 _adapterPago._originalColumnasPagoList = _adapterPago._items;
 
-            // A null constraint returns results with no values.
-            if (constraint == null) return returnObj;
+            // A null constraint clears the filter: every item matches the empty text.
+            if (constraint == null) constraint = new Java.Lang.String("");
 
             // Items with a null tipoCuentaPagoFre throw here.
             if (_adapterPago._originalColumnasPagoList != null && _adapterPago._originalColumnasPagoList.Any())
@@ -211,7 +214,7 @@ namespace DralaLix.Droid.Class
             _adapterPago.NotifyDataSetChanged();
 
             // Don't do this and see GREF counts rising
-            constraint.Dispose();
+            constraint?.Dispose();
             results.Dispose();
         }
     }
