@@ -293,13 +293,13 @@ namespace DralaLix.Droid
                     (listDatosWidget.Adapter as IFilterable).Filter.InvokeFilter(edtBenefBusq.Text.ToLower());
                     break;
                 case "Personas":
-                    adapterColumnasPagoFre = new adapterPagoFre(this, favoritos);
+                    adapterColumnasPagoFre = new adapterPagoFre(this, favoritos.FindAll(f => f.tipoCuentaPagoFre.Contains("0")));
                     listDatosWidget.Adapter = adapterColumnasPagoFre;
 
                     (listDatosWidget.Adapter as IFilterable).Filter.InvokeFilter(edtBenefBusq.Text.ToLower());
                     break;
                 case "Comercios":
-                    adapterColumnasPagoFre = new adapterPagoFre(this, favoritos);
+                    adapterColumnasPagoFre = new adapterPagoFre(this, favoritos.FindAll(f => f.tipoCuentaPagoFre.Contains("1")));
                     listDatosWidget.Adapter = adapterColumnasPagoFre;
 
                     (listDatosWidget.Adapter as IFilterable).Filter.InvokeFilter(edtBenefBusq.Text.ToLower());
@@ -395,6 +395,15 @@ namespace DralaLix.Droid
 
         }
 
+        protected override void OnDestroy()
+        {
+            tmInactividad.Stop();
+            tmInactividad.Dispose();
+            tmTimerBackground.Stop();
+            tmTimerBackground.Dispose();
+            base.OnDestroy();
+        }
+
         public override void OnBackPressed()
         {
             // The base call finishes this activity, and the summary screen is then opened in its
@@ -447,16 +456,20 @@ namespace DralaLix.Droid
                 tmTimerBackground.Start();
             }
 
-            FragmentTransaction ft = FragmentManager.BeginTransaction();
-            Android.App.Fragment prev = FragmentManager.FindFragmentByTag("dialog");
-            if (prev != null)
+            RunOnUiThread(() =>
             {
-                ft.Remove(prev);
-            }
-            ft.AddToBackStack(null);
+                FragmentTransaction ft = FragmentManager.BeginTransaction();
+                Android.App.Fragment prev = FragmentManager.FindFragmentByTag("dialog");
+                if (prev != null)
+                {
+                    ft.Remove(prev);
+                }
+                ft.AddToBackStack(null);
 
-            DialogFragment1 dialog = DialogFragment1.NewInstance(null);
-            dialog.Show(ft, "dialog");
+                DialogFragment1 dialog = DialogFragment1.NewInstance(null);
+                ft.Add(dialog, "dialog");
+                ft.CommitAllowingStateLoss();
+            });
 
             // Restarted so the dialog is shown again after each further 3 minutes without
             // activity.
@@ -476,6 +489,10 @@ namespace DralaLix.Droid
                     globalVar.bancoPagoFre = "";
                     globalVar.telefonoPagoFre = "";
                     await getListaPagoFrecuWithAsyncTaskAsync(globalVar.cedulaAfili);
+                }
+                else
+                {
+                    Toast.MakeText(this, "Error en proceso de eliminación de datos", ToastLength.Long).Show();
                 }
 
             }
@@ -523,9 +540,8 @@ namespace DralaLix.Droid
             string objResult = await instDeleteFavorito.borrarPagoFrecuAPI(parametrosIN);
             resultConsultaSaldos = objResult;
 
-            // The refresh is called with "OK" as its argument, so the list is reloaded once the
-            // delete call returns.
-            await resultDeleteFavoritoAsync("OK");
+            // The server's answer decides: the list is reloaded only once the delete is confirmed.
+            await resultDeleteFavoritoAsync(resultConsultaSaldos);
         }
 
         public void resultListaPagoFrecuAfterDelete(String value)
