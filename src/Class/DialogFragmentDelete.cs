@@ -60,6 +60,8 @@ namespace DralaLix.Droid.Class
                 catch (Exception EX)
                 {
                     string msj = EX.Message;
+                    Toast.MakeText(Activity, "Error en proceso de eliminación de datos", ToastLength.Long).Show();
+                    Dismiss();
                 }
 
 

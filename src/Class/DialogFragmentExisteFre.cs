@@ -40,15 +40,19 @@ namespace DralaLix.Droid.Class
             tvCuerpoMsg.Text = "El Beneficiario ya existe ¿Desea sobrescribir los datos?";
             globalVar.runReciboActivity = false;
 
-            btnAceptar.Click += delegate {
+            btnAceptar.Click += async delegate {
                 try
                 {
-                    // The update call is not awaited; the dialog closes without its answer.
-                    updateFrecuWithAsyncTask(globalVar.cedulaAfili, 
+                    // The dialog closes once the server has answered; any answer but "OK" is reported.
+                    string respuesta = await updateFrecuWithAsyncTask(globalVar.cedulaAfili, 
                         globalVar.strCellBenefUpdateFavo, 
                         globalVar.strBenefUpdateFavo,
                         globalVar.strPrefijoCedUpdateFavo+globalVar.strCedBenefUpdateFavo, 
                         globalVar.strBancoUpdateFavo);
+                    if (respuesta.Trim('"') != "OK")
+                    {
+                        Toast.MakeText(Activity, "Error en proceso de guardado de datos", ToastLength.Long).Show();
+                    }
                 }
                 catch (Exception ex) 
                 {
@@ -68,10 +72,9 @@ namespace DralaLix.Droid.Class
         }
 
         /// <summary>
-        /// The returned server text is dropped, so the caller never learns whether the update
-        /// succeeded.
+        /// Returns the server's text, "error de comunicacion" when the call itself failed.
         /// </summary>
-        private async Task updateFrecuWithAsyncTask(string cedulaAfili, 
+        private async Task<string> updateFrecuWithAsyncTask(string cedulaAfili, 
             string nroCelular, 
             string beneficiario, 
             string cedula, 
@@ -90,7 +93,7 @@ namespace DralaLix.Droid.Class
             parametrosIN.AccountType = Convert.ToString(globalVar.tipoTransaccion);
             parametrosIN.UUIDref = createUUID.BuildUUID();
 
-            await updateFavorito.actualizarPagoFrecuAPI(parametrosIN);
+            return await updateFavorito.actualizarPagoFrecuAPI(parametrosIN);
         }
 
 
