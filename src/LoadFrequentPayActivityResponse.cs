@@ -33,9 +33,8 @@ namespace DralaLix.Droid
             {
                 //conexion con json
                 propiedadWebClient webClient = new propiedadWebClient();
-                // Six path segments; a name containing a slash or other reserved character changes
-                // the path.
-                string url = string.Format(globalVar.linkServidorPublico + "LoadPagoFrecuente01/{0}/{1}/{2}/{3}/{4}/{5}", cedulaAfili, nroCelular, beneficiario, cedula, banco, tipoTransaccion);
+                // Six path segments, each escaped so a reserved character cannot change the path.
+                string url = string.Format(globalVar.linkServidorPublico + "LoadPagoFrecuente01/{0}/{1}/{2}/{3}/{4}/{5}", Uri.EscapeDataString(cedulaAfili), Uri.EscapeDataString(nroCelular), Uri.EscapeDataString(beneficiario), Uri.EscapeDataString(cedula), Uri.EscapeDataString(banco), Uri.EscapeDataString(tipoTransaccion));
                 webClient.Timeout = globalVar.timeOutConexion;
                 //asigna el resultado de lo que trae
                 jsonRespFinal = webClient.DownloadString(url);

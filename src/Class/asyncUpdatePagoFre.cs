@@ -41,7 +41,7 @@ namespace DralaLix.Droid.Class
 
             ((PagoFrecuenteActivity)_context).resultListaPagoFrecu(Convert.ToString(result));
 
-            _progressDialog.Hide();
+            _progressDialog.Dismiss();
         }
     }
 }

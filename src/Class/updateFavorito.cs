@@ -30,10 +30,11 @@ namespace DralaLix.Droid.Class
             {
                 propiedadWebClient wc = new propiedadWebClient();
 
-                // The values go into URL path segments without escaping, so a slash or space in a
-                // name or ID changes the path.
+                // The values go into URL path segments escaped, so a slash or space in a name or ID
+                // cannot change the path.
                 string url = String.Format(globalVar.linkServidorPublico + "UpdateFavorito01/{0}/{1}/{2}/{3}/{4}/{5}",
-                cedulaAfili, nroCelular, beneficiario, cedula, banco, strTipoTransaccion);
+                Uri.EscapeDataString(cedulaAfili), Uri.EscapeDataString(nroCelular), Uri.EscapeDataString(beneficiario),
+                Uri.EscapeDataString(cedula), Uri.EscapeDataString(banco), Uri.EscapeDataString(strTipoTransaccion));
 
                 wc.Timeout = globalVar.timeOutConexion;
                 return_result = wc.DownloadString(url);
