@@ -62,16 +62,21 @@ namespace DralaLix.Tests
         }
 
         [Theory]
-        [InlineData("dlAceptar", "Maria de los Angeles")]
-        [InlineData("dlCancelar", "MARIA GOMEZ")]
-        public void BeneficiarioExistente(string boton, string nombreGuardado)
+        [InlineData("dlAceptar", "Maria de los Angeles", false)]
+        [InlineData("dlCancelar", "MARIA GOMEZ", false)]
+        [InlineData("dlAceptar", "MARIA GOMEZ", true)]
+        public void BeneficiarioExistente(string boton, string nombreGuardado, bool sinServidor)
         {
             AlLogin();
             Ingresar("pedro", "Clave123");
             Assert.Contains("dialog: DialogFragmentExisteFre", PagarGuardando(2, "1234567", "Maria de los Angeles", "87654321", 1));
             Assert.StartsWith("DialogFragmentExisteFre", phone.Screen());
             Assert.Equal("El Beneficiario ya existe ¿Desea sobrescribir los datos?", Texto("tvMsgUpdateFavo"));
-            phone.Tap(boton);
+            if (sinServidor)
+            {
+                servidor.StopAsync().GetAwaiter().GetResult();
+            }
+            Assert.Equal(sinServidor, phone.Tap(boton).Contains("toast: Error en proceso de guardado de datos"));
             phone.Wait(1.2);
             Assert.StartsWith("ReciboTransActivity", phone.Screen());
             var favorito = Assert.Single(banco.Favoritos, f => f.Telefono == "0414 1234567");
@@ -88,6 +93,21 @@ namespace DralaLix.Tests
             Assert.Equal("PEDRO PEREZ", Texto("tvNombAfili"));
             Assert.Equal(new[] { "BODEGA LA ESQUINA C A", "MARIA GOMEZ" }, Nombres());
             Assert.Contains("\"0414 1234567           0000 Entidad Ejemplo\"", phone.Screen());
+            // Left for the summary, the screen's timers stop: no sign-out while the app is briefly away.
+            phone.Wait(57);
+            phone.Back();
+            phone.Wait(105);
+            phone.Home();
+            phone.Wait(20);
+            phone.Return();
+            Assert.DoesNotContain("screen: LoginActivity", phone.Wait(35));
+            // Three minutes in the background: the inactivity dialog is there on return.
+            phone.Tap("imvPagoFrecu");
+            phone.Wait(2.5);
+            phone.Home();
+            phone.Wait(181);
+            phone.Return();
+            Assert.StartsWith("DialogFragment1 over PagoFrecuenteActivity", phone.Screen());
         }
 
         [Fact]
@@ -103,8 +123,13 @@ namespace DralaLix.Tests
             AbrirFavoritos();
             phone.Type("edtBenefBusq", "mar");
             Assert.Equal(new[] { "MARIA GOMEZ" }, Nombres());
+            phone.Tap("listDatosWidget", 0);
+            phone.Type("edtBenefBusq", "");
+            Assert.DoesNotContain("[checked]", phone.Screen().Split("row 1")[0]);
             phone.Pick("spinnerTipoCuenta", 2);
             Assert.Equal("", Texto("edtBenefBusq"));
+            Assert.Equal(new[] { "BODEGA LA ESQUINA C A" }, Nombres());
+            phone.Type("edtBenefBusq", "a");
             Assert.Equal(new[] { "BODEGA LA ESQUINA C A" }, Nombres());
         }
 
