@@ -108,8 +108,8 @@ namespace DralaLix.Droid
         System.Timers.Timer tmTimerBackground = new System.Timers.Timer();
 
         /// <summary>
-        /// Cancelled and disposed by StopUIThreadExecution. After that, reading its Token throws
-        /// ObjectDisposedException.
+        /// Cancelled and disposed by StopUIThreadExecution; Continuar makes a new one for each
+        /// payment attempt.
         /// </summary>
         CancellationTokenSource cts = new CancellationTokenSource();
 
@@ -401,6 +401,9 @@ namespace DralaLix.Droid
                                         // then set to 1 while the confirmation dialog is open.
                                         globalVar.estadoOperacion = 0;
 
+                                        // The previous attempt's result disposed cts.
+                                        cts = new CancellationTokenSource();
+
                                         tmEstadoOper.Start();
 
                                         globalVar.estadoOperacion = 1;
@@ -539,6 +542,23 @@ namespace DralaLix.Droid
             base.OnResume();
         }
 
+        /// <summary>
+        /// The timers would keep firing on the finished screen, so they are stopped and released.
+        /// </summary>
+        protected override void OnDestroy()
+        {
+            tmInactividad.Stop();
+            tmInactividad.Dispose();
+            tmReconectando.Stop();
+            tmReconectando.Dispose();
+            tmEstadoOper.Stop();
+            tmEstadoOper.Dispose();
+            tmTimerBackground.Stop();
+            tmTimerBackground.Dispose();
+
+            base.OnDestroy();
+        }
+
         
 
 
@@ -595,7 +615,7 @@ namespace DralaLix.Droid
             else if (globalVar.estadoOperacion == 3)
             {
                 tmEstadoOper.Stop();
-                imvContinuar.Enabled = true;
+                RunOnUiThread(() => imvContinuar.Enabled = true);
             }
         }
 
@@ -616,7 +636,7 @@ namespace DralaLix.Droid
         private async void RunPagoAPI()
         {
 
-            // Hidden in resultPago, but only when a non-null response arrives.
+            // Hidden in resultPago.
             _progressPago = ProgressDialog.Show(this, "", "Procesando Pago...");
 
             pagoResult instancePagoIBS = new pagoResult();
@@ -716,7 +736,7 @@ namespace DralaLix.Droid
                     string strBenefIzq = instanceResetValueFavorito.formatString(strBeneDer);
 
                     // Throws if ibsPagoMsjResp is shorter than 3 characters or null. The exception
-                    // is caught below and nothing further is shown.
+                    // is caught below, which shows the payment error.
                     string strCode = f.ibsPagoMsjResp.Substring(0, 3);
 
                     // Both codes are treated as approved and open the receipt.
@@ -842,12 +862,16 @@ namespace DralaLix.Droid
                 catch (System.Exception eee)
                 {
                     string error1 = eee.Message;
+
+                    Toast.MakeText(this, "Error en proceso de pago, por favor intente mas tarde", ToastLength.Long).Show();
                 }
 
 
             }
             else
             {
+                _progressPago.Hide();
+
                 Toast.MakeText(this, "Error en proceso de pago, por favor intente mas tarde", ToastLength.Long).Show();
             }
         }
@@ -888,7 +912,8 @@ namespace DralaLix.Droid
 
 
         /// <summary>
-        /// Runs on a timer thread. It shows the inactivity dialog and restarts the 3-minute count.
+        /// Runs on a timer thread. It shows the inactivity dialog on the UI thread, also when the
+        /// screen is paused, and restarts the 3-minute count.
         /// If the app is paused, it also starts the 30-second logout timer.
         /// </summary>
         protected void tmInactividad_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
@@ -900,20 +925,24 @@ namespace DralaLix.Droid
                 tmTimerBackground.Start();
             }
 
-            FragmentTransaction fragTrans = FragmentManager.BeginTransaction();
-
-            Android.App.Fragment dialogView = FragmentManager.FindFragmentByTag("dialog");
-
-            if (dialogView != null)
+            RunOnUiThread(() =>
             {
-                fragTrans.Remove(dialogView);
-            }
+                FragmentTransaction fragTrans = FragmentManager.BeginTransaction();
 
-            fragTrans.AddToBackStack(null);
+                Android.App.Fragment dialogView = FragmentManager.FindFragmentByTag("dialog");
 
-            DialogFragment1 dialogView1 = DialogFragment1.NewInstance(null);
+                if (dialogView != null)
+                {
+                    fragTrans.Remove(dialogView);
+                }
 
-            dialogView1.Show(fragTrans, "dialog");
+                fragTrans.AddToBackStack(null);
+
+                DialogFragment1 dialogView1 = DialogFragment1.NewInstance(null);
+
+                fragTrans.Add(dialogView1, "dialog");
+                fragTrans.CommitAllowingStateLoss();
+            });
 
 
             tmInactividad.Start();
@@ -932,9 +961,9 @@ namespace DralaLix.Droid
         protected void tmReconectando_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
             tmReconectando.Stop();
-            // Hides the dialog stored by the most recent offline tap. An earlier dialog replaced
-            // by a newer tap is not hidden here.
-            _progressReconectando.Hide();
+            // Dismisses the dialog stored by the most recent offline tap. An earlier dialog replaced
+            // by a newer tap is not dismissed here.
+            RunOnUiThread(() => _progressReconectando.Dismiss());
         }
 
     }//Class

@@ -47,6 +47,22 @@ namespace DralaLix.Tests
 
     public class PagoFrecuenteTests : TelefonoFavoritos
     {
+        // Set by a test to drop the line to the bank while the payment is sent.
+        bool lineaCaida;
+
+        public PagoFrecuenteTests() : base(false)
+        {
+            servidor.Use(async (contexto, siguiente) =>
+            {
+                if (lineaCaida && contexto.Request.Path.Value.Contains("PayWithData"))
+                {
+                    contexto.Abort();
+                    return;
+                }
+                await siguiente();
+            });
+            servidor.StartAsync().GetAwaiter().GetResult();
+        }
 
         [Fact]
         public void GuardarAlPagar()
@@ -137,8 +153,22 @@ namespace DralaLix.Tests
             Assert.StartsWith("PagoFreDatosActivity", phone.Screen());
             Assert.Equal(nombre, Texto("tvBeneficiario"));
             Assert.Equal(tituloCedula, Texto("tvCanalPago"));
+            phone.Home();
+            phone.Wait(181);
+            phone.Return();
+            Assert.StartsWith("DialogFragment1 over PagoFreDatosActivity", phone.Screen());
+            phone.Tap("imvCerrarPopupConfirmacion");
+            lineaCaida = true;
             phone.Type("etMontoPagar", "12,00");
             phone.Type("etConcepto", "pan");
+            phone.Tap("imvContinuar");
+            Assert.Contains("toast: Error en proceso de pago, por favor intente mas tarde", phone.Tap("ok") + phone.Wait(1.2));
+            lineaCaida = false;
+            phone.Type("etMontoPagar", "1200,00");
+            phone.Tap("imvContinuar");
+            Assert.Contains("dialog: DialogFragmentMsj01", phone.Tap("ok") + phone.Wait(1.2));
+            phone.Tap("buttonOk");
+            phone.Type("etMontoPagar", "12,00");
             Assert.Contains("dialog: DialogConfirPago", phone.Tap("imvContinuar"));
             phone.Tap("ok");
             phone.Wait(1.2);
