@@ -178,11 +178,15 @@ namespace DralaLix.Tests
             Assert.StartsWith("PagoFreDatosActivity", phone.Screen());
             Assert.Equal(nombre, Texto("tvBeneficiario"));
             Assert.Equal(tituloCedula, Texto("tvCanalPago"));
-            phone.Home();
-            phone.Wait(181);
-            phone.Return();
-            Assert.StartsWith("DialogFragment1 over PagoFreDatosActivity", phone.Screen());
-            phone.Tap("imvCerrarPopupConfirmacion");
+            // Three minutes in the background (one row is enough: both take the same screen).
+            if (fila == 1)
+            {
+                phone.Home();
+                phone.Wait(181);
+                phone.Return();
+                Assert.StartsWith("DialogFragment1 over PagoFreDatosActivity", phone.Screen());
+                phone.Tap("imvCerrarPopupConfirmacion");
+            }
             lineaCaida = true;
             phone.Type("etMontoPagar", "12,00");
             phone.Type("etConcepto", "pan");
