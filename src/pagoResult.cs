@@ -20,8 +20,8 @@ namespace DralaLix.Droid
     public class pagoResult
     {
         /// <summary>
-        /// Builds the legacy payment URL from all nine values as path segments, so any value
-        /// holding a slash or other reserved character changes the path.
+        /// Builds the legacy payment URL from all nine values as path segments, each escaped so
+        /// that a slash or other reserved character stays inside its segment.
         /// </summary>
         public string getPagoResult(string cedulaAfili, string celularFormatAfili, string celularFormatDest, string cedulaFormatDest, string montoFormatTrans, string ip, string ctaAfili, string ctaDest, string concepto)
         {
@@ -36,13 +36,13 @@ namespace DralaLix.Droid
                 // empty and the download fails into the "error" result.
                 if (globalVar.tipoTransaccion == 0)
                 { 
-                linkPago = string.Format(globalVar.linkServidorPublico + "GetPagoResult/{0}/{1}/{2}/{3}/{4}/{5}/{6}/{7}/{8}", cedulaAfili, celularFormatAfili,
-                celularFormatDest, cedulaFormatDest, montoFormatTrans, ip, ctaAfili, ctaDest, concepto);
+                linkPago = string.Format(globalVar.linkServidorPublico + "GetPagoResult/{0}/{1}/{2}/{3}/{4}/{5}/{6}/{7}/{8}", Uri.EscapeDataString(cedulaAfili), Uri.EscapeDataString(celularFormatAfili),
+                Uri.EscapeDataString(celularFormatDest), Uri.EscapeDataString(cedulaFormatDest), Uri.EscapeDataString(montoFormatTrans), Uri.EscapeDataString(ip), Uri.EscapeDataString(ctaAfili), Uri.EscapeDataString(ctaDest), Uri.EscapeDataString(concepto));
                 }
             else if (globalVar.tipoTransaccion == 1)
                 {
-                    linkPago = string.Format(globalVar.linkServidorPublico + "GetPagoResult01/{0}/{1}/{2}/{3}/{4}/{5}/{6}/{7}/{8}", cedulaAfili, celularFormatAfili,
-                    celularFormatDest, cedulaFormatDest, montoFormatTrans, ip, ctaAfili, ctaDest, concepto);
+                    linkPago = string.Format(globalVar.linkServidorPublico + "GetPagoResult01/{0}/{1}/{2}/{3}/{4}/{5}/{6}/{7}/{8}", Uri.EscapeDataString(cedulaAfili), Uri.EscapeDataString(celularFormatAfili),
+                    Uri.EscapeDataString(celularFormatDest), Uri.EscapeDataString(cedulaFormatDest), Uri.EscapeDataString(montoFormatTrans), Uri.EscapeDataString(ip), Uri.EscapeDataString(ctaAfili), Uri.EscapeDataString(ctaDest), Uri.EscapeDataString(concepto));
                 }
 
                 //asigna el resultado de lo que trae

@@ -56,6 +56,7 @@ namespace DralaLix.Droid.Class
 
         ArrayAdapter canalesAdapter;
 
+        System.Timers.Timer aTimer;
 
         public static FragmentOTP NewInstance(Bundle bundle)
         {
@@ -76,9 +77,9 @@ namespace DralaLix.Droid.Class
             etTokenIN = view.FindViewById<EditText>(Resource.Id.etToken01);
             tvExpirentTime = view.FindViewById<TextView>(Resource.Id.tvExpirenTime);
 
-            // System.Timers.Timer fires on a pool thread, so the TextView updates and Dismiss in
-            // the handler run off the UI thread.
-            System.Timers.Timer aTimer = new System.Timers.Timer();
+            // System.Timers.Timer fires on a pool thread, so the handler posts the TextView updates
+            // and Dismiss to the UI thread.
+            aTimer = new System.Timers.Timer();
             aTimer.Interval = 1000;
             // Hook up the Elapsed event for the timer. 
             aTimer.Elapsed += tmContador_Elapsed;
@@ -189,20 +190,30 @@ namespace DralaLix.Droid.Class
                     strTimeText = "Su clave expira en: 00:";
                 }
 
-                if (tvExpirentTime.Text == "Su clave expira en: 00:00")
+                Activity.RunOnUiThread(() =>
                 {
-                    canalIN = 4;
-                    strTimeText = "Su clave expira en: 01:00";
-                    tvExpirentTime.Text = strTimeText;
-                    Dismiss();
-                }
-                else
-                {
-                    count -= 1;
-                    tvExpirentTime.TextSize = 20;
-                    tvExpirentTime.Text = strTimeText + Convert.ToString(count);
-                }
+                    if (tvExpirentTime.Text == "Su clave expira en: 00:00")
+                    {
+                        canalIN = 4;
+                        strTimeText = "Su clave expira en: 01:00";
+                        tvExpirentTime.Text = strTimeText;
+                        Dismiss();
+                    }
+                    else
+                    {
+                        count -= 1;
+                        tvExpirentTime.TextSize = 20;
+                        tvExpirentTime.Text = strTimeText + Convert.ToString(count);
+                    }
+                });
             }
+        }
+
+        public override void OnDismiss(IDialogInterface dialog)
+        {
+            aTimer.Stop();
+            aTimer.Dispose();
+            base.OnDismiss(dialog);
         }
 
     private void CustomMessage(string messageIN)
