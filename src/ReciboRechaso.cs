@@ -166,8 +166,12 @@ namespace DralaLix.Droid
                 tvBenef.Text = ibsBenef;
                 tvBancoTrans.Text = banco;
                 tvFechaServer.Text = ibsPagoFechaServer;
-                // Formatting can throw again here; nothing catches it, so OnCreate would fail.
-                monto = instanceFormatMonto.Formatear_Monto(monto);
+                // Formatting can throw again here; the amount is then shown as it is.
+                try
+                {
+                    monto = instanceFormatMonto.Formatear_Monto(monto);
+                }
+                catch { }
                 tvMontoTrans.Text = monto;
                 tvMotivo.Text = textMotivo;
                 tvCedulaBenef.Text = Intent.GetStringExtra("ibsCedBenef");
@@ -450,6 +454,18 @@ namespace DralaLix.Droid
         }
 
         /// <summary>
+        /// Stops both timers, so neither fires on the finished screen.
+        /// </summary>
+        protected override void OnDestroy()
+        {
+            tmInactividad.Stop();
+            tmInactividad.Dispose();
+            tmTimerBackground.Stop();
+            tmTimerBackground.Dispose();
+            base.OnDestroy();
+        }
+
+        /// <summary>
         /// base closes this activity first; the summary screen is then started in its place.
         /// </summary>
         public override void OnBackPressed()
@@ -485,7 +501,8 @@ namespace DralaLix.Droid
         }
 
         /// <summary>
-        /// Runs on a timer thread and opens the login dialog again, then restarts the timer.
+        /// Runs on a timer thread and opens the login dialog again on the UI thread, then restarts
+        /// the timer.
         /// </summary>
         protected void tmInactividad_Elapsed(object sender, ElapsedEventArgs e)
         {
@@ -496,16 +513,20 @@ namespace DralaLix.Droid
                 tmTimerBackground.Start();
             }
 
-            Android.App.FragmentTransaction transaction = FragmentManager.BeginTransaction();
-            Fragment prev = FragmentManager.FindFragmentByTag("dialog");
-            if (prev != null)
+            RunOnUiThread(() =>
             {
-                transaction.Remove(prev);
-            }
-            transaction.AddToBackStack(null);
+                Android.App.FragmentTransaction transaction = FragmentManager.BeginTransaction();
+                Fragment prev = FragmentManager.FindFragmentByTag("dialog");
+                if (prev != null)
+                {
+                    transaction.Remove(prev);
+                }
+                transaction.AddToBackStack(null);
 
-            DialogFragment1 loginDialog = DialogFragment1.NewInstance(null);
-            loginDialog.Show(transaction, "dialog");
+                DialogFragment1 loginDialog = DialogFragment1.NewInstance(null);
+                transaction.Add(loginDialog, "dialog");
+                transaction.CommitAllowingStateLoss();
+            });
             tmInactividad.Start();
         }
 

@@ -478,6 +478,16 @@ namespace DralaLix.Droid
             base.OnResume();
         }
 
+        //AL CERRAR: DETENER TIMERS
+        protected override void OnDestroy()
+        {
+            tmInactividad.Stop();
+            tmInactividad.Dispose();
+            tmTimerBackground.Stop();
+            tmTimerBackground.Dispose();
+            base.OnDestroy();
+        }
+
   
 
         private async Task getMontoFechaWithAsyncTaskAsync(string cedulaAfili)
@@ -657,7 +667,8 @@ namespace DralaLix.Droid
         System.Timers.Timer tmInactividad = new System.Timers.Timer();
         System.Timers.Timer tmTimerBackground = new System.Timers.Timer();
         /// <summary>
-        /// System.Timers raises Elapsed on a thread-pool thread, not on the UI thread.
+        /// System.Timers raises Elapsed on a thread-pool thread, not on the UI thread, so the dialog
+        /// is shown through RunOnUiThread.
         /// </summary>
         protected void tmInactividad_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
@@ -673,21 +684,25 @@ namespace DralaLix.Droid
                 tmTimerBackground.Start();
             }
 
-            // Any dialog already tagged "dialog" is removed, so only one warning is on screen at a
-            // time.
-            FragmentTransaction ft1 = FragmentManager.BeginTransaction();
-            Fragment prev1 = FragmentManager.FindFragmentByTag("dialog");
+            RunOnUiThread(() =>
+            {
+                // Any dialog already tagged "dialog" is removed, so only one warning is on screen at a
+                // time.
+                FragmentTransaction ft1 = FragmentManager.BeginTransaction();
+                Fragment prev1 = FragmentManager.FindFragmentByTag("dialog");
 
-            if (prev1 != null) { ft1.Remove(prev1); }
-            ft1.AddToBackStack(null);
+                if (prev1 != null) { ft1.Remove(prev1); }
+                ft1.AddToBackStack(null);
 
 
-            // Create and show the dialog.
-            DialogFragment1 newFragment1 = DialogFragment1.NewInstance(null);
+                // Create and show the dialog.
+                DialogFragment1 newFragment1 = DialogFragment1.NewInstance(null);
 
-            // After the warning, the countdown restarts, so the dialog repeats every 3 minutes
-            // while the screen stays idle.
-            newFragment1.Show(ft1, "dialog");
+                // After the warning, the countdown restarts, so the dialog repeats every 3 minutes
+                // while the screen stays idle.
+                ft1.Add(newFragment1, "dialog");
+                ft1.CommitAllowingStateLoss();
+            });
 
             //reiniciar en evento inactividad timer
             tmInactividad.Start();

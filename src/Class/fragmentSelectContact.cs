@@ -102,13 +102,14 @@ namespace DralaLix.Droid.Class
                 }
 
                 /// <summary>
-                /// Every keystroke re-sorts by name in descending order; the typed text is not
-                /// used, so nothing is filtered. The new adapter uses the application context, not
-                /// the Activity.
+                /// Every keystroke keeps the contacts whose name holds the typed text, in any case,
+                /// in the list's order. The new adapter uses the application context, not the
+                /// Activity.
                 /// </summary>
                 private void InputSearchOnTextChanged(object sender, Android.Text.TextChangedEventArgs e)
                 {
-                    List<columnasContact> FilteredList = lsContacts.OrderByDescending(o => o.nombContact).ToList();
+                    string texto = string.Concat(e.Text);
+                    List<columnasContact> FilteredList = lsContacts.Where(o => o.nombContact.Contains(texto, StringComparison.CurrentCultureIgnoreCase)).ToList();
                     adapterColumnasContactos = new adapterContactos(Android.App.Application.Context, FilteredList);
                     listaContactos.Adapter = adapterColumnasContactos;
 
@@ -146,8 +147,7 @@ namespace DralaLix.Droid.Class
 
                 /// <summary>
                 /// The timer is stopped while the dialog opens and the flag is cleared, so one
-                /// click opens only one dialog. Polling then resumes and never stops when the
-                /// dialog closes.
+                /// click opens only one dialog. Polling then resumes until this dialog closes.
                 /// </summary>
                 protected void tmCheck_Elapsed(object sender, ElapsedEventArgs e)
                 {
@@ -158,6 +158,13 @@ namespace DralaLix.Droid.Class
                         globalVar.chekContacto = false;
                         tmCheck.Start();
                     }
+                }
+
+                public override void OnDismiss(IDialogInterface dialog)
+                {
+                    tmCheck.Stop();
+                    tmCheck.Dispose();
+                    base.OnDismiss(dialog);
                 }
             }
         }

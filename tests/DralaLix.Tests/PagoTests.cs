@@ -217,6 +217,9 @@ namespace DralaLix.Tests
             Assert.Equal(1500m, ClienteDe("pedro").Saldo);
             Assert.Equal(4, banco.Transacciones.Count);
             Assert.Contains("opened in another app: android.intent.action.SEND, image/*", phone.Tap("imvCompartirRechaso"));
+            phone.Wait(181);
+            phone.Return();
+            Assert.StartsWith("DialogFragment1 over ReciboRechaso", phone.Screen());
         }
 
         [Fact]
@@ -240,10 +243,12 @@ namespace DralaLix.Tests
         public void BeneficiarioDesdeContactos()
         {
             phone.RutaContactos = Path.Combine(phone.CarpetaDatos, "contactos.json");
-            File.WriteAllText(phone.RutaContactos, "[{\"Id\":\"7\",\"DisplayName\":\"Maria Gomez\",\"Phones\":[\"+58 414-123.45.67\",\"0212 5551234\"]}]");
+            File.WriteAllText(phone.RutaContactos, "[{\"Id\":\"7\",\"DisplayName\":\"Maria Gomez\",\"Phones\":[\"+58 414-123.45.67\",\"0212 5551234\"]},{\"Id\":\"8\",\"DisplayName\":\"Pedro Perez\",\"Phones\":[\"04121234567\"]}]");
             AlPago();
             Assert.Contains("dialog: DialogSelectContact", phone.Tap("btn_select_contact"));
+            phone.Type("edtBusqueda", "gom");
             Assert.Contains("tvNombContacto  TextView  \"Maria Gomez\"", phone.Screen());
+            Assert.DoesNotContain("Pedro Perez", phone.Screen());
             phone.Tap("listaContactos", 0);
             phone.Wait(1);
             Assert.StartsWith("DialogSelectNumber", phone.Screen());
@@ -295,6 +300,11 @@ namespace DralaLix.Tests
             AlPago();
             LlenarAMaria("20");
             Pagar();
+            phone.Home();
+            phone.Wait(181);
+            phone.Return();
+            Assert.StartsWith("DialogFragment1 over ReciboTransActivity", phone.Screen());
+            phone.Tap("imvCerrarPopupConfirmacion");
             Assert.Contains("dialog: DialogFragmentMsj", phone.Tap("imvSalir"));
             Assert.Equal("¿Desea Salir?", Texto("tvShowMessajeMELDAVIA"));
             Assert.Contains("ended", phone.Tap("imgSalirDiagMELDAVIA"));
