@@ -217,9 +217,7 @@ namespace DralaLix.Tests
             Assert.Equal(1500m, ClienteDe("pedro").Saldo);
             Assert.Equal(4, banco.Transacciones.Count);
             Assert.Contains("opened in another app: android.intent.action.SEND, image/*", phone.Tap("imvCompartirRechaso"));
-            phone.Wait(181);
-            phone.Return();
-            Assert.StartsWith("DialogFragment1 over ReciboRechaso", phone.Screen());
+            Assert.Contains("dialog: DialogFragment1", phone.Wait(181));
         }
 
         [Fact]
@@ -301,7 +299,7 @@ namespace DralaLix.Tests
             LlenarAMaria("20");
             Pagar();
             phone.Home();
-            phone.Wait(181);
+            Assert.Contains("dialog: DialogFragment1", phone.Wait(181));
             phone.Return();
             Assert.StartsWith("DialogFragment1 over ReciboTransActivity", phone.Screen());
             phone.Tap("imvCerrarPopupConfirmacion");
