@@ -233,6 +233,15 @@ namespace DralaLix.Droid
             base.OnResume();
         }
 
+        protected override void OnDestroy()
+        {
+            tmInactividad.Stop();
+            tmInactividad.Dispose();
+            tmTimerBackground.Stop();
+            tmTimerBackground.Dispose();
+            base.OnDestroy();
+        }
+
         private void OnListItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
         }

@@ -848,6 +848,21 @@ namespace DralaLix.Droid
             base.OnResume();
         }
 
+        protected override void OnDestroy()
+        {
+            tmInactividad.Stop();
+            tmInactividad.Dispose();
+            tmListaFavoritos.Stop();
+            tmListaFavoritos.Dispose();
+            tmReconectando.Stop();
+            tmReconectando.Dispose();
+            tmTimerGetFavoritos.Stop();
+            tmTimerGetFavoritos.Dispose();
+            tmTimerBackground.Stop();
+            tmTimerBackground.Dispose();
+            base.OnDestroy();
+        }
+
         /// <summary>
         /// Back does not leave the screen. It shows the same dialog as the sign-out button, and
         /// while offline it shows the reconnect dialog instead.
