@@ -478,7 +478,6 @@ namespace DralaLix.Droid
             base.OnResume();
         }
 
-        //AL CERRAR: DETENER TIMERS
         protected override void OnDestroy()
         {
             tmInactividad.Stop();
