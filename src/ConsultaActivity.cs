@@ -21,13 +21,13 @@ namespace DralaLix.Droid
     public class ConsultaActivity : Activity, View.IOnTouchListener
     {
         List<columnas> datosPagoColumn = new List<columnas>();
-        List<columnas> datosPagoColumn01 = new List<columnas>();
+        List<columnas> datosPagoColumnComercio = new List<columnas>();
 
         adapterListaDatos _adapterConsulta;
         divisionString instanceDivString = new divisionString();
 
         DataSet dsPersonas = new DataSet();
-        DataSet dsPersonas01 = new DataSet();
+        DataSet dsSoloPersonas = new DataSet();
         DataSet dsComercios = new DataSet();
         string strGetPeriodoConsult = "";
         string strGetTipoConsult = "";
@@ -107,10 +107,10 @@ namespace DralaLix.Droid
             tmTimerBackground.Elapsed += tmTimerBackground_Elapsed;
 
 
-            // Both sets are parsed from the same string so that dsPersonas01 is a separate copy.
+            // Both sets are parsed from the same string so that dsSoloPersonas is a separate copy.
             // Later person results are imported into it while dsPersonas itself gets replaced.
             dsPersonas = instanceDivString.rafagaDataSet(globalVar.rafagaConsulta);
-            dsPersonas01 = instanceDivString.rafagaDataSet(globalVar.rafagaConsulta);
+            dsSoloPersonas = instanceDivString.rafagaDataSet(globalVar.rafagaConsulta);
             foreach (DataRow rows in dsPersonas.Tables["consulClient"].Rows)
             {
                 datosPagoColumn.Add(
@@ -303,7 +303,7 @@ namespace DralaLix.Droid
                             // Select with DataViewRowState.Added returns only rows still in the
                             // Added state. Rows parsed or imported but never accepted stay in that
                             // state, so they are the ones listed.
-                            foundRows = dsPersonas01.Tables["consulClient"].Select(strExpr, strOrden,DataViewRowState.Added);
+                            foundRows = dsSoloPersonas.Tables["consulClient"].Select(strExpr, strOrden,DataViewRowState.Added);
                             break;
                         case "Comercios":
                             foundRows = dsComercios.Tables["consulClient"].Select(strExpr, strOrden, DataViewRowState.Added);
@@ -359,7 +359,7 @@ namespace DralaLix.Droid
                     switch (strGetTipoConsult)
                     {
                         case "Personas":
-                            foundRows01 = dsPersonas01.Tables["consulClient"].Select(strExpr, strOrden, DataViewRowState.Added);
+                            foundRows01 = dsSoloPersonas.Tables["consulClient"].Select(strExpr, strOrden, DataViewRowState.Added);
                             break;
                         case "Comercios":
                             foundRows01 = dsComercios.Tables["consulClient"].Select(strExpr, strOrden, DataViewRowState.Added);
@@ -407,17 +407,17 @@ namespace DralaLix.Droid
 
             String fInicio;
             String fFin;
-            string queryFechas;
-            string fvalInicio;
+            string tipoConsult;
+            string cantRows;
 
             // This sets the field strExpr. The filter handlers declare their own local strExpr,
             // which hides this field.
-            strExpr = instanceFormatFecha.queryConsulta(strGetPeriodoConsult, out fInicio, out fFin, out queryFechas, out fvalInicio);
+            strExpr = instanceFormatFecha.queryConsulta(strGetPeriodoConsult, out fInicio, out fFin, out tipoConsult, out cantRows);
 
             // The merchant request waits for the person result, because the person handler clears
             // datosPagoColumn while the merchant handler appends to it.
-            await listaConsultaWithAsyncTask(globalVar.cedulaAfiliConsult, queryFechas, fvalInicio, fInicio, fFin, "T");
-            listaConsultaWithAsyncTask01Async(globalVar.cedulaAfiliConsult, queryFechas, fvalInicio, fInicio, fFin, "T");
+            await listaConsultaWithAsyncTask(globalVar.cedulaAfiliConsult, tipoConsult, cantRows, fInicio, fFin, "T");
+            listaConsultaRifWithAsyncTaskAsync(globalVar.cedulaAfiliConsult, tipoConsult, cantRows, fInicio, fFin, "T");
         }
 
         private async System.Threading.Tasks.Task listaConsultaWithAsyncTask(string cedAfili, string tipoConsult, string cantRows, string fechaInicio, string fechaFin, string listaValor)
@@ -446,7 +446,7 @@ namespace DralaLix.Droid
             resultListaConsulta(string_result);
         }
 
-        private async void listaConsultaWithAsyncTask01Async(string rifAfili, string tipoConsult, string cantRows, string fechaInicio, string fechaFin, string listaValor)
+        private async void listaConsultaRifWithAsyncTaskAsync(string rifAfili, string tipoConsult, string cantRows, string fechaInicio, string fechaFin, string listaValor)
         {
             consultaResultRif connectionWebService = new consultaResultRif();
             QueryTransRequest queryTransRequest = new QueryTransRequest();
@@ -501,14 +501,14 @@ namespace DralaLix.Droid
                     datosPagoColumn.Add(column);
                 }
 
-                // Each person row is copied into dsPersonas01, which the "Personas" filter reads, in
+                // Each person row is copied into dsSoloPersonas, which the "Personas" filter reads, in
                 // place of the rows of the period shown before. ImportRow keeps the row state, so
                 // the rows still match the Added filter.
-                dsPersonas01.Tables[0].Clear();
+                dsSoloPersonas.Tables[0].Clear();
                 for (int i = 0; i < dsPersonas.Tables[0].Rows.Count; i++)
                 {
                     // Importing a collection of rows from another DataTable  
-                    dsPersonas01.Tables[0].ImportRow(dsPersonas.Tables[0].Rows[i]);
+                    dsSoloPersonas.Tables[0].ImportRow(dsPersonas.Tables[0].Rows[i]);
                 }
 
                 _adapterConsulta = new adapterListaDatos(this, datosPagoColumn);
@@ -551,7 +551,7 @@ namespace DralaLix.Droid
                     Toast.MakeText(this, "No existen movimientos de comercio registrados", ToastLength.Long).Show();
                 }
 
-                datosPagoColumn01.Clear();  // linpiar el array
+                datosPagoColumnComercio.Clear();  // linpiar el array
 
                 foreach (DataRow rows in dsComercios.Tables[0].Rows)
                 {
@@ -561,14 +561,14 @@ namespace DralaLix.Droid
                     column.nroCelTransBanco = Convert.ToString(rows["nroCelTransBanco"]);
                     column.montoFecha = Convert.ToString(rows["montoFecha"]);
                     column.tipo = Convert.ToString(rows["tipo"]);
-                    datosPagoColumn01.Add(column);
+                    datosPagoColumnComercio.Add(column);
                 }
 
                // The adapter is replaced only when merchant rows came back. An empty merchant
                // result keeps the person list as it is.
-               if (datosPagoColumn01.Any() == true)
+               if (datosPagoColumnComercio.Any() == true)
                 {
-                    datosPagoColumn.AddRange(datosPagoColumn01);
+                    datosPagoColumn.AddRange(datosPagoColumnComercio);
 
                     _adapterConsulta = new adapterListaDatos(this,datosPagoColumn);
 
