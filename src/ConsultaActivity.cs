@@ -258,10 +258,9 @@ namespace DralaLix.Droid
         private void spTipoCons_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
             Spinner spinner = (Spinner)sender;
-            int posEstado = e.Position;
             // The position comes straight from the event, so the spinner keeps showing the chosen
             // item.
-            spinner.SetSelection(posEstado, true);
+            spinner.SetSelection(e.Position, true);
 
             // Only "Personas" and "Comercios" rebuild the list. Any other label, such as
             // "Seleccione", leaves the list unchanged.
@@ -400,8 +399,7 @@ namespace DralaLix.Droid
             spTipoCons.Adapter = adapterTipo;
 
             Spinner spinner = (Spinner)sender;
-            int posEstado = e.Position;
-            spinner.SetSelection(posEstado, true);
+            spinner.SetSelection(e.Position, true);
 
             strGetPeriodoConsult = Convert.ToString(spinner.GetItemAtPosition(e.Position));
 
@@ -470,13 +468,10 @@ namespace DralaLix.Droid
         {
             try
             {
-               string UTF8String = value;
-                consultaDatos objRetorno = JsonConvert.DeserializeObject<consultaDatos>(UTF8String);
+                consultaDatos objRetorno = JsonConvert.DeserializeObject<consultaDatos>(value);
 
                 // The payload text is converted with formatISO88591 before it is split into rows.
-                string UTF8ReceivedString = instanceISO88591.formatISO88591(objRetorno.ibsRafagaAll);
-
-                globalVar.rafagaConsultaFiltro = UTF8ReceivedString.ToString();
+                globalVar.rafagaConsultaFiltro = instanceISO88591.formatISO88591(objRetorno.ibsRafagaAll);
 
                 // An empty payload still goes through rafagaDataSet. The empty-result toast below
                 // depends only on the string being empty.
@@ -537,12 +532,9 @@ namespace DralaLix.Droid
         {
             try
             {
-                string UTF8String = value;
-                consultaDatos objRetorno = JsonConvert.DeserializeObject<consultaDatos>(UTF8String);
+                consultaDatos objRetorno = JsonConvert.DeserializeObject<consultaDatos>(value);
 
-                string UTF8StringReceived = instanceISO88591.formatISO88591(objRetorno.ibsRafagaAll);
-
-                globalVar.rafagaConsultaFiltro01 = UTF8StringReceived.ToString();
+                globalVar.rafagaConsultaFiltro01 = instanceISO88591.formatISO88591(objRetorno.ibsRafagaAll);
 
                 dsComercios = instanceDivString.rafagaDataSet(globalVar.rafagaConsultaFiltro01);
 
@@ -602,8 +594,7 @@ namespace DralaLix.Droid
         private void spTransTipoCon_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
             Spinner spinner = (Spinner)sender;
-            int posEstado = e.Position;
-            spinner.SetSelection(posEstado, true);
+            spinner.SetSelection(e.Position, true);
 
             // The sent/received choice is stored in strGetPeriodoConsult, the same field the
             // period spinner writes, and spTipoCons_ItemSelected reads it from there.
@@ -747,12 +738,10 @@ namespace DralaLix.Droid
             if (e.Action == MotionEventActions.Up || e.Action == MotionEventActions.Down)
             {
                 
-                View v = (View)sender;
-
                 // If our view doesn't have focus, take it now.
-                if (!v.HasFocus)
+                if (!sender.HasFocus)
                 {
-                    v.RequestFocus();
+                    sender.RequestFocus();
                 }
                 tmInactividad.Stop();
                 tmInactividad.Start();
