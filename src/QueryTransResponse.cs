@@ -70,8 +70,7 @@ namespace DralaLix.Droid
 
                     using (var response = await httpClient.SendAsync(request))
                     {
-                        var apiResponse = await response.Content.ReadAsStringAsync();
-                        jsonRespFinal = apiResponse;
+                        jsonRespFinal = await response.Content.ReadAsStringAsync();
                     }
                     return jsonRespFinal;
                 }
@@ -111,8 +110,7 @@ namespace DralaLix.Droid
 
                     using (var response = await httpClient.SendAsync(request))
                     {
-                        var apiResponse = await response.Content.ReadAsStringAsync();
-                        jsonRespFinal = apiResponse;
+                        jsonRespFinal = await response.Content.ReadAsStringAsync();
                     }
                     return jsonRespFinal;
                 }
@@ -146,10 +144,9 @@ namespace DralaLix.Droid
         protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
         {
             //procesa resultado para obtener listado de consultas
-            string jsonRespFinal = _listadoConsultas.listaConsulta(@params[0].ToString(),
+            return _listadoConsultas.listaConsulta(@params[0].ToString(),
                 @params[1].ToString(), @params[2].ToString(), @params[3].ToString(),
                 @params[4].ToString(), @params[5].ToString());
-            return (Java.Lang.Object)jsonRespFinal;
         }
 
         /// <summary>

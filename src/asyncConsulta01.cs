@@ -45,8 +45,7 @@ namespace DralaLix.Droid
         /// </summary>
         protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
         {
-            string responseListAfiliationClient = _listadoConsultas.listaConsulta(@params[0].ToString(), @params[1].ToString(), @params[2].ToString(), @params[3].ToString(), @params[4].ToString(), @params[5].ToString());
-            return responseListAfiliationClient;
+            return _listadoConsultas.listaConsulta(@params[0].ToString(), @params[1].ToString(), @params[2].ToString(), @params[3].ToString(), @params[4].ToString(), @params[5].ToString());
         }
 
         /// <summary>

@@ -14,7 +14,6 @@ namespace DralaLix.Droid
         /// </summary>
         public string getFirstDayMonth()
         {
-            string firstLastDay = "";
             DateTime date = DateTime.Now;
             DateTime dateFF = new DateTime(date.Year, date.Month, 1);
 
@@ -22,13 +21,11 @@ namespace DralaLix.Droid
             // get eight digits, e.g. 1 March 2024 becomes 20240301.
             string firstDayMonth = dateFF.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture);
 
-            firstLastDay = firstDayMonth.Replace("/","");
-            return firstLastDay;
+            return firstDayMonth.Replace("/","");
         }
 
         public string getLastDayMonth()
         {
-            string firstLastDay = "";
             DateTime date = DateTime.Now;
             DateTime dateFF = new DateTime(date.Year, date.Month, 1);
 
@@ -38,8 +35,7 @@ namespace DralaLix.Droid
             DateTime lastDate = dateFF.AddMonths(1).AddDays(-1);
             string lastDayMonth = lastDate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture);
 
-            firstLastDay = lastDayMonth.Replace("/", "");
-            return firstLastDay;
+            return lastDayMonth.Replace("/", "");
         }
     }
 }

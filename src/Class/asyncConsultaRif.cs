@@ -32,9 +32,8 @@ namespace DralaLix.Droid.Class
         {
             // Exactly six params are required, in listaConsulta's order. Fewer throw
             // IndexOutOfRangeException and a null entry throws NullReferenceException.
-            var test = _listadoConsultas.listaConsulta((@params[0]).ToString(), (@params[1]).ToString(), (@params[2]).ToString()
-                ,(@params[3]).ToString(),(@params[4]).ToString(),(@params[5]).ToString());   
-            return test;
+            return _listadoConsultas.listaConsulta((@params[0]).ToString(), (@params[1]).ToString(), (@params[2]).ToString()
+                ,(@params[3]).ToString(),(@params[4]).ToString(),(@params[5]).ToString());
         }
 
         protected override void OnPostExecute(Java.Lang.Object result)

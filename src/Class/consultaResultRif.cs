@@ -63,8 +63,7 @@ namespace DralaLix.Droid.Class
 
                     using (var response = await httpClient.SendAsync(request))
                     {
-                        string result = await response.Content.ReadAsStringAsync();
-                        str = result;
+                        str = await response.Content.ReadAsStringAsync();
                     }
 
                     return str;
@@ -73,10 +72,9 @@ namespace DralaLix.Droid.Class
             }
             catch (Exception ex)
             {
-                string msg = ex.Message;
                 // Unlike the other API helpers, this one returns the exception message itself
                 // instead of a fixed text.
-                str = msg;
+                str = ex.Message;
             }
             return str;
         }
