@@ -51,13 +51,13 @@ namespace DralaLix.Droid
             string caracter = "/";
             try
             {
-                string[] array1 = strFechaIN.Split(new Char[] { '/' });
-                string[] array2 = strFechaIN.Split(new Char[] { ' ' });
-                string dia = array1[0];
-                string mes = array1[1];
+                string[] partesFecha = strFechaIN.Split(new Char[] { '/' });
+                string[] partesFechaHora = strFechaIN.Split(new Char[] { ' ' });
+                string dia = partesFecha[0];
+                string mes = partesFecha[1];
                 // The third part keeps everything after the second '/', including any time, so the
                 // time survives the reorder.
-                string year = array1[2];
+                string year = partesFecha[2];
                 strNewFecha = mes + caracter + dia + caracter + year;
 
                 DateTime fecConvertida = Convert.ToDateTime(strNewFecha, CultureInfo.InvariantCulture);

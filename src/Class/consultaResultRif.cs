@@ -19,7 +19,7 @@ namespace DralaLix.Droid.Class
         public string listaConsulta(string rifAfiliIN, string tipoConsultIN, string cantRowsIN, string fechaInicioIN, string fechaFinIN, 
             string listaValorIN)
         {
-            string res = "";
+            string jsonRespFinal = "";
             try
             {
                 // The payment type is fixed. Every query made here carries this value as the last
@@ -32,19 +32,19 @@ namespace DralaLix.Droid.Class
                 string url = string.Format("{0}GetConsultaCliente01/{1}/{2}/{3}/{4}/{5}/{6}/{7}",globalVar.linkServidorPublico,  
                     rifAfiliIN, tipoConsultIN, cantRowsIN, fechaInicioIN, fechaFinIN,listaValorIN,tipoPago);
                 client.Timeout = globalVar.timeOutConexion;
-                res = client.DownloadString(url);
+                jsonRespFinal = client.DownloadString(url);
             }
             catch (Exception ex)
             {
                 // On failure the method returns an empty string.
-                var m = ex.Message;
+                var errorComunica = ex.Message;
             }
-            return res;
+            return jsonRespFinal;
         }
 
         public async Task<string> listaConsultaAPI(QueryTransRequest dataIN)
         {
-            string str = "";
+            string jsonRespFinal = "";
             try
             {
                 HttpClientHandler handler = new HttpClientHandler();
@@ -63,10 +63,10 @@ namespace DralaLix.Droid.Class
 
                     using (var response = await httpClient.SendAsync(request))
                     {
-                        str = await response.Content.ReadAsStringAsync();
+                        jsonRespFinal = await response.Content.ReadAsStringAsync();
                     }
 
-                    return str;
+                    return jsonRespFinal;
                 }
 
             }
@@ -74,9 +74,9 @@ namespace DralaLix.Droid.Class
             {
                 // Unlike the other API helpers, this one returns the exception message itself
                 // instead of a fixed text.
-                str = ex.Message;
+                jsonRespFinal = ex.Message;
             }
-            return str;
+            return jsonRespFinal;
         }
 
     }
