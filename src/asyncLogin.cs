@@ -29,9 +29,7 @@ namespace DralaLix.Droid
 
         protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
         {
-            var resultLogin = this._loginService.loginResult(@params[0].ToString(), @params[1].ToString(), @params[2].ToString());
-
-            return resultLogin;
+            return this._loginService.loginResult(@params[0].ToString(), @params[1].ToString(), @params[2].ToString());
         }
 
         protected override void OnPostExecute(Java.Lang.Object result)

@@ -20,8 +20,7 @@ namespace DralaLix.Droid.Class
         }
         protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
         {
-            var test = _listadoBancos01.listaBancos01();   
-            return test;
+            return _listadoBancos01.listaBancos01();
         }
 
         protected override void OnPostExecute(Java.Lang.Object result)

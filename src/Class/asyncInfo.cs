@@ -31,10 +31,9 @@ namespace DralaLix.Droid.Class
 
         protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
         {
-            var test = _infoResult.infoMensaje();
             // The string converts implicitly to Java.Lang.Object so it can cross the AsyncTask
             // boundary.
-            return test;
+            return _infoResult.infoMensaje();
         }
 
         protected override void OnPostExecute(Java.Lang.Object result)

@@ -19,8 +19,7 @@ namespace DralaLix.Droid.Class
         }
     protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
     {
-            var test = _listaPrefijoRif.listaPrefijoRif();
-            return test;
+            return _listaPrefijoRif.listaPrefijoRif();
     }
 
     protected override void OnPostExecute(Java.Lang.Object result)

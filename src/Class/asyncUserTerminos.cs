@@ -24,8 +24,7 @@ namespace DralaLix.Droid.Class
         protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
         {
             // Null or missing params[0] throws.
-            var test = _listaUserTerm.getTerminos((@params[0]).ToString());
-            return test;
+            return _listaUserTerm.getTerminos((@params[0]).ToString());
         }
 
         protected override void OnPostExecute(Java.Lang.Object result)

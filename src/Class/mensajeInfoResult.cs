@@ -61,8 +61,7 @@ namespace DralaLix.Droid.Class
         protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
         {
             // The first parameter is required; calling Execute with no arguments throws here.
-            String output = _msjInfoResult.listMensajes(@params[0].ToString());
-            return output;
+            return _msjInfoResult.listMensajes(@params[0].ToString());
         }
 
         protected override void OnPostExecute(Java.Lang.Object result)

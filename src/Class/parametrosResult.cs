@@ -111,8 +111,7 @@ namespace DralaLix.Droid.Class
 
         protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
         {
-            string result = _listaParametros.getParametros();
-            return result;
+            return _listaParametros.getParametros();
         }
 
         protected override void OnPostExecute(Java.Lang.Object result)

@@ -32,8 +32,7 @@ namespace DralaLix.Droid.Class
         protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
         {
             // Both params are required, and a null entry throws.
-            var test = _updateUserTerm.updateTerminos((@params[0]).ToString(), (@params[1]).ToString());
-            return test;
+            return _updateUserTerm.updateTerminos((@params[0]).ToString(), (@params[1]).ToString());
         }
 
         protected override void OnPostExecute(Java.Lang.Object result)
