@@ -70,8 +70,7 @@ namespace DralaLix.Droid
 
                     using (System.Net.Http.HttpResponseMessage response = await httpClient.SendAsync(request))
                     {
-                        string apiResponse = await response.Content.ReadAsStringAsync();
-                        dataResult = apiResponse;
+                        dataResult = await response.Content.ReadAsStringAsync();
 
                     }
                     return dataResult;

@@ -10,15 +10,13 @@ namespace DralaLix.Droid
     {
         public string formatISO88591(String strVarIN)
         {
-            string result = "";
             Encoding iso = Encoding.GetEncoding("ISO-8859-1");
             Encoding utf8 = Encoding.UTF8;
             // Characters with no ISO-8859-1 form come out as '?' in the result; a null input
             // throws.
             byte[] utfBytes = utf8.GetBytes(strVarIN);
             byte[] isoBytes = Encoding.Convert(utf8, iso, utfBytes);
-            result = iso.GetString(isoBytes);
-            return result;
+            return iso.GetString(isoBytes);
         }
     }
 }

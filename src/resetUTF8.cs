@@ -27,16 +27,13 @@ namespace DralaLix.Droid
         /// </summary>
         public string formatUTF8(string strVarIN)
         {
-            string strVarOut = strVarIN;
-            string strVarRetorno = string.Empty;
             // A null input throws here.
-            byte[] bytes = new byte[strVarOut.Length];
-            for (int i = 0; i < strVarOut.Length; i++)
+            byte[] bytes = new byte[strVarIN.Length];
+            for (int i = 0; i < strVarIN.Length; i++)
             {
-                bytes[i] = (byte)strVarOut[i];
+                bytes[i] = (byte)strVarIN[i];
             }
-            strVarRetorno = Encoding.UTF8.GetString(bytes, 0, bytes.Length);
-            return strVarRetorno;
+            return Encoding.UTF8.GetString(bytes, 0, bytes.Length);
         }
     }
 

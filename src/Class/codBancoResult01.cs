@@ -63,8 +63,7 @@ namespace DralaLix.Droid.Class
 
                     using (var response = await httpClient.SendAsync(request))
                     {
-                        string result = await response.Content.ReadAsStringAsync();
-                        str = result;
+                        str = await response.Content.ReadAsStringAsync();
                     }
 
                     return str;
@@ -86,10 +85,7 @@ namespace DralaLix.Droid.Class
         /// </summary>
         public string formatCtaIBS(string strCtaIN)
         {
-            string resp = "";
-            string strCtaPrefix = strCtaIN.Remove(4);
-            resp = strCtaPrefix + "0000000000000000";
-            return resp;
+            return strCtaIN.Remove(4) + "0000000000000000";
         }
 
         /// <summary>
@@ -97,10 +93,7 @@ namespace DralaLix.Droid.Class
         /// </summary>
         public string getCodBanco(string strBanco)
         {
-            string resp = "";
-            string codBanco = strBanco.Substring(0, 4);
-            resp = codBanco;
-            return resp;
+            return strBanco.Substring(0, 4);
         }
     }
 }

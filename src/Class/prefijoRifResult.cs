@@ -64,8 +64,7 @@ namespace DralaLix.Droid.Class
                     {
                         // The body is returned whatever the status code; a non-2xx response still
                         // yields its text.
-                        string result = await response.Content.ReadAsStringAsync();
-                        str = result;
+                        str = await response.Content.ReadAsStringAsync();
                     }
 
                 return str;

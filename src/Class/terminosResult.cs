@@ -60,8 +60,7 @@ namespace DralaLix.Droid.Class
 
                     using (var response = await httpClient.SendAsync(request))
                     {
-                        string result = await response.Content.ReadAsStringAsync();
-                        str = result;
+                        str = await response.Content.ReadAsStringAsync();
                     }
 
                     return str;

@@ -10,9 +10,7 @@ namespace DralaLix.Droid.Utils
             int sumatoryOUT = 0;
 
             string strDecoy = BuildDecoy(cedAfiliIN, cedDestinoIN, montoIN, out sumatoryOUT);
-            string strValidator = BuildValidator(cedAfiliIN, cedDestinoIN, sumatoryOUT);
-
-            return strValidator;
+            return BuildValidator(cedAfiliIN, cedDestinoIN, sumatoryOUT);
         }
 
         private string BuildValidator(string cedAfiliIN, string cedDestinoIN, int sumatoryIN)

@@ -12,10 +12,7 @@ namespace DralaLix.Droid.Utils
 
         public string BuildUUID()
         {
-            Guid miGuid = Guid.NewGuid();
-            string textUUID = miGuid.ToString();
-
-            return textUUID;
+            return Guid.NewGuid().ToString();
         }
         /// <summary>
         /// The result lies in [min, max), so max is never returned; min greater than max throws.
