@@ -235,8 +235,7 @@ namespace DralaLix.Droid
         /// </summary>
         private int ConvertPixelsToDp(float pixelValue)
         {
-            var dp = (int)((pixelValue) / Resources.DisplayMetrics.Density);
-            return dp;
+            return (int)((pixelValue) / Resources.DisplayMetrics.Density);
         }
 
         /// <summary>
@@ -254,9 +253,7 @@ namespace DralaLix.Droid
             conditions.Status = estadoIN;
             conditions.UUIDref = createUUID.BuildUUID();
 
-            String returnValueLocal;
-            string url = await srvInstance.updateTerminosAPI(conditions);
-            returnValueLocal = url;
+            await srvInstance.updateTerminosAPI(conditions);
         }
 
         /// <summary>
@@ -273,10 +270,7 @@ namespace DralaLix.Droid
             detectIDModel.OTPcode = "";
             detectIDModel.UUIDref = createUUID.BuildUUID();
 
-            String returnResult;
-            string url = await srvInstance.getRetrieveClientServiceInfo(detectIDModel);
-            returnResult = url;
-            resultDetectIdUser(returnResult);
+            resultDetectIdUser(await srvInstance.getRetrieveClientServiceInfo(detectIDModel));
         }
 
         /// <summary>
@@ -288,10 +282,9 @@ namespace DralaLix.Droid
         {
             try
             {
-                string result = value;
                 // A null or malformed response, or a null channel status, throws here. The error
                 // only shows as a toast, and the login flow continues.
-                UserDetectResponse jsonResult = JsonConvert.DeserializeObject<UserDetectResponse>(result);
+                UserDetectResponse jsonResult = JsonConvert.DeserializeObject<UserDetectResponse>(value);
                 globalVar.clientCanales = jsonResult.PostClientChannel;
                 globalVar.clientCanalesStatus = jsonResult.PostClientChannelMailStatus;
 
@@ -334,10 +327,7 @@ namespace DralaLix.Droid
             conditions.Status = "A";
             conditions.UUIDref = createUUID.BuildUUID();
 
-            String returnValueLocal;
-            string url = await srvInstance.getListParametrosAPI(conditions);
-            returnValueLocal = url;
-            resultUserTerm(returnValueLocal);
+            resultUserTerm(await srvInstance.getListParametrosAPI(conditions));
         }
 
         /// <summary>
@@ -350,10 +340,9 @@ namespace DralaLix.Droid
             try
             {
 
-                string result = value;
                 // The response is parsed twice. The first pass accepts any JSON shape, and its
                 // text is then read as a list of string maps.
-                var obj = JsonConvert.DeserializeObject(result);
+                var obj = JsonConvert.DeserializeObject(value);
                 List<Dictionary<string, string>> jsonResult = JsonConvert.DeserializeObject<List<Dictionary<string, string>>>(obj.ToString());
                 // Entries are keyed by their first value, so two entries with the same first value
                 // throw. That falls into the catch, which sets the terms flag to "1".
@@ -397,7 +386,7 @@ namespace DralaLix.Droid
             sessionInstance.UUIDref = createUUID.BuildUUID();
             sessionInstance.HashSession = globalVar.hashIdLogin;
 
-            bool url = await srvInstance.CerrarSesionAPI(sessionInstance);
+            await srvInstance.CerrarSesionAPI(sessionInstance);
             return true;
         }
 
@@ -670,7 +659,7 @@ namespace DralaLix.Droid
                             statusSession.IdStatusSession = createUUID.GetRandomNumber(1, 21474836);
                             statusSession.UUIDref = createUUID.BuildUUID();
                             statusSession.HashSession = globalVar.hashIdLogin;
-                            bool url = await srvInstance.CerrarSesionAPI(statusSession);
+                            await srvInstance.CerrarSesionAPI(statusSession);
                         }
                         catch (System.Exception ex)
                         {
@@ -883,10 +872,7 @@ namespace DralaLix.Droid
             ListBanksRequest codBancoData = new ListBanksRequest();
             codBancoData.IdListBanks = createUUID.GetRandomNumber(1, 21474836);
             codBancoData.UUIDref = createUUID.BuildUUID();
-            String returnValueLocal;
-            string url = await srvInstance.listaBancosAPI(codBancoData);
-            returnValueLocal = url;
-            resultListaBancos(returnValueLocal);
+            resultListaBancos(await srvInstance.listaBancosAPI(codBancoData));
         }
 
         /// <summary>
@@ -900,8 +886,7 @@ namespace DralaLix.Droid
 
             try
             {
-                string result = value;
-                var obj = JsonConvert.DeserializeObject(result);
+                var obj = JsonConvert.DeserializeObject(value);
                 List<Dictionary<string, string>> jsonResult = JsonConvert.DeserializeObject<List<Dictionary<string, string>>>(obj.ToString());
 
                 ArrayList arrayWords = new ArrayList();
@@ -965,10 +950,7 @@ namespace DralaLix.Droid
             ListBanksRequest codBancoData = new ListBanksRequest();
             codBancoData.IdListBanks = createUUID.GetRandomNumber(1, 21474836);
             codBancoData.UUIDref = createUUID.BuildUUID();
-            String returnValueLocal;
-            string url = await srvInstance.listaBancos01API(codBancoData);
-            returnValueLocal = url;
-            resultListaBancos01(returnValueLocal);
+            resultListaBancos01(await srvInstance.listaBancos01API(codBancoData));
         }
 
         /// <summary>
@@ -980,8 +962,7 @@ namespace DralaLix.Droid
 
             try
             {
-                string result = value;
-                var obj = JsonConvert.DeserializeObject(result);
+                var obj = JsonConvert.DeserializeObject(value);
                 List<Dictionary<string, string>> jsonResult = JsonConvert.DeserializeObject<List<Dictionary<string, string>>>(obj.ToString());
 
                 ArrayList arrayWords = new ArrayList();
@@ -1041,10 +1022,7 @@ namespace DralaLix.Droid
             cellData.DescripType = "enlace a traves de bandas";
             cellData.UUIDref = createUUID.BuildUUID();
 
-            String returnValueLocal;
-            string url = await srvInstance.listaOperadCelularAPI(cellData);
-            returnValueLocal = url;
-            rafagaCelularTipos(returnValueLocal);
+            rafagaCelularTipos(await srvInstance.listaOperadCelularAPI(cellData));
         }
 
         /// <summary>
@@ -1057,8 +1035,7 @@ namespace DralaLix.Droid
 
             try
             {
-                string result = value;
-                var obj = JsonConvert.DeserializeObject(result);
+                var obj = JsonConvert.DeserializeObject(value);
                 List<Dictionary<string, string>> jsonResult = JsonConvert.DeserializeObject<List<Dictionary<string, string>>>(obj.ToString());
 
                 ArrayList arrayWords = new ArrayList();
@@ -1113,10 +1090,7 @@ namespace DralaLix.Droid
             prefijoId.DescripType = "valor de referencia";
             prefijoId.UUIDref = createUUID.BuildUUID();
 
-            String returnValueLocal;
-            string url = await srvInstance.listaPrefijoCedulaAPI(prefijoId);
-            returnValueLocal = url;
-            resultListaPreFijoCedula(returnValueLocal);
+            resultListaPreFijoCedula(await srvInstance.listaPrefijoCedulaAPI(prefijoId));
         }
 
         /// <summary>
@@ -1128,8 +1102,7 @@ namespace DralaLix.Droid
 
             try
             {
-                string result = value;
-                var obj = JsonConvert.DeserializeObject(result);
+                var obj = JsonConvert.DeserializeObject(value);
                 List<Dictionary<string, string>> jsonResult = JsonConvert.DeserializeObject<List<Dictionary<string, string>>>(obj.ToString());
 
                 ArrayList arrayWords = new ArrayList();
@@ -1184,10 +1157,7 @@ namespace DralaLix.Droid
             prefijoId.DescripType = "referencia";
             prefijoId.UUIDref = createUUID.BuildUUID();
 
-            String returnValueLocal;
-            string url = await srvInstance.listaPrefijoRifAPI(prefijoId);
-            returnValueLocal = url;
-            resultListaPreFijoRif(returnValueLocal);
+            resultListaPreFijoRif(await srvInstance.listaPrefijoRifAPI(prefijoId));
         }
 
         /// <summary>
@@ -1199,8 +1169,7 @@ namespace DralaLix.Droid
 
             try
             {
-                string result = value;
-                var obj = JsonConvert.DeserializeObject(result);
+                var obj = JsonConvert.DeserializeObject(value);
                 List<Dictionary<string, string>> jsonResult = JsonConvert.DeserializeObject<List<Dictionary<string, string>>>(obj.ToString());
 
                 ArrayList arrayWords = new ArrayList();
@@ -1262,9 +1231,7 @@ namespace DralaLix.Droid
             consultData.DescripType = "opcional";
             consultData.UUIDref = createUUID.BuildUUID();
 
-            String returnValueLocal;
-            string url = await srvInstance.listaConsultaAPI(consultData);
-            returnValueLocal = url;
+            string returnValueLocal = await srvInstance.listaConsultaAPI(consultData);
             Toast.MakeText(this, returnValueLocal, ToastLength.Long).Show();
             resultListaConsulta(returnValueLocal);
         }
@@ -1277,8 +1244,7 @@ namespace DralaLix.Droid
         {
             try
             {
-                string result = value;
-                consultaDatos consultObj = JsonConvert.DeserializeObject<consultaDatos>(result);
+                consultaDatos consultObj = JsonConvert.DeserializeObject<consultaDatos>(value);
                 globalVar.rafagaConsulta = consultObj.ibsRafagaAll;
 
             }
@@ -1305,10 +1271,7 @@ namespace DralaLix.Droid
             prefijoId.Descrip = "valor de referencia";
             prefijoId.UUIDref = createUUID.BuildUUID();
 
-            String returnValueLocal;
-            string url = await srvInstance.getParametrosAPI(prefijoId);
-            returnValueLocal = url;
-            resultListaParametros(returnValueLocal);
+            resultListaParametros(await srvInstance.getParametrosAPI(prefijoId));
         }
 
         public void resultListaParametros(string value)
@@ -1316,8 +1279,7 @@ namespace DralaLix.Droid
             try
             {
 
-                string result = value;
-                var obj = JsonConvert.DeserializeObject(result);
+                var obj = JsonConvert.DeserializeObject(value);
                 List<Dictionary<string, string>> jsonResult = JsonConvert.DeserializeObject<List<Dictionary<string, string>>>(obj.ToString());
                 // Keyed by each entry's first value, as in resultUserTerm. Only the first entry is
                 // read.
@@ -1400,9 +1362,8 @@ namespace DralaLix.Droid
 
             try
             {
-                string result = value;
                 List<mensaje_info> mensajeSis = new List<mensaje_info>();
-                mensaje_info jsonResult = JsonConvert.DeserializeObject<mensaje_info>(result);
+                mensaje_info jsonResult = JsonConvert.DeserializeObject<mensaje_info>(value);
 
                 String tempActivo = jsonResult.activo;
                 String tempCedulaAfili = jsonResult.cedulaAfiliado;
