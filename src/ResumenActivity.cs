@@ -903,7 +903,7 @@ namespace DralaLix.Droid
             statusSessionRequest.IdStatusSession = createUUID.GetRandomNumber(1, 21474836);
             statusSessionRequest.UUIDref = createUUID.BuildUUID();
             statusSessionRequest.HashSession = globalVar.hashIdLogin;
-            Boolean resSession = await instanceEstadoSesion.CerrarSesionAPI(statusSessionRequest);
+            await instanceEstadoSesion.CerrarSesionAPI(statusSessionRequest);
             return true;
         }
 
@@ -916,8 +916,7 @@ namespace DralaLix.Droid
             listFrequentPay.IdFrequentPay = createUUID.GetRandomNumber(1, 21474836);
             listFrequentPay.IdClient = cedulaAfili;
             listFrequentPay.UUIDref = createUUID.BuildUUID();
-            String messageCode = await pagoFrecuResult.getPagosFrecuAPI(listFrequentPay);
-            resultListaPagoFrecu(messageCode);
+            resultListaPagoFrecu(await pagoFrecuResult.getPagosFrecuAPI(listFrequentPay));
         }
 
         /// <summary>
@@ -927,11 +926,9 @@ namespace DralaLix.Droid
         /// </summary>
         public void resultListaPagoFrecu(string value)
         {
-            String listPagoFrecuRes = value;
-
             try
             {
-                var json = JsonConvert.DeserializeObject(listPagoFrecuRes);
+                var json = JsonConvert.DeserializeObject(value);
                 globalVar.rafagaFavoritos = json.ToString();
             }
             catch

@@ -18,13 +18,11 @@ namespace DralaLix.Droid.Class
 
             // Cancelable is false, so the user must tap one of the two buttons; back and touches
             // outside the dialog do not close it.
-            DialogFragmentMsj fragment = new DialogFragmentMsj
+            return new DialogFragmentMsj
             {
                 Cancelable = false,
                 Arguments = bundle
             };
-
-            return fragment;
         }
 
         [Obsolete]
