@@ -179,10 +179,10 @@ namespace DralaLix.Droid
                 etUsuario.Text = "";
 
                 var trans = FragmentManager.BeginTransaction();
-                Android.Runtime.IJavaObject prev = FragmentManager.FindFragmentByTag("dialog");
+                Fragment prev = FragmentManager.FindFragmentByTag("dialog");
                 if (prev != null)
                 {
-                    trans.Remove((Android.App.Fragment)prev);
+                    trans.Remove(prev);
                 }
                 // Adding to the back stack lets Back dismiss the dialog instead of reaching
                 // OnBackPressed, which would kill the process.
@@ -199,10 +199,10 @@ namespace DralaLix.Droid
             {
 
                 var trans = FragmentManager.BeginTransaction();
-                Android.Runtime.IJavaObject prev = FragmentManager.FindFragmentByTag("dialog");
+                Fragment prev = FragmentManager.FindFragmentByTag("dialog");
                 if (prev != null)
                 {
-                    trans.Remove((Android.App.Fragment)prev);
+                    trans.Remove(prev);
                 }
                 trans.AddToBackStack(null);
                 var dialogFragmentVersion = DialogFragmentVersion.NewInstance(null);
@@ -415,7 +415,7 @@ namespace DralaLix.Droid
                       
                         if (jsonResult.errorWShomebanking != null)
                         {
-                            Toast.MakeText(this, jsonResult.errorWShomebanking.ToString(), ToastLength.Long).Show();
+                            Toast.MakeText(this, jsonResult.errorWShomebanking, ToastLength.Long).Show();
                             etUsuario.Text = "";
                             etClave.Text = "";
                             etUsuario.RequestFocus();
@@ -423,7 +423,7 @@ namespace DralaLix.Droid
                         }
                         else if (jsonResult.errorWSloginptop != null)
                         {
-                            Toast.MakeText(this, jsonResult.errorWSloginptop.ToString(), ToastLength.Long).Show();
+                            Toast.MakeText(this, jsonResult.errorWSloginptop, ToastLength.Long).Show();
                             etUsuario.Text = "";
                             etClave.Text = "";
                             etUsuario.RequestFocus();

@@ -948,10 +948,9 @@ namespace DralaLix.Droid
                 // restart the count.
                 case ((MotionEventActions.Down) or (MotionEventActions.Up)):
                     {
-                        View view = sender as View;
-                        if (!view.HasFocus)
+                        if (!sender.HasFocus)
                         {
-                            view.RequestFocus();
+                            sender.RequestFocus();
                             tmInactividad.Stop();
                             tmInactividad.Start();
                         }

@@ -62,7 +62,7 @@ namespace DralaLix.Droid.Class
                     // exception the whole task is finished and the process ends.
                     Boolean blResult = await instanceEstadoSesion.CerrarSesionAPI(body);
 
-                    if (Convert.ToBoolean(blResult))
+                    if (blResult)
                     {
                         // FinishAffinity closes every activity in the task, then KillProcess ends
                         // the process, so global session state does not remain.
