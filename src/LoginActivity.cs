@@ -492,7 +492,7 @@ namespace DralaLix.Droid
                                 globalVar.varINibsTlfCelCliente = jsonResult.ibsTlfCelCliente01;
                             }
 
-                            string montoTrans = jsonResult.ibsMontoMaxTrans; ;
+                            string montoTrans = jsonResult.ibsMontoMaxTrans;
                             globalVar.varINibsMontoMaxTrans = montoTrans.Trim();
 
                             string montoMaxDia = jsonResult.ibsMontoMaxDiario;

@@ -114,7 +114,7 @@ namespace DralaLix.Droid
                 {
                     string strFechaVisita;
                     DateTime dtFechaHora = System.DateTime.Now;
-                    strFechaVisita = instanceFormatFecha.fomatFechaVisita(Convert.ToString(dtFechaHora)); ;
+                    strFechaVisita = instanceFormatFecha.fomatFechaVisita(Convert.ToString(dtFechaHora));
                     tvUltimoAcceso.Text = strUltVisita + " " + strFechaVisita;
                 }
                 else
