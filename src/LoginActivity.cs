@@ -327,7 +327,7 @@ namespace DralaLix.Droid
             conditions.Status = "A";
             conditions.UUIDref = createUUID.BuildUUID();
 
-            resultUserTerm(await srvInstance.getListParametrosAPI(conditions));
+            resultUserTerm(await srvInstance.getTerminosAPI(conditions));
         }
 
         /// <summary>

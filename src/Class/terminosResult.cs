@@ -38,7 +38,7 @@ namespace DralaLix.Droid.Class
         /// GET with a JSON body. A transport failure returns "error de comunicacion", and any HTTP
         /// response body is returned unchanged.
         /// </summary>
-        public async Task<string> getListParametrosAPI(Conditions dataIN)
+        public async Task<string> getTerminosAPI(Conditions dataIN)
         {
             string str = "";
             try
