@@ -51,7 +51,7 @@ namespace DralaLix.Droid
             {
             RunOnUiThread(() => 
                 {
-                    GrtPublicIP(); 
+                    GetPublicIP(); 
                 });
             }
             catch (Exception ex)
@@ -80,7 +80,7 @@ namespace DralaLix.Droid
             loc.GetCurrentLocationAsync();
         }
 
-        public async System.Threading.Tasks.Task GrtPublicIP()
+        public async System.Threading.Tasks.Task GetPublicIP()
         {
             Service.IpService _serviceIP = new Service.IpService();
             globalVar.publicIp = await _serviceIP.GetPublicIpAsync();
