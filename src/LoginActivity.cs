@@ -45,7 +45,7 @@ namespace DralaLix.Droid
         private readonly first_lastDayMonth instanceFirstLastDayMonth = new first_lastDayMonth();
         private readonly formatFecha instanceFormatFecha = new formatFecha();
         private readonly parametrosP2P instanceParametrosP2P = new parametrosP2P();
-        private readonly userTerminos instanceTerminosResult = new userTerminos();
+        private readonly userTerminos instanceUserTerminos = new userTerminos();
         private CreateUUID createUUID = new CreateUUID();
         private ProgressDialog _progressLogin;
 
@@ -154,16 +154,16 @@ namespace DralaLix.Droid
                 // The lists load on every attempt, even one that the login response will reject.
                 // Each one writes its own globalVar field, so running them at the same time does
                 // not mix their results.
-                Task tsk1 = listaBancosWithAsyncTaskAsync();
-                Task tsk2 = listaOperCelWithAsyncTaskAsync();
-                Task tsk3 = listaPrefijoCedWithAsyncTaskAsync();
-                Task tsk4 = listaParametrosWithAsyncTaskAsync();
-                Task tsk5 = listaPrefijoRifWithAsyncTaskAsync();
-                Task tsk6 = listaBancos01WithAsyncTaskAsync();
+                Task tskBancos = listaBancosWithAsyncTaskAsync();
+                Task tskOperCel = listaOperCelWithAsyncTaskAsync();
+                Task tskPrefijoCed = listaPrefijoCedWithAsyncTaskAsync();
+                Task tskParametros = listaParametrosWithAsyncTaskAsync();
+                Task tskPrefijoRif = listaPrefijoRifWithAsyncTaskAsync();
+                Task tskBancos01 = listaBancos01WithAsyncTaskAsync();
 
                 // The lists must finish before the response is handled, because the success path
                 // leaves this screen.
-                await Task.WhenAll(tsk1, tsk2, tsk3, tsk4, tsk5, tsk6);
+                await Task.WhenAll(tskBancos, tskOperCel, tskPrefijoCed, tskParametros, tskPrefijoRif, tskBancos01);
                 // The response text is handled here on the UI context, since the awaits above
                 // resume there. That lets the handler touch views and show toasts.
                 await resultLoginAsync(resultJson);
@@ -350,14 +350,14 @@ namespace DralaLix.Droid
 
                 var keyPair = dicReuslt.First();
 
-                instanceTerminosResult.cedAfiliado = keyPair.Value["cedAfiliado"];
-                instanceTerminosResult.estado = keyPair.Value["estado"];
+                instanceUserTerminos.cedAfiliado = keyPair.Value["cedAfiliado"];
+                instanceUserTerminos.estado = keyPair.Value["estado"];
 
-                if (instanceTerminosResult.cedAfiliado != "" && instanceTerminosResult.estado == "1")
+                if (instanceUserTerminos.cedAfiliado != "" && instanceUserTerminos.estado == "1")
                 {
                     globalVar.strLayoutTerminos = "0";
                 }
-                else if (instanceTerminosResult.cedAfiliado != "" && instanceTerminosResult.estado == "0")
+                else if (instanceUserTerminos.cedAfiliado != "" && instanceUserTerminos.estado == "0")
                 {
                     globalVar.strLayoutTerminos = "1";
                 }
@@ -1041,7 +1041,7 @@ namespace DralaLix.Droid
                 ArrayList arrayWords = new ArrayList();
 
                 var data = (jsonResult.SelectMany(kvp => kvp.Values).ToList());
-                Dictionary<string, string> datosBancos = new Dictionary<string, string>();
+                Dictionary<string, string> datosOperadoras = new Dictionary<string, string>();
 
                 foreach (var word in data)
                 {
@@ -1057,7 +1057,7 @@ namespace DralaLix.Droid
                         iterator++;
                         string result3 = arrayWords[iterator].ToString();
                         iterator++;
-                        datosBancos.Add(result3, result2);
+                        datosOperadoras.Add(result3, result2);
                     }
                     catch (System.Exception ex)
                     {
@@ -1066,7 +1066,7 @@ namespace DralaLix.Droid
                         break;
                     }
                 }
-                globalVar.listaOperadCelular = datosBancos;
+                globalVar.listaOperadCelular = datosOperadoras;
             }
             catch (System.Exception ex)
             {
@@ -1108,7 +1108,7 @@ namespace DralaLix.Droid
                 ArrayList arrayWords = new ArrayList();
 
                 var data = (jsonResult.SelectMany(kvp => kvp.Values).ToList());
-                Dictionary<string, string> datosBancos = new Dictionary<string, string>();
+                Dictionary<string, string> datosPrefijos = new Dictionary<string, string>();
 
                 foreach (var word in data)
                 {
@@ -1124,7 +1124,7 @@ namespace DralaLix.Droid
                         iterator++;
                         string result3 = arrayWords[iterator].ToString();
                         iterator++;
-                        datosBancos.Add(result3, result2);//inverti
+                        datosPrefijos.Add(result3, result2);//inverti
                     }
                     catch (System.Exception ex)
                     {
@@ -1133,7 +1133,7 @@ namespace DralaLix.Droid
                         break;
                     }
                 }
-                globalVar.listaTipoCedula = datosBancos;
+                globalVar.listaTipoCedula = datosPrefijos;
             }
             catch (System.Exception ex)
             {
@@ -1175,7 +1175,7 @@ namespace DralaLix.Droid
                 ArrayList arrayWords = new ArrayList();
 
                 var data = (jsonResult.SelectMany(kvp => kvp.Values).ToList());
-                Dictionary<string, string> datosBancos = new Dictionary<string, string>();
+                Dictionary<string, string> datosPrefijos = new Dictionary<string, string>();
 
                 foreach (var word in data)
                 {
@@ -1191,7 +1191,7 @@ namespace DralaLix.Droid
                         iterator++;
                         string result3 = arrayWords[iterator].ToString();
                         iterator++;
-                        datosBancos.Add(result3, result2);
+                        datosPrefijos.Add(result3, result2);
                     }
                     catch (System.Exception ex)
                     {
@@ -1200,7 +1200,7 @@ namespace DralaLix.Droid
                         break;
                     }
                 }
-                globalVar.listaTipoRif = datosBancos;
+                globalVar.listaTipoRif = datosPrefijos;
             }
             catch (System.Exception ex)
             {
@@ -1265,13 +1265,13 @@ namespace DralaLix.Droid
         {
 
             parametrosResult srvInstance = new parametrosResult();
-            Parameters prefijoId = new Parameters();
-            prefijoId.IdParameter = createUUID.GetRandomNumber(1, 21474836);
-            prefijoId.Parameter = "parametros";
-            prefijoId.Descrip = "valor de referencia";
-            prefijoId.UUIDref = createUUID.BuildUUID();
+            Parameters parametros = new Parameters();
+            parametros.IdParameter = createUUID.GetRandomNumber(1, 21474836);
+            parametros.Parameter = "parametros";
+            parametros.Descrip = "valor de referencia";
+            parametros.UUIDref = createUUID.BuildUUID();
 
-            resultListaParametros(await srvInstance.getParametrosAPI(prefijoId));
+            resultListaParametros(await srvInstance.getParametrosAPI(parametros));
         }
 
         public void resultListaParametros(string value)
