@@ -578,14 +578,14 @@ namespace DralaLix.Droid
                             // person-to-person payment and 1 is a merchant payment.
                             globalVar.tipoTransaccion = 0; //Nuevo Pago
 
-                            Intent intent02 = new Intent();
-                            intent02.PutExtra("CtaAfili", strNroCtaAfili);
-                            intent02.PutExtra("TlfCelAfili", strNroTlfCel);
-                            intent02.PutExtra("CedAfili", strCedAfili);
-                            intent02.PutExtra("varNombAfili", strNombCliente);
+                            Intent intentPago = new Intent();
+                            intentPago.PutExtra("CtaAfili", strNroCtaAfili);
+                            intentPago.PutExtra("TlfCelAfili", strNroTlfCel);
+                            intentPago.PutExtra("CedAfili", strCedAfili);
+                            intentPago.PutExtra("varNombAfili", strNombCliente);
 
-                            intent02.SetClass(this, typeof(PagoActivity));
-                            this.StartActivity(intent02);
+                            intentPago.SetClass(this, typeof(PagoActivity));
+                            this.StartActivity(intentPago);
                             this.Finish();
                             return;
                         }
@@ -615,14 +615,14 @@ namespace DralaLix.Droid
                             globalVar.strNombClienteViewPago = strNombCliente;
                             globalVar.tipoTransaccion = 0; //Nuevo Pago
 
-                            Intent intent03 = new Intent(); 
-                            intent03.PutExtra("CtaAfili", strNroCtaAfili);
-                            intent03.PutExtra("TlfCelAfili", strNroTlfCel);
-                            intent03.PutExtra("CedAfili", strCedAfili);
-                            intent03.PutExtra("varNombAfili", strNombCliente);
+                            Intent intentPago = new Intent(); 
+                            intentPago.PutExtra("CtaAfili", strNroCtaAfili);
+                            intentPago.PutExtra("TlfCelAfili", strNroTlfCel);
+                            intentPago.PutExtra("CedAfili", strCedAfili);
+                            intentPago.PutExtra("varNombAfili", strNombCliente);
 
-                            intent03.SetClass(this, typeof(PagoActivity));
-                            this.StartActivity(intent03);
+                            intentPago.SetClass(this, typeof(PagoActivity));
+                            this.StartActivity(intentPago);
                             this.Finish();
                             return;
                         }
@@ -685,14 +685,14 @@ namespace DralaLix.Droid
                             globalVar.strNombClienteViewPago = strNombCliente;
                             globalVar.tipoTransaccion = 1; //Pago Comercio
 
-                            Intent intent02 = new Intent();
-                            intent02.PutExtra("CtaAfili", strNroCtaAfili);
-                            intent02.PutExtra("TlfCelAfili", strNroTlfCel);
-                            intent02.PutExtra("CedAfili", strCedAfili);
-                            intent02.PutExtra("varNombAfili", strNombCliente);
+                            Intent intentPago = new Intent();
+                            intentPago.PutExtra("CtaAfili", strNroCtaAfili);
+                            intentPago.PutExtra("TlfCelAfili", strNroTlfCel);
+                            intentPago.PutExtra("CedAfili", strCedAfili);
+                            intentPago.PutExtra("varNombAfili", strNombCliente);
 
-                            intent02.SetClass(this, typeof(PagoActivity));
-                            this.StartActivity(intent02);
+                            intentPago.SetClass(this, typeof(PagoActivity));
+                            this.StartActivity(intentPago);
                             this.Finish();
 
                             return;
@@ -723,14 +723,14 @@ namespace DralaLix.Droid
                             globalVar.strNombClienteViewPago = strNombCliente;
                             globalVar.tipoTransaccion = 1; //Pago Comercio
 
-                            Intent intent03 = new Intent();
-                            intent03.PutExtra("CtaAfili", strNroCtaAfili);
-                            intent03.PutExtra("TlfCelAfili", strNroTlfCel);
-                            intent03.PutExtra("CedAfili", strCedAfili);
-                            intent03.PutExtra("varNombAfili", strNombCliente);
+                            Intent intentPago = new Intent();
+                            intentPago.PutExtra("CtaAfili", strNroCtaAfili);
+                            intentPago.PutExtra("TlfCelAfili", strNroTlfCel);
+                            intentPago.PutExtra("CedAfili", strCedAfili);
+                            intentPago.PutExtra("varNombAfili", strNombCliente);
 
-                            intent03.SetClass(this, typeof(PagoActivity));
-                            this.StartActivity(intent03);
+                            intentPago.SetClass(this, typeof(PagoActivity));
+                            this.StartActivity(intentPago);
                             this.Finish();
 
                             return;
