@@ -132,8 +132,6 @@ namespace DralaLix.Droid
                 // server side must hash the same upper-cased text for the values to match.
                 strClaveHash = instanceCifrado.sha256_hash(etClave.Text.ToUpper());
 
-                String tempIp = globalVar.publicIp;
-
                 // This progress dialog is hidden in resultLoginAsync, whatever the response.
                 _progressLogin = ProgressDialog.Show(this, "", "Iniciando sesión...");
 
@@ -143,7 +141,7 @@ namespace DralaLix.Droid
                 loginHome.IdLoginHome = createUUID.GetRandomNumber(1, 21474836);
                 loginHome.UserName = etUsuario.Text;
                 loginHome.HashApp = strClaveHash;
-                loginHome.PublicIP = tempIp;
+                loginHome.PublicIP = globalVar.publicIp;
                 // The login request reference combines a fixed prefix with a new UUID from
                 // CreateUUID.
                 loginHome.UUIDref = "MELDAVIA-version-" + createUUID.BuildUUID();
@@ -716,12 +714,10 @@ namespace DralaLix.Droid
                         etClave.Text = "";
                         etUsuario.RequestFocus();
                         globalVar.hashIdLogin = jsonResult.homeBankHashSesion;
-                        string codMsj = "MPS0011";
-                        string retornMSJ = instanceCodErrorApp.msjErroApp(codMsj);
 
 
 
-                        Toast.MakeText(this, retornMSJ, ToastLength.Long).Show();
+                        Toast.MakeText(this, instanceCodErrorApp.msjErroApp("MPS0011"), ToastLength.Long).Show();
                         try
                         {
                             await CerrarSesionAccinAsync();
@@ -782,9 +778,7 @@ namespace DralaLix.Droid
                     // kill.
                     String msg1;
                     msg1 = ex1.Message;
-                    string codMsj2 = "MPS0007";
-                    string retornMSJ2 = instanceCodErrorApp.msjErroApp(codMsj2);
-                    Toast.MakeText(this, retornMSJ2, ToastLength.Long).Show();
+                    Toast.MakeText(this, instanceCodErrorApp.msjErroApp("MPS0007"), ToastLength.Long).Show();
                     try
                     {
                         bool varCerrarSession = await CerrarSesionAccinAsync();
@@ -803,9 +797,7 @@ namespace DralaLix.Droid
                     }
                     catch (System.Exception ex2)
                     {
-                        string codMsj3 = "MPS0010";
-                        string retornMSJ3 = instanceCodErrorApp.msjErroApp(codMsj3);
-                        Toast.MakeText(this, retornMSJ3, ToastLength.Long).Show();
+                        Toast.MakeText(this, instanceCodErrorApp.msjErroApp("MPS0010"), ToastLength.Long).Show();
                         string msg;
                         msg = ex2.Message;
                         etClave.Text = "";
@@ -819,9 +811,7 @@ namespace DralaLix.Droid
             else
             {
                 _progressLogin.Hide();
-                string codMsj = "MPS0010";
-                string retornMSJ = instanceCodErrorApp.msjErroApp(codMsj);
-                Toast.MakeText(this, retornMSJ, ToastLength.Long).Show();
+                Toast.MakeText(this, instanceCodErrorApp.msjErroApp("MPS0010"), ToastLength.Long).Show();
 
                 etClave.Text = "";
                 etUsuario.Text = "";
