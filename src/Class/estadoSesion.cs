@@ -32,7 +32,7 @@ namespace DralaLix.Droid.Class
                 string CustomObject = wc.DownloadString(url);
                 // The body is parsed as JSON, so a reply of the JSON string "A" yields A, and an
                 // object yields its JSON text.
-                var DatoObject = JsonConvert.DeserializeObject(CustomObject.ToString());
+                var DatoObject = JsonConvert.DeserializeObject(CustomObject);
                 strResultado = DatoObject.ToString();
 
             }

@@ -22,8 +22,7 @@ namespace DralaLix.Droid.Service
                 
                 if (response.IsSuccessStatusCode)
                 {
-                    var content = await response.Content.ReadAsStringAsync();
-                    return content; // Retrieved IP address
+                    return await response.Content.ReadAsStringAsync(); // Retrieved IP address
                 }
                 
                 return "Unable to get IP";
