@@ -111,8 +111,7 @@ namespace DralaLix.Droid
         protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
         {
             //procesa el registro del pago frecuente
-            string jsonRespFinal = _agregarFrec.agregarPagoFrecu(@params[0].ToString(), @params[1].ToString(), @params[2].ToString(), @params[3].ToString(), @params[4].ToString());
-            return (Java.Lang.Object)jsonRespFinal;
+            return _agregarFrec.agregarPagoFrecu(@params[0].ToString(), @params[1].ToString(), @params[2].ToString(), @params[3].ToString(), @params[4].ToString());
         }
 
         protected override void OnPostExecute(Java.Lang.Object result)

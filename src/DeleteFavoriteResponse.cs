@@ -108,8 +108,7 @@ namespace DralaLix.Droid
         protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
         {
             //procesa el borrado del pago frecuente
-            string jsonRespFinal = _deleteFavorito.deleteFavorito(@params[0].ToString(), @params[1].ToString(), @params[2].ToString());
-            return (Java.Lang.Object)jsonRespFinal;
+            return _deleteFavorito.deleteFavorito(@params[0].ToString(), @params[1].ToString(), @params[2].ToString());
         }
 
         public asyncDeleteFavorito(Context context, deleteFavoritoResult deleteFavorito)

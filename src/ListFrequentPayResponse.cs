@@ -104,8 +104,7 @@ namespace DralaLix.Droid
         protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
         {
             //procesa resultado para obtener listado de pagos frecuentes
-            string jsonRespFinal = _listaPagoFrecu.getPagosFrecu(@params[0].ToString());
-            return (Java.Lang.Object)jsonRespFinal;
+            return _listaPagoFrecu.getPagosFrecu(@params[0].ToString());
         }
         /// <summary>
         /// The context must be a ResumenActivity.

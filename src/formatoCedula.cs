@@ -10,13 +10,9 @@ namespace DralaLix.Droid
 
         public string formatCedula(String strCedulaIN)
         {
-            string strCedulaOUT = "";
-
             // Drops exactly one leading character; an empty input throws
             // ArgumentOutOfRangeException.
-            strCedulaOUT = strCedulaIN.Remove(0, 1);
-
-            return strCedulaOUT;
+            return strCedulaIN.Remove(0, 1);
         }
 
     }

@@ -22,9 +22,7 @@ namespace DralaLix.Droid.Class
 
         protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
         {
-            string obtenerLista = _listaPagoFrecu.getPagosFrecu(@params[0].ToString());
-
-            return obtenerLista;
+            return _listaPagoFrecu.getPagosFrecu(@params[0].ToString());
         }
 
         protected override void OnPostExecute(Java.Lang.Object result)

@@ -30,9 +30,7 @@ namespace DralaLix.Droid.Class
         {
             // The first parameter is the lookup key; calling Execute with no arguments throws
             // IndexOutOfRange on the background thread.
-            string obtenerLista = _listaPagoFrecu.getPagosFrecu(@params[0].ToString());
-
-            return obtenerLista;
+            return _listaPagoFrecu.getPagosFrecu(@params[0].ToString());
         }
 
         protected override void OnPostExecute(Java.Lang.Object result)

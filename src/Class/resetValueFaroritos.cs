@@ -11,11 +11,7 @@ namespace DralaLix.Droid.Class
         /// </summary>
         public String formatString(string strVarIN)
         {
-            string result = "";
-
-            result = Regex.Replace(strVarIN, @"[^\w\._]", " ");
-
-            return result;
+            return Regex.Replace(strVarIN, @"[^\w\._]", " ");
         }
     }
 }

@@ -115,11 +115,9 @@ namespace DralaLix.Droid.Class
         /// </summary>
         protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
         {
-            string result = _updateFavorito.actualizarFavorito(@params[0].ToString(),
+            return _updateFavorito.actualizarFavorito(@params[0].ToString(),
                 @params[1].ToString(), @params[2].ToString(),
                 @params[3].ToString(), @params[4].ToString());
-
-            return result;
 
         }
 
