@@ -46,7 +46,6 @@ namespace DralaLix.Droid
             
             View view = convertView;
             MyViewHolder holder = new MyViewHolder();
-            var sas = _items[position];
 
 
             if (view == null) // no view to re-use, create new
@@ -91,7 +90,7 @@ namespace DralaLix.Droid
             holder.tvTipoCuentaPagoFre = view.FindViewById<TextView>(Resource.Id.tipoCuentaPagoFreTipoCuentaPagoMovilTelefonViewADesing);
             holder.tvTipoCuentaPagoFre.Text = item.tipoCuentaPagoFre;
 
-            if (sas != null)
+            if (item != null)
             {
                 
                 holder.tvCedulaPagoFre.Visibility = ViewStates.Gone;

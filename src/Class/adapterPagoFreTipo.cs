@@ -73,7 +73,6 @@ namespace DralaLix.Droid.Class
 
             View view = convertView; // re-use an existing view, if one is available
             MyViewHolder holder = new MyViewHolder();
-            var datos = _items[position];
             
             if (view == null)
             {
@@ -102,7 +101,7 @@ namespace DralaLix.Droid.Class
             holder.tvTipoCuentaPagoFre = view.FindViewById<TextView>(Resource.Id.tvTipoCuentaPagoFre);
             holder.tvTipoCuentaPagoFre.Text = item.tipoCuentaPagoFre;
 
-            if (datos != null)
+            if (item != null)
             {
                 // Every item is non-null here, so these three fields are always hidden; their text
                 // is still set.
