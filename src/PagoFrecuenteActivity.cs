@@ -185,10 +185,9 @@ namespace DralaLix.Droid
                 objParamIn_StatusSession.HashSession = globalVar.hashIdLogin;
                 objParamIn_StatusSession.UUIDref = createUUID.BuildUUID();
 
-                bool blEstadoSesion;
-                blEstadoSesion = await instanceEstadoSesion.resultEstadoSesionAPI(objParamIn_StatusSession);
+                bool blEstadoSesion = await instanceEstadoSesion.resultEstadoSesionAPI(objParamIn_StatusSession);
 
-                if (Convert.ToBoolean(blEstadoSesion) == true)
+                if (blEstadoSesion == true)
                 {
                     if (globalVar.chekPagoFre == true)
                     {
@@ -230,7 +229,7 @@ namespace DralaLix.Droid
                         return;
                     }
                 }
-                else if (Convert.ToBoolean(blEstadoSesion) != true)
+                else if (blEstadoSesion != true)
                 {
                     Toast.MakeText(this, "Sesión se encuentra activa en otro dispositivo, la aplicación se cerrara.", ToastLength.Short).Show();
                     tmInactividad.Stop();
@@ -515,11 +514,9 @@ namespace DralaLix.Droid
             parametrosIN.IdClient = cedulaAfili;
             parametrosIN.UUIDref = createUUID.BuildUUID();
 
-            string resultConsultaSaldos;
             string objResult = await instPagoFrecuResult.getPagosFrecuAPI(parametrosIN);
-            resultConsultaSaldos = objResult;
 
-            resultListaPagoFrecuAfterDelete(resultConsultaSaldos);
+            resultListaPagoFrecuAfterDelete(objResult);
         }
 
         public async Task deleteFavoritoAsyncTaskAsync(string strBancoFavoritoIN, string strCelularFavoritoIN, string strCedulaAfiliIN)
@@ -536,12 +533,10 @@ namespace DralaLix.Droid
             parametrosIN.AccountType = Convert.ToString(globalVar.tipoTransaccion);
             parametrosIN.UUIDref = createUUID.BuildUUID();
 
-            string resultConsultaSaldos;
             string objResult = await instDeleteFavorito.borrarPagoFrecuAPI(parametrosIN);
-            resultConsultaSaldos = objResult;
 
             // The server's answer decides: the list is reloaded only once the delete is confirmed.
-            await resultDeleteFavoritoAsync(resultConsultaSaldos);
+            await resultDeleteFavoritoAsync(objResult);
         }
 
         public void resultListaPagoFrecuAfterDelete(String value)
