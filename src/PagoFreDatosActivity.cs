@@ -282,18 +282,14 @@ namespace DralaLix.Droid
 
                     if (etMontoPagar.Text == "")
                     {
-                        string strIdResp_101 = "MPS0004";
-                        string strResp_101 = instanceCodErrorApp.msjErroApp(strIdResp_101);
-                        Toast.MakeText(this, strResp_101, ToastLength.Long).Show();
+                        Toast.MakeText(this, instanceCodErrorApp.msjErroApp("MPS0004"), ToastLength.Long).Show();
 
                         imvContinuar.Enabled = true;
                     }
                     else if (etConcepto.Text == "")
                     {
 
-                        string strIdResp_105 = "MPS0006";
-                        string strResp_105 = instanceCodErrorApp.msjErroApp(strIdResp_105);
-                        Toast.MakeText(this, strResp_105, ToastLength.Long).Show();
+                        Toast.MakeText(this, instanceCodErrorApp.msjErroApp("MPS0006"), ToastLength.Long).Show();
 
 
                         imvContinuar.Enabled = true;
@@ -320,9 +316,7 @@ namespace DralaLix.Droid
                         // rejected.
                         if (decMontotoProcesar < 1)
                         {
-                            string strIdResp_102 = "MPS0005";
-                            string strResp_102 = instanceCodErrorApp.msjErroApp(strIdResp_102);
-                            Toast.MakeText(this, strResp_102, ToastLength.Long).Show();
+                            Toast.MakeText(this, instanceCodErrorApp.msjErroApp("MPS0005"), ToastLength.Long).Show();
 
                             imvContinuar.Enabled = true;
                         }
@@ -334,9 +328,7 @@ namespace DralaLix.Droid
 
                             if (intTotalCaracteres >= 14)
                             {
-                                string strIdResp_105 = "MPS0005";
-                                string strResp_105 = instanceCodErrorApp.msjErroApp(strIdResp_105);
-                                Toast.MakeText(this, strResp_105, ToastLength.Long).Show();
+                                Toast.MakeText(this, instanceCodErrorApp.msjErroApp("MPS0005"), ToastLength.Long).Show();
 
                                 imvContinuar.Enabled = true;
                             }
@@ -394,7 +386,7 @@ namespace DralaLix.Droid
                                     // False means the session is active on another device. The
                                     // timers are stopped and the user is sent to login, so no
                                     // payment is attempted.
-                                    if (Convert.ToBoolean(result) == true)
+                                    if (result == true)
                                     {
                                         // The state is reset before the poll starts so a leftover
                                         // 2 or 3 from an earlier attempt is not acted on. It is
@@ -427,7 +419,7 @@ namespace DralaLix.Droid
 
                                         dialogConfirPago01.Show(fragTransDialogConfirPago, "dialog");
                                     }
-                                    else if (Convert.ToBoolean(result) == false)
+                                    else if (result == false)
                                     {
                                         Toast.MakeText(this, "Sesión se encuentra activa en otro dispositivo, la aplicación se cerrará.", ToastLength.Long).Show();
 
@@ -677,16 +669,12 @@ namespace DralaLix.Droid
             objPayWithID.UUIDref = createUUID.BuildUUID();
 
 
-            string strParseResultPago;
-
             //No se puede pasar data en el constructor, ya que el método de la instancia que es público es asíncrono y no se sincroniza
             //para evitar problema se pasa la data a la instancia como parametro del método por el momento
 
             string strRespPagoIBS = await instancePagoIBS.getPagoResultAPI(objPayWithID);
 
-            strParseResultPago = strRespPagoIBS;
-
-            resultPago(strParseResultPago);
+            resultPago(strRespPagoIBS);
 
         }//RunPagoAPI
 
