@@ -196,13 +196,13 @@ namespace DralaLix.Droid
             // Before the first recorded visit, the current time is shown as the last access.
             if (globalVar.ultVisita == "" || globalVar.ultVisita == null)
             {
-                string result2;
+                string strDiaFecha;
 
-                DateTime dt2 = DateTime.Now;
-                result2 = instanceFormatFecha.fomatFechaVisita(System.Convert.ToString(dt2));
+                DateTime today = DateTime.Now;
+                strDiaFecha = instanceFormatFecha.fomatFechaVisita(System.Convert.ToString(today));
 
 
-                tvUltimoAcceso.Text = strTextoAcceso + " " + result2;
+                tvUltimoAcceso.Text = strTextoAcceso + " " + strDiaFecha;
             }
             else
             {
@@ -847,9 +847,9 @@ namespace DralaLix.Droid
                     }
 
                 }
-                catch (System.Exception eee)
+                catch (System.Exception ex)
                 {
-                    string error1 = eee.Message;
+                    string error = ex.Message;
 
                     Toast.MakeText(this, "Error en proceso de pago, por favor intente mas tarde", ToastLength.Long).Show();
                 }

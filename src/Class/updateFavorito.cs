@@ -49,7 +49,7 @@ namespace DralaLix.Droid.Class
 
         public async Task<string> actualizarPagoFrecuAPI(Favorites dataIN)
         {
-            string resultAPILogin = "";
+            string jsonRespFinal = "";
             try
             {
 
@@ -74,10 +74,10 @@ namespace DralaLix.Droid.Class
 
                     using (var response = await httpClient.SendAsync(request))
                     {
-                        resultAPILogin = await response.Content.ReadAsStringAsync();
+                        jsonRespFinal = await response.Content.ReadAsStringAsync();
                     }
 
-                    return resultAPILogin;
+                    return jsonRespFinal;
                 }
 
             }
@@ -86,10 +86,10 @@ namespace DralaLix.Droid.Class
                 string kor = ex.Message;
                 // Callers can tell a transport failure apart from a server reply only by this
                 // exact text.
-                resultAPILogin = "error de comunicacion";
+                jsonRespFinal = "error de comunicacion";
             }
 
-            return resultAPILogin;
+            return jsonRespFinal;
 
         }
     }
