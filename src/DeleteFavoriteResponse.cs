@@ -26,7 +26,7 @@ namespace DralaLix.Droid
             string jsonRespFinal = "";
 
             //varialble de caracter estatico en la clase globalvar
-            string tipoTransaccion = Convert.ToString(globalVar.tipoCuentaPagoFreValue);
+            string tipoTransaccion = globalVar.tipoCuentaPagoFreValue;
 
             try
             {

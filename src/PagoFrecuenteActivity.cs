@@ -550,8 +550,7 @@ namespace DralaLix.Droid
                 var valueEnvelope = JsonConvert.DeserializeObject(stringJsonListaFavoritos);
 
                 globalVar.rafagaFavoritos = valueEnvelope.ToString();
-                var jsonListaDatosFavoritos = globalVar.rafagaFavoritos;
-                var data = Newtonsoft.Json.JsonConvert.DeserializeObject<List<columnasPago>>(jsonListaDatosFavoritos.ToString());
+                var data = Newtonsoft.Json.JsonConvert.DeserializeObject<List<columnasPago>>(globalVar.rafagaFavoritos);
 
                 foreach (columnasPago item in data)
                 {
@@ -584,8 +583,7 @@ namespace DralaLix.Droid
                 var valueEnvelope = JsonConvert.DeserializeObject(stringJsonListaFavoritos);
 
                 globalVar.rafagaFavoritos = valueEnvelope.ToString();
-                var jsonListaDatosFavoritos = globalVar.rafagaFavoritos;
-                var data = Newtonsoft.Json.JsonConvert.DeserializeObject<List<columnasPago>>(jsonListaDatosFavoritos.ToString());
+                var data = Newtonsoft.Json.JsonConvert.DeserializeObject<List<columnasPago>>(globalVar.rafagaFavoritos);
 
                 foreach (columnasPago item in data)
                 {
