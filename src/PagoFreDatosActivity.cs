@@ -884,10 +884,9 @@ namespace DralaLix.Droid
             {
                 case MotionEventActions.Down:
                 case MotionEventActions.Up:
-                    var s = sender as View;
-                    if (!s.HasFocus)
+                    if (!sender.HasFocus)
                     {
-                        s.RequestFocus();
+                        sender.RequestFocus();
                         tmInactividad.Stop();
                         tmInactividad.Start();
                     }

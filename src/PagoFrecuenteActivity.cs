@@ -428,12 +428,11 @@ namespace DralaLix.Droid
             // Returning false lets the view's Click handler still run after this listener.
             if (e.Action == MotionEventActions.Down || e.Action == MotionEventActions.Up)
             {
-                View view = (View)sender;
                 // The inactivity countdown is restarted only when the touched view gains focus,
                 // not on every touch.
-                if (!view.HasFocus)
+                if (!sender.HasFocus)
                 {
-                    view.RequestFocus();
+                    sender.RequestFocus();
                     tmInactividad.Stop();
                     tmInactividad.Start();
                 }
