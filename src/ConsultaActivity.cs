@@ -778,7 +778,7 @@ namespace DralaLix.Droid
                 ft.AddToBackStack(null);
 
                 // Create and show the dialog. The screen may be paused, so the state loss is allowed.
-                DialogFragment1 newFragment = DialogFragment1.NewInstance(null);
+                DialogFragmentInactividad newFragment = DialogFragmentInactividad.NewInstance(null);
                 ft.Add(newFragment, "dialog");
                 ft.CommitAllowingStateLoss();
             });

@@ -1554,7 +1554,7 @@ namespace DralaLix.Droid
                     trans.Remove(prev);
                 }
                 trans.AddToBackStack(null);
-                var dialog = DialogFragment1.NewInstance(null);
+                var dialog = DialogFragmentInactividad.NewInstance(null);
                 trans.Add(dialog, "dialog");
                 trans.CommitAllowingStateLoss();
             });

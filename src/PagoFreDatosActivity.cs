@@ -925,7 +925,7 @@ namespace DralaLix.Droid
 
                 fragTrans.AddToBackStack(null);
 
-                DialogFragment1 dialogView1 = DialogFragment1.NewInstance(null);
+                DialogFragmentInactividad dialogView1 = DialogFragmentInactividad.NewInstance(null);
 
                 fragTrans.Add(dialogView1, "dialog");
                 fragTrans.CommitAllowingStateLoss();

@@ -464,7 +464,7 @@ namespace DralaLix.Droid
                 }
                 ft.AddToBackStack(null);
 
-                DialogFragment1 dialog = DialogFragment1.NewInstance(null);
+                DialogFragmentInactividad dialog = DialogFragmentInactividad.NewInstance(null);
                 ft.Add(dialog, "dialog");
                 ft.CommitAllowingStateLoss();
             });

@@ -523,7 +523,7 @@ namespace DralaLix.Droid
                 }
                 transaction.AddToBackStack(null);
 
-                DialogFragment1 loginDialog = DialogFragment1.NewInstance(null);
+                DialogFragmentInactividad loginDialog = DialogFragmentInactividad.NewInstance(null);
                 transaction.Add(loginDialog, "dialog");
                 transaction.CommitAllowingStateLoss();
             });

@@ -695,7 +695,7 @@ namespace DralaLix.Droid
 
 
                 // Create and show the dialog.
-                DialogFragment1 newFragment1 = DialogFragment1.NewInstance(null);
+                DialogFragmentInactividad newFragment1 = DialogFragmentInactividad.NewInstance(null);
 
                 // After the warning, the countdown restarts, so the dialog repeats every 3 minutes
                 // while the screen stays idle.

@@ -987,7 +987,7 @@ namespace DralaLix.Droid
                 }
                 fragmentTx.AddToBackStack(null);
 
-                DialogFragment1 alert = DialogFragment1.NewInstance(null);
+                DialogFragmentInactividad alert = DialogFragmentInactividad.NewInstance(null);
 
                 fragmentTx.Add(alert, "dialog");
                 fragmentTx.CommitAllowingStateLoss();

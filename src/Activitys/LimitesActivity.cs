@@ -347,7 +347,7 @@ namespace DralaLix.Droid.Activitys
                 }
 
                 ft.AddToBackStack(null);
-                DialogFragment1 alert = DialogFragment1.NewInstance(null);
+                DialogFragmentInactividad alert = DialogFragmentInactividad.NewInstance(null);
                 ft.Add(alert, "dialog");
                 ft.CommitAllowingStateLoss();
             });

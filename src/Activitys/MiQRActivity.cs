@@ -106,7 +106,7 @@ namespace DralaLix.Droid.Activitys
                 ft.AddToBackStack(null);
 
                 // Create and show the dialog.
-                DialogFragment1 newFragment = DialogFragment1.NewInstance(null);
+                DialogFragmentInactividad newFragment = DialogFragmentInactividad.NewInstance(null);
                 ft.Add(newFragment, "dialog");
                 ft.CommitAllowingStateLoss();
             });

@@ -122,11 +122,11 @@ namespace DralaLix.Tests
             AlHistorial();
             phone.Wait(91);
             phone.Pick("spTransTipoCons", 1);
-            Assert.DoesNotContain("dialog: DialogFragment1", phone.Wait(91));
+            Assert.DoesNotContain("dialog: DialogFragmentInactividad", phone.Wait(91));
             phone.Home();
-            Assert.Contains("dialog: DialogFragment1", phone.Wait(95));
+            Assert.Contains("dialog: DialogFragmentInactividad", phone.Wait(95));
             phone.Return();
-            Assert.StartsWith("DialogFragment1 over ConsultaActivity", phone.Screen());
+            Assert.StartsWith("DialogFragmentInactividad over ConsultaActivity", phone.Screen());
         }
 
         void AlHistorial()

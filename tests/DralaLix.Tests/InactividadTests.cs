@@ -11,10 +11,10 @@ namespace DralaLix.Tests
             Ingresar("pedro", "Clave123");
             phone.Tap("imvClaveDina");
             phone.Home();
-            Assert.Contains("dialog: DialogFragment1", phone.Wait(181));
+            Assert.Contains("dialog: DialogFragmentInactividad", phone.Wait(181));
             phone.Return();
-            Assert.StartsWith("DialogFragment1 over GeneradorClaveActivity", phone.Screen());
-            Assert.Contains("dialog closed: DialogFragment1", phone.Tap("imvCerrarPopupConfirmacion"));
+            Assert.StartsWith("DialogFragmentInactividad over GeneradorClaveActivity", phone.Screen());
+            Assert.Contains("dialog closed: DialogFragmentInactividad", phone.Tap("imvCerrarPopupConfirmacion"));
             Assert.StartsWith("GeneradorClaveActivity", phone.Screen());
             Assert.Contains("screen: LoginActivity", phone.Wait(30));
             Assert.StartsWith("LoginActivity", phone.Screen());

@@ -21,7 +21,7 @@ namespace DralaLix.Tests
             phone.Home();
             phone.Wait(181);
             phone.Return();
-            Assert.StartsWith("DialogFragment1 over ResumenActivity", phone.Screen());
+            Assert.StartsWith("DialogFragmentInactividad over ResumenActivity", phone.Screen());
         }
 
         [Theory]

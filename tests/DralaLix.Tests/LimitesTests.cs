@@ -44,7 +44,7 @@ namespace DralaLix.Tests
             phone.Home();
             phone.Wait(181);
             phone.Return();
-            Assert.StartsWith("DialogFragment1 over LimitesActivity", phone.Screen());
+            Assert.StartsWith("DialogFragmentInactividad over LimitesActivity", phone.Screen());
             phone.Tap("imvCerrarPopupConfirmacion");
             Assert.Contains("screen: ResumenActivity", phone.Back());
             phone.Wait(31);

@@ -32,8 +32,8 @@ namespace DralaLix.Tests
             phone.Home();
             phone.Wait(181);
             phone.Return();
-            Assert.StartsWith("DialogFragment1 over MiQRActivity", phone.Screen());
-            Assert.Contains("dialog closed: DialogFragment1", phone.Back());
+            Assert.StartsWith("DialogFragmentInactividad over MiQRActivity", phone.Screen());
+            Assert.Contains("dialog closed: DialogFragmentInactividad", phone.Back());
             Assert.Contains("screen: ResumenActivity", phone.Back());
             phone.Wait(31);
             Assert.StartsWith("ResumenActivity", phone.Screen());

@@ -123,7 +123,7 @@ namespace DralaLix.Tests
             phone.Home();
             phone.Wait(181);
             phone.Return();
-            Assert.StartsWith("DialogFragment1 over PagoFrecuenteActivity", phone.Screen());
+            Assert.StartsWith("DialogFragmentInactividad over PagoFrecuenteActivity", phone.Screen());
         }
 
         [Fact]
@@ -184,7 +184,7 @@ namespace DralaLix.Tests
                 phone.Home();
                 phone.Wait(181);
                 phone.Return();
-                Assert.StartsWith("DialogFragment1 over PagoFreDatosActivity", phone.Screen());
+                Assert.StartsWith("DialogFragmentInactividad over PagoFreDatosActivity", phone.Screen());
                 phone.Tap("imvCerrarPopupConfirmacion");
             }
             lineaCaida = true;

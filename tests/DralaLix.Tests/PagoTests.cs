@@ -241,7 +241,7 @@ namespace DralaLix.Tests
             Assert.Equal(1500m, ClienteDe("pedro").Saldo);
             Assert.Equal(4, banco.Transacciones.Count);
             Assert.Contains("opened in another app: android.intent.action.SEND, image/*", phone.Tap("imvCompartirRechaso"));
-            Assert.Contains("dialog: DialogFragment1", phone.Wait(181));
+            Assert.Contains("dialog: DialogFragmentInactividad", phone.Wait(181));
         }
 
         [Fact]
@@ -326,9 +326,9 @@ namespace DralaLix.Tests
             LlenarAMaria("20");
             Pagar();
             phone.Home();
-            Assert.Contains("dialog: DialogFragment1", phone.Wait(181));
+            Assert.Contains("dialog: DialogFragmentInactividad", phone.Wait(181));
             phone.Return();
-            Assert.StartsWith("DialogFragment1 over ReciboTransActivity", phone.Screen());
+            Assert.StartsWith("DialogFragmentInactividad over ReciboTransActivity", phone.Screen());
             phone.Tap("imvCerrarPopupConfirmacion");
             Assert.Contains("dialog: DialogFragmentMsj", phone.Tap("imvSalir"));
             Assert.Equal("¿Desea Salir?", Texto("tvShowMessajeMELDAVIA"));
@@ -359,7 +359,7 @@ namespace DralaLix.Tests
             phone.Home();
             phone.Wait(181);
             phone.Return();
-            Assert.StartsWith("DialogFragment1 over PagoActivity", phone.Screen());
+            Assert.StartsWith("DialogFragmentInactividad over PagoActivity", phone.Screen());
         }
 
         [Fact]

@@ -10,15 +10,15 @@ using DralaLix.Droid;
 namespace DralaLix.Droid
 {
     [Obsolete("deprecated")]
-    public class DialogFragment1 : DialogFragment
+    public class DialogFragmentInactividad : DialogFragment
     {
         /// <summary>
         /// Creates the dialog with the given bundle as its arguments; a null bundle leaves
         /// Arguments null.
         /// </summary>
-        public static DialogFragment1 NewInstance(Bundle bundle)
+        public static DialogFragmentInactividad NewInstance(Bundle bundle)
         {
-            DialogFragment1 fragment = new DialogFragment1
+            DialogFragmentInactividad fragment = new DialogFragmentInactividad
             {
                 Arguments = bundle
             };
