@@ -99,7 +99,7 @@ namespace DralaLix.Droid.Activitys
                     // login.
                     Boolean blResult = await instanceEstadoSesion.resultEstadoSesionAPI(body02);
 
-                    if (Convert.ToBoolean(blResult))
+                    if (blResult)
                     {
                         try
                         {
@@ -120,7 +120,7 @@ namespace DralaLix.Droid.Activitys
                             string msj = EX.Message;
                         }
                     }
-                    else if (!Convert.ToBoolean(blResult))
+                    else if (!blResult)
                     {
                         Toast.MakeText(this, "Sesión se encuentra activa en otro dispositivo, la aplicación se cerrara.", ToastLength.Long).Show();
                         tmInactividad.Stop();
@@ -264,10 +264,9 @@ namespace DralaLix.Droid.Activitys
 
         internal void resultClaveDinamica(string value)
         {
-            string value01 = value;
             try
             {
-                var desClaveResp = Newtonsoft.Json.JsonConvert.DeserializeObject<fromIBSclaveDin>(value01);
+                var desClaveResp = Newtonsoft.Json.JsonConvert.DeserializeObject<fromIBSclaveDin>(value);
 
                 claveDinOUT = desClaveResp.ibsClaveResp;
                 codResOUT = desClaveResp.ibsCodResp;
