@@ -67,8 +67,7 @@ namespace DralaLix.Droid.Class
 
                     using (var response = await httpClient.SendAsync(httpRequestMessage))
                     {
-                        var apiResponse = await response.Content.ReadAsStringAsync();
-                        output = apiResponse;
+                        output = await response.Content.ReadAsStringAsync();
                     }
                     // Returns the body whatever the HTTP status, so error responses reach the
                     // caller as ordinary text.
@@ -110,8 +109,7 @@ namespace DralaLix.Droid.Class
         protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
         {
             // Expects two parameters, phone first and ID number second.
-            String output = _claveDin.getClaveDinResult(@params[0].ToString(), @params[1].ToString());
-            return output;
+            return _claveDin.getClaveDinResult(@params[0].ToString(), @params[1].ToString());
         }
 
         protected override void OnPostExecute(Java.Lang.Object result)
