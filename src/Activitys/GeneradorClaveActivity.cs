@@ -87,7 +87,7 @@ namespace DralaLix.Droid.Activitys
                 }
                 else
                 {
-                    var body02 = new DralaLix.Droid.Models.StatusSessionRequest()
+                    var statusSessionRequest = new DralaLix.Droid.Models.StatusSessionRequest()
                     {
                         IdStatusSession = createUUID.GetRandomNumber(1, 21474836),
                         HashSession = globalVar.hashIdLogin,
@@ -97,7 +97,7 @@ namespace DralaLix.Droid.Activitys
                     // The session must be confirmed active before a key is requested. A false
                     // result means the session belongs to another device, and the user is sent to
                     // login.
-                    Boolean blResult = await instanceEstadoSesion.resultEstadoSesionAPI(body02);
+                    Boolean blResult = await instanceEstadoSesion.resultEstadoSesionAPI(statusSessionRequest);
 
                     if (blResult)
                     {
