@@ -185,9 +185,9 @@ namespace DralaLix.Droid.Activitys
                 {
                     tmInactividad.Stop();
                     blEstaBackground = false;
-                    Intent testIntent = new Intent();
-                    testIntent.SetClass(this, typeof(ResumenActivity));
-                    this.StartActivity(testIntent);
+                    Intent intent = new Intent();
+                    intent.SetClass(this, typeof(ResumenActivity));
+                    this.StartActivity(intent);
                     Finish();
                 }
             };
@@ -270,10 +270,10 @@ namespace DralaLix.Droid.Activitys
             tmTimerBackground.Stop();
             tmInactividad.Stop();
             blEstaBackground = false;
-            Intent testIntent = new Intent();
-            testIntent.SetClass(this, typeof(LoginActivity));
+            Intent intent = new Intent();
+            intent.SetClass(this, typeof(LoginActivity));
             blEstaBackground = false;
-            this.StartActivity(testIntent);
+            this.StartActivity(intent);
             Finish();
         }
 
@@ -313,9 +313,9 @@ namespace DralaLix.Droid.Activitys
         public override void OnBackPressed()
         {
             base.OnBackPressed();
-            Intent testIntent = new Intent();
-            testIntent.SetClass(this, typeof(ResumenActivity));
-            this.StartActivity(testIntent);
+            Intent intent = new Intent();
+            intent.SetClass(this, typeof(ResumenActivity));
+            this.StartActivity(intent);
         }
 
         protected override void OnDestroy()
