@@ -161,14 +161,14 @@ namespace DralaLix.Droid.Activitys
         /// </summary>
         private async System.Threading.Tasks.Task updateTermWithAsyncTaskAsync(string cedulaAfiliadoIn, string estadoIN)
         {
-            updateTerminosResult result0 = new updateTerminosResult();
+            updateTerminosResult instanceUpdateTerminos = new updateTerminosResult();
             Conditions data_out = new Conditions();
 
             data_out.IdCondition = createUUID.GetRandomNumber(1, 21474836);
             data_out.IdClient = cedulaAfiliadoIn;
             data_out.Status = estadoIN;
             data_out.UUIDref = createUUID.BuildUUID();
-            string result = await result0.updateTerminosAPI(data_out);
+            string result = await instanceUpdateTerminos.updateTerminosAPI(data_out);
         }
     }
 }
