@@ -108,7 +108,7 @@ namespace DralaLix.Droid
         {
             //procesa resultado para obtener listado del monto de la cuenta
             string jsonRespFinal = _montoFecha.getMontoFecha(@params[0].ToString());
-            return (Java.Lang.Object)jsonRespFinal;
+            return jsonRespFinal;
         }
         /// <summary>
         /// The context must be a ReciboTransActivity.

@@ -37,7 +37,7 @@ namespace DralaLix.Droid
         {
             //procesa resultado para obtener listado de bancos
             String jsonRespFinal = _listadoBancos.listaBancos();
-            return (Java.Lang.Object)jsonRespFinal;
+            return jsonRespFinal;
         }
 
         /// <summary>

@@ -102,7 +102,7 @@ namespace DralaLix.Droid
         {
             //procesa resultado para obtener listado de prefijos de cedula
             string jsonRespFinal = _listaPrefijoCed.listaPrefijoCedula();
-            return (Java.Lang.Object)jsonRespFinal;
+            return jsonRespFinal;
         }
 
         /// <summary>

@@ -109,7 +109,7 @@ namespace DralaLix.Droid
         {
             //procesa resultado para obtener listado de operadoras de celular
             string jsonRespFinal = _listaOperCelular.listaOperadCelular();
-            return (Java.Lang.Object)jsonRespFinal;
+            return jsonRespFinal;
         }
         protected override void OnPostExecute(Java.Lang.Object result)
         {

@@ -128,7 +128,7 @@ namespace DralaLix.Droid
             tvCedRif = FindViewById<TextView>(Resource.Id.txt_cedRifDest);
             tvPersonaComercio = FindViewById<TextView>(Resource.Id.tvP2POComercios);
             btQr = FindViewById<Button>(Resource.Id.btn_qr);
-            ((TextView)etMontoTrans).SetFilters(new IInputFilter[] { new decimalDigitsInputFilter(2), new InputFilterLengthFilter(15) });
+            etMontoTrans.SetFilters(new IInputFilter[] { new decimalDigitsInputFilter(2), new InputFilterLengthFilter(15) });
             etConcepto = FindViewById<EditText>(Resource.Id.etConcepto);
             spEmpresaCell = FindViewById<Spinner>(Resource.Id.spnTlfCel);
             spBancos = FindViewById<Spinner>(Resource.Id.spnBanco);
@@ -179,15 +179,15 @@ namespace DralaLix.Droid
 
 
             // EVENTOS FOCUS EN TEXTS
-            ((View)imvContinuar).SetOnTouchListener(this);
-            ((View)etMontoTrans).SetOnTouchListener(this);
-            ((View)etCelularDest).SetOnTouchListener(this);
-            ((View)etBeneFiciario).SetOnTouchListener(this);
-            ((View)etCedDest).SetOnTouchListener(this);
-            ((View)spBancos).SetOnTouchListener(this);
-            ((View)spEmpresaCell).SetOnTouchListener(this);
-            ((View)etConcepto).SetOnTouchListener(this);
-            ((View)spPrefijoCedula).SetOnTouchListener(this);
+            imvContinuar.SetOnTouchListener(this);
+            etMontoTrans.SetOnTouchListener(this);
+            etCelularDest.SetOnTouchListener(this);
+            etBeneFiciario.SetOnTouchListener(this);
+            etCedDest.SetOnTouchListener(this);
+            spBancos.SetOnTouchListener(this);
+            spEmpresaCell.SetOnTouchListener(this);
+            etConcepto.SetOnTouchListener(this);
+            spPrefijoCedula.SetOnTouchListener(this);
 
 
             // (ID SELECT - NOMBRE - TELEFONO) 
@@ -710,17 +710,17 @@ namespace DralaLix.Droid
                     };
 
                 //INHABILITO ENTRADA DE TECLADO EN CAMPOS....
-                ((View)etCelularDest).Focusable = false;
-                ((View)etConcepto).Focusable = false;
-                ((View)etMontoTrans).Focusable = false;
-                ((View)etBeneFiciario).Focusable = false;
-                ((View)etCedDest).Focusable = false;
+                etCelularDest.Focusable = false;
+                etConcepto.Focusable = false;
+                etMontoTrans.Focusable = false;
+                etBeneFiciario.Focusable = false;
+                etCedDest.Focusable = false;
 
-                ((View)etCelularDest).FocusableInTouchMode = true;
-                ((View)etConcepto).FocusableInTouchMode = true;
-                ((View)etMontoTrans).FocusableInTouchMode = true;
-                ((View)etBeneFiciario).FocusableInTouchMode = true;
-                ((View)etCedDest).FocusableInTouchMode = true;
+                etCelularDest.FocusableInTouchMode = true;
+                etConcepto.FocusableInTouchMode = true;
+                etMontoTrans.FocusableInTouchMode = true;
+                etBeneFiciario.FocusableInTouchMode = true;
+                etCedDest.FocusableInTouchMode = true;
 
             }
             catch (System.Exception objException)
@@ -869,8 +869,8 @@ namespace DralaLix.Droid
                     // text.
                     spBancos.SetSelection(arrListaBanks.IndexOf(strBankCodeSubstring));
 
-                    ((View)etConcepto).RequestFocus();
-                    ((View)etConcepto).Focusable = true;
+                    etConcepto.RequestFocus();
+                    etConcepto.Focusable = true;
                     etConcepto.SetCursorVisible(true);
                 }
                 else
