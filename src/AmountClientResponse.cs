@@ -68,8 +68,7 @@ namespace DralaLix.Droid
                     // The body is read whatever the status code.
                     using (var response = await httpClient.SendAsync(request))
                     {
-                        var apiResponse = await response.Content.ReadAsStringAsync();
-                        jsonRespFinal = apiResponse;
+                        jsonRespFinal = await response.Content.ReadAsStringAsync();
                     }
                     return jsonRespFinal;
                 }
@@ -107,8 +106,7 @@ namespace DralaLix.Droid
         protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
         {
             //procesa resultado para obtener listado del monto de la cuenta
-            string jsonRespFinal = _montoFecha.getMontoFecha(@params[0].ToString());
-            return jsonRespFinal;
+            return _montoFecha.getMontoFecha(@params[0].ToString());
         }
         /// <summary>
         /// The context must be a ReciboTransActivity.

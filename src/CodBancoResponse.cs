@@ -36,8 +36,7 @@ namespace DralaLix.Droid
         protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
         {
             //procesa resultado para obtener listado de bancos
-            String jsonRespFinal = _listadoBancos.listaBancos();
-            return jsonRespFinal;
+            return _listadoBancos.listaBancos();
         }
 
         /// <summary>

@@ -68,8 +68,7 @@ namespace DralaLix.Droid
                     // Any status code is accepted and its body returned as is.
                     using (var response = await httpClient.SendAsync(request))
                     {
-                        var apiResponse = await response.Content.ReadAsStringAsync();
-                        jsonRespFinal = apiResponse;
+                        jsonRespFinal = await response.Content.ReadAsStringAsync();
                     }
                     return jsonRespFinal;
                 }
@@ -101,8 +100,7 @@ namespace DralaLix.Droid
         protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
         {
             //procesa resultado para obtener listado de prefijos de cedula
-            string jsonRespFinal = _listaPrefijoCed.listaPrefijoCedula();
-            return jsonRespFinal;
+            return _listaPrefijoCed.listaPrefijoCedula();
         }
 
         /// <summary>

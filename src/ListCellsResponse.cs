@@ -74,8 +74,7 @@ namespace DralaLix.Droid
                     // back as if it were data.
                     using (var response = await httpClient.SendAsync(request))
                     {
-                        var apiResponse = await response.Content.ReadAsStringAsync();
-                        jsonRespFinal = apiResponse;
+                        jsonRespFinal = await response.Content.ReadAsStringAsync();
                     }
                     return jsonRespFinal;
                 }
@@ -108,8 +107,7 @@ namespace DralaLix.Droid
         protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
         {
             //procesa resultado para obtener listado de operadoras de celular
-            string jsonRespFinal = _listaOperCelular.listaOperadCelular();
-            return jsonRespFinal;
+            return _listaOperCelular.listaOperadCelular();
         }
         protected override void OnPostExecute(Java.Lang.Object result)
         {

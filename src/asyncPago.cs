@@ -34,9 +34,7 @@ namespace DralaLix.Droid
         {
             // Exactly nine parameters are expected; fewer throws IndexOutOfRange on the background
             // thread, and a null element throws on ToString.
-            String _result = _pago.getPagoResult(@params[0].ToString(), @params[1].ToString(), @params[2].ToString(), @params[3].ToString(), @params[4].ToString(), @params[5].ToString(), @params[6].ToString(), @params[7].ToString(), @params[8].ToString());
-
-            return _result;
+            return _pago.getPagoResult(@params[0].ToString(), @params[1].ToString(), @params[2].ToString(), @params[3].ToString(), @params[4].ToString(), @params[5].ToString(), @params[6].ToString(), @params[7].ToString(), @params[8].ToString());
         }
 
         protected override void OnPostExecute(Java.Lang.Object result)

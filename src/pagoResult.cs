@@ -46,10 +46,8 @@ namespace DralaLix.Droid
                 }
 
                 //asigna el resultado de lo que trae
-                var strJsonRes = webClient.DownloadString(linkPago);
-
                 // On success the raw JSON is returned; on failure the fixed string "error".
-                jsonRespFinal = strJsonRes.ToString();
+                jsonRespFinal = webClient.DownloadString(linkPago);
 
 
 
@@ -90,8 +88,7 @@ namespace DralaLix.Droid
                         // The body is returned regardless of status code.
                         using (var response = await httpClient.SendAsync(request))
                         {
-                            var apiResponse = await response.Content.ReadAsStringAsync();
-                            jsonRespFinal = apiResponse;
+                            jsonRespFinal = await response.Content.ReadAsStringAsync();
                         }
                         return jsonRespFinal;
                     }
@@ -110,8 +107,7 @@ namespace DralaLix.Droid
 
                         using (var response = await httpClient.SendAsync(request))
                         {
-                            var apiResponse = await response.Content.ReadAsStringAsync();
-                            jsonRespFinal = apiResponse;
+                            jsonRespFinal = await response.Content.ReadAsStringAsync();
                         }
                         return jsonRespFinal;
                     }

@@ -54,8 +54,7 @@ namespace DralaLix.Droid.Class
                     // success.
                     using (var response = await httpClient.SendAsync(httpRequestMessage))
                     {
-                        var apiResponse = await response.Content.ReadAsStringAsync();
-                        output = apiResponse;
+                        output = await response.Content.ReadAsStringAsync();
                     }
                     return output;
                 }
@@ -95,8 +94,7 @@ namespace DralaLix.Droid.Class
 
                     using (var response = await httpClient.SendAsync(httpRequestMessage))
                     {
-                        var apiResponse = await response.Content.ReadAsStringAsync();
-                        output = apiResponse;
+                        output = await response.Content.ReadAsStringAsync();
                     }
                     return output;
                 }
@@ -136,8 +134,7 @@ namespace DralaLix.Droid.Class
 
                     using (var response = await httpClient.SendAsync(httpRequestMessage))
                     {
-                        var apiResponse = await response.Content.ReadAsStringAsync();
-                        output = apiResponse;
+                        output = await response.Content.ReadAsStringAsync();
                     }
                     return output;
                 }
@@ -177,8 +174,7 @@ namespace DralaLix.Droid.Class
 
                     using (var response = await httpClient.SendAsync(httpRequestMessage))
                     {
-                        var apiResponse = await response.Content.ReadAsStringAsync();
-                        output = apiResponse;
+                        output = await response.Content.ReadAsStringAsync();
                     }
                     return output;
                 }
@@ -218,8 +214,7 @@ namespace DralaLix.Droid.Class
 
                     using (var response = await httpClient.SendAsync(httpRequestMessage))
                     {
-                        var apiResponse = await response.Content.ReadAsStringAsync();
-                        output = apiResponse;
+                        output = await response.Content.ReadAsStringAsync();
                     }
                     return output;
                 }
@@ -258,8 +253,7 @@ namespace DralaLix.Droid.Class
 
                     using (var response = await httpClient.SendAsync(httpRequestMessage))
                     {
-                        var apiResponse = await response.Content.ReadAsStringAsync();
-                        output = apiResponse;
+                        output = await response.Content.ReadAsStringAsync();
                     }
                     return output;
                 }

@@ -99,8 +99,7 @@ namespace DralaLix.Droid.Class
 
         protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
         {
-            bool result = _contactosResult.getContacts();
-            return result;
+            return _contactosResult.getContacts();
 
         }
 
