@@ -1066,12 +1066,11 @@ namespace DralaLix.Droid
         }
         public void resultGetContacts(string value)
         {
-            var resultAsyncGetCont = value;
             // The contacts task reports its result as the Java Boolean's text "true" or "false".
             // "false" means contact permission is missing.
-            if (resultAsyncGetCont == "true")
+            if (value == "true")
             {
-                if (Convert.ToBoolean(resultAsyncGetCont))
+                if (Convert.ToBoolean(value))
                 {
 
                     //Llamando interface to frgment select ctcx
@@ -1084,7 +1083,7 @@ namespace DralaLix.Droid
 
                 }
             }
-            else if (resultAsyncGetCont == "false")
+            else if (value == "false")
             {
                 Toast.MakeText(this, "No posee permisos para acceder a lista de contactos,por favor verifique en Ajustes/Aplicaciones/Pago Móvil MELDAVIA/Permisos", ToastLength.Long).Show();
             }
@@ -1123,11 +1122,10 @@ namespace DralaLix.Droid
         {
             try
             {
-                var resultAsyncAgregadoFrecu = value;
                 // "existe" means the beneficiary is already a favourite, and a dialog says so. Any
                 // other value except the communication-error text is treated as success without a
                 // message.
-                if (resultAsyncAgregadoFrecu.ToString() == "existe")
+                if (value.ToString() == "existe")
                 {
 
 
@@ -1143,7 +1141,7 @@ namespace DralaLix.Droid
                     var dialog = DialogFragmentExisteFre.NewInstance(null);
                     dialog.Show(trans, "dialog");
                 }
-                else if (resultAsyncAgregadoFrecu.ToString() == "error de comunicacion")
+                else if (value.ToString() == "error de comunicacion")
                 {
                     Toast.MakeText(this, "Error en proceso de guardado de datos", ToastLength.Long).Show();
                 }
@@ -1178,8 +1176,6 @@ namespace DralaLix.Droid
         {
             try
             {
-                string valorResult = value;
-
                 // Releases tmRunReciboActivity, which then stops itself and routes the stored
                 // payment response to the receipt or rejection screen. While DialogFragmentExisteFre
                 // is open, its buttons release it instead.
@@ -1190,7 +1186,7 @@ namespace DralaLix.Droid
                 // The list response is parsed only to check that it is valid JSON, then stored as
                 // text. On a parse error rafagaFavoritos becomes empty. This runs after the receipt
                 // timer is released, so a failed list does not hold back the payment result.
-                object resultValue = JsonConvert.DeserializeObject(valorResult);
+                object resultValue = JsonConvert.DeserializeObject(value);
                 globalVar.rafagaFavoritos = resultValue.ToString();
             }
             catch (System.Exception exGoo)
@@ -1269,15 +1265,13 @@ namespace DralaLix.Droid
                 {
                     blAgregarFrecu = false;
 
-                    var valorResult = value;
-
                     // Calling ToString on a string returns the same reference. This check passes
                     // for any non-null value.
-                    if (valorResult.ToString() != null)
+                    if (value.ToString() != null)
                     {
                         try
                         {
-                            fromIBSpago resultFromPago = JsonConvert.DeserializeObject<fromIBSpago>(valorResult);
+                            fromIBSpago resultFromPago = JsonConvert.DeserializeObject<fromIBSpago>(value);
 
                             //CONDICION CHEK GRABAR COMO FAVORITOS...
                             if (checkSaveFavorit.Checked)
@@ -1617,8 +1611,6 @@ namespace DralaLix.Droid
                 // Reads the valorResult field, not a local value. That field holds the raw payment
                 // response stored by resultPagoAsync before the favourite was saved, so this
                 // handler replays that response once saving has finished.
-                var valorResult = this.valorResult;
-
                 if (valorResult.ToString() != null)
                 {
                     try

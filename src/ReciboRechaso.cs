@@ -146,8 +146,7 @@ namespace DralaLix.Droid
                 {
                     // For type 1 the reason text is changed from cédula wording to RIF wording,
                     // with the gender of "incorrecta" matched.
-                    var motivoAux = "";
-                    motivoAux = motivo.Replace("cédula", "RIF");
+                    var motivoAux = motivo.Replace("cédula", "RIF");
                     textMotivo = motivoAux.Replace("incorrecta", "incorrecto");
                 }
 

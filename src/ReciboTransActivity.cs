@@ -500,21 +500,14 @@ namespace DralaLix.Droid
             montoFechaModel.IdClient = cedulaAfili;
             montoFechaModel.UUIDref = createUUID.BuildUUID();
 
-            string resultado;
-
-            string result = await montoFecha.getMontoAPI(montoFechaModel);
-
-            resultado = result;
-
-            resultMontoFecha(resultado);
+            resultMontoFecha(await montoFecha.getMontoAPI(montoFechaModel));
         }
         public void resultMontoFecha(string value)
         {
             try
             {
-                String response = value;
                 //Obtengo lo que hay en response
-                Class.FromIBSmontoFecha obj = JsonConvert.DeserializeObject<Class.FromIBSmontoFecha>(response);
+                Class.FromIBSmontoFecha obj = JsonConvert.DeserializeObject<Class.FromIBSmontoFecha>(value);
                 //getting data inside
                 var montoCta = obj.montoCta;
                 var montoCta01 = obj.montoCta01;
@@ -576,22 +569,14 @@ namespace DralaLix.Droid
 
             pagoFrecuModel.UUIDref= createUUID.BuildUUID();
 
-            string resultado;
-
-            string result = await agreFrecu.agregarPagoFrecuAPI(pagoFrecuModel);
-
-            resultado = result;
-
-
-            resultAddPagoFrecu(resultado);
+            resultAddPagoFrecu(await agreFrecu.agregarPagoFrecuAPI(pagoFrecuModel));
         }
         public void resultAddPagoFrecu(string value)
         {
             try
             {
-                String response = value;
                 //Obtengo lo que hay en response
-                Object obj = JsonConvert.DeserializeObject(response);
+                Object obj = JsonConvert.DeserializeObject(value);
 
                 var respuesta = obj.ToString();
 
@@ -718,21 +703,14 @@ namespace DralaLix.Droid
             frecuModel.IdClient = cedulaAfili;
             frecuModel.UUIDref = createUUID.BuildUUID();
 
-            string resultado;
-
-            string result = await listaFrecu.getPagosFrecuAPI(frecuModel);
-
-            resultado = result;
-
-            resultListaPagoFrecu(resultado);
+            resultListaPagoFrecu(await listaFrecu.getPagosFrecuAPI(frecuModel));
         }
         public void resultListaPagoFrecu(string value)
         {
             try
             {
-                String response = value;
                 //Obtengo lo que hay en response
-                Object obj = JsonConvert.DeserializeObject(response);
+                Object obj = JsonConvert.DeserializeObject(value);
 
                 // The list is kept as raw JSON text in a global for other screens to parse.
                 globalVar.rafagaFavoritos = obj.ToString();
@@ -749,9 +727,8 @@ namespace DralaLix.Droid
         {
             try
             {
-                String response = value;
                 //Obtengo lo que hay en response
-                Object obj = JsonConvert.DeserializeObject(response);
+                Object obj = JsonConvert.DeserializeObject(value);
 
                 var respuesta = obj.ToString();
 

@@ -60,8 +60,7 @@ namespace DralaLix.Droid.Class
 
         public static FragmentOTP NewInstance(Bundle bundle)
         {
-            var fragment = new FragmentOTP { Arguments = bundle };
-            return fragment;
+            return new FragmentOTP { Arguments = bundle };
         }
 
         [Obsolete]
@@ -338,27 +337,19 @@ namespace DralaLix.Droid.Class
             {
                 case 1:
                     _method = "CreateNewOTP";
-                    var result = await dataAPI.requestCreateNewOTP(inputModel, _method);
-                    var output = result;
-                    resultDetectIdNewOTP(output);
+                    resultDetectIdNewOTP(await dataAPI.requestCreateNewOTP(inputModel, _method));
                     break;
                 case 2:
                     _method = "CreateNewMailOTP";
-                    var result02 = await dataAPI.requestCreateNewOTP(inputModel, _method);
-                    var output02 = result02;
-                    resultDetectIdNewOTP(output02);
+                    resultDetectIdNewOTP(await dataAPI.requestCreateNewOTP(inputModel, _method));
                     break;
                 case 3:
                     _method = "CreateNewSmsOTP";
-                    var result03 = await dataAPI.requestCreateNewOTP(inputModel, _method);
-                    var output03 = result03;
-                    resultDetectIdNewOTP(output03);
+                    resultDetectIdNewOTP(await dataAPI.requestCreateNewOTP(inputModel, _method));
                     break;
                 default:
                     _method = "CreateNewOTP";
-                    var result9 = await dataAPI.requestCreateNewOTP(inputModel, _method);
-                    var output9 = result9;
-                    resultDetectIdNewOTP(output9);
+                    resultDetectIdNewOTP(await dataAPI.requestCreateNewOTP(inputModel, _method));
                     break;
             }
         }
@@ -367,8 +358,7 @@ namespace DralaLix.Droid.Class
         {
             try
             {
-                String newOTPresult = value;
-                UserDetectResponse userDetectResponse = JsonConvert.DeserializeObject<UserDetectResponse>(newOTPresult);
+                UserDetectResponse userDetectResponse = JsonConvert.DeserializeObject<UserDetectResponse>(value);
 
                 // Any code other than "900" closes the dialog, and so do replies that deserialize
                 // to a response with no code.
@@ -398,10 +388,7 @@ namespace DralaLix.Droid.Class
             _inputModel.OTPcode = tokenIN;
 
             var _method = "ValidateMailOTPcode";
-            var result = await _dataAPI.validateOTPcode(_inputModel, _method);
-            var output = result;
-
-            resultDetectIdValidateOTP(output);
+            resultDetectIdValidateOTP(await _dataAPI.validateOTPcode(_inputModel, _method));
         }
 
         private async void RunValidateSmsOTPcode()
@@ -414,10 +401,7 @@ namespace DralaLix.Droid.Class
             _inputModel.OTPcode = tokenIN;
 
             var _method = "ValidateSmsOTPcode";
-            var result = await _dataAPI.validateOTPcode(_inputModel, _method);
-            var output = result;
-
-            resultDetectIdValidateOTP(output);
+            resultDetectIdValidateOTP(await _dataAPI.validateOTPcode(_inputModel, _method));
         }
 
         public void resultDetectIdValidateOTP(String value)
@@ -426,8 +410,7 @@ namespace DralaLix.Droid.Class
             {
 
                 String output = "";
-                String validateTokenResult = value;
-                UserDetectResponse userDetectResponse = JsonConvert.DeserializeObject<UserDetectResponse>(validateTokenResult);
+                UserDetectResponse userDetectResponse = JsonConvert.DeserializeObject<UserDetectResponse>(value);
                 // The raw code is stored globally first, and then rewritten to "914" when the code
                 // succeeds with "901".
                 globalVar.codeDetectId = userDetectResponse.PostCode;

@@ -133,9 +133,6 @@ namespace DralaLix.Droid.Class
 
                 public void selectItemList()
                 {
-                    Dictionary<string, string> dictION = new Dictionary<string, string>();
-                    dictION = globalVar.dictNombContacts;
-
                     // This runs from the timer's thread-pool thread, not the UI thread.
                     var ft = FragmentManager.BeginTransaction();
                     var fragment = new fragmentSelectNumber.DialogEventFragment.DialogSelectNumber();

@@ -57,9 +57,7 @@ namespace DralaLix.Droid.Class
                     // key, or the indexer throws KeyNotFoundException.
                     dictNumberContacts = globalVar.dictPhoneContacts;
 
-                    ArrayList getList = new ArrayList();
-
-                    getList = dictNumberContacts[globalVar.getIdListContact];
+                    ArrayList getList = dictNumberContacts[globalVar.getIdListContact];
 
                     // The cast to string fails if any stored number is not a string.
                     foreach (string number in getList)                {
