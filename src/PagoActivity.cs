@@ -78,20 +78,20 @@ namespace DralaLix.Droid
         String strBancoResult = "";
         String strBanco01Result = "";
         String strPreFijoCedResult = "";
-        String strMsjClienteFormat, strConcepto = "", strBeneficiario = "", strConcepto01 = "",
-               strConcepto02 = "", strBeneficiario01 = "", strBeneficiario02 = "";
+        String strMsjClienteFormat, strConcepto = "", strBeneficiario = "", strConceptoISO88591 = "",
+               strConceptoFavorito = "", strBeneficiarioISO88591 = "", strBeneficiarioFavorito = "";
         String strMontoToIBS, strCelAfili, strFormatCed, strVarCedAfili, valorResult;
         decimal dcMonto;
 
         //ArrayList
         ArrayList arrListaBanks = new ArrayList();
-        ArrayList arrListaBanks01 = new ArrayList();
+        ArrayList arrListaBanksP2C = new ArrayList();
         ArrayList arrListaOperCel = new ArrayList();
         ArrayList arrListaPrefijoCed = new ArrayList();
         ArrayList arrListaPrefijoRif = new ArrayList();
 
         //Spinner
-        ArrayAdapter bancosAdapter, bancos01Adapter, operCeluAdapter, prefijoCedAdapter, prefijoRifAdapter;
+        ArrayAdapter bancosAdapter, bancosP2CAdapter, operCeluAdapter, prefijoCedAdapter, prefijoRifAdapter;
         private Spinner spinnerCedula, spinnerCelular, spinnerBanco;
         private ProgressDialog _progressReconectando, _progressPago;
 
@@ -224,17 +224,17 @@ namespace DralaLix.Droid
                     }
                 };
 
-                arrListaBanks01.Add("");
+                arrListaBanksP2C.Add("");
                 foreach (KeyValuePair<string, string> entry in globalVar.listaBancoP2C)
                 {
                     // Bank entries are "code name" text. Both the QR lookup and formatCtaIBS work
                     // on this combined form.
-                    arrListaBanks01.Add(entry.Key + " " + entry.Value);
+                    arrListaBanksP2C.Add(entry.Key + " " + entry.Value);
                 }
-                bancos01Adapter = new ArrayAdapter(this, Resource.Layout.spinner_layout1, arrListaBanks01);
+                bancosP2CAdapter = new ArrayAdapter(this, Resource.Layout.spinner_layout1, arrListaBanksP2C);
                 spBancos.ItemSelected += spBancos_ItemSelected;
-                bancos01Adapter.SetDropDownViewResource(Resource.Layout.spinner_dropdown1);
-                spBancos.Adapter = bancos01Adapter;
+                bancosP2CAdapter.SetDropDownViewResource(Resource.Layout.spinner_dropdown1);
+                spBancos.Adapter = bancosP2CAdapter;
                 spBancos.Focusable = true;
                 spBancos.FocusableInTouchMode = true;
                 spBancos.FocusChange += (a, d) =>
@@ -345,9 +345,9 @@ namespace DralaLix.Droid
                         tmInactividad.Stop();
                         tmTimerBackground.Stop();
                         blEstaBackground = false;
-                        Intent intentLogin1 = new Intent();
-                        intentLogin1.SetClass(this, typeof(LoginActivity));
-                        StartActivity(intentLogin1);
+                        Intent intentLogin = new Intent();
+                        intentLogin.SetClass(this, typeof(LoginActivity));
+                        StartActivity(intentLogin);
                         Finish();
                     }
                 }
@@ -499,9 +499,9 @@ namespace DralaLix.Droid
                                                     // "00" is treated as zero below.
                                                     strMontoToIBS = instanceFormatMonto.formatMontoToIBS(etMontoTrans.Text);
                                                     strConcepto = instanceResetUTF8.formatUTF8(etConcepto.Text);
-                                                    strConcepto01 = instanceResetISO88591.formatISO88591(strConcepto);
+                                                    strConceptoISO88591 = instanceResetISO88591.formatISO88591(strConcepto);
                                                     strBeneficiario = etBeneFiciario.Text;
-                                                    strBeneficiario01 = instanceResetISO88591.formatISO88591(strBeneficiario);
+                                                    strBeneficiarioISO88591 = instanceResetISO88591.formatISO88591(strBeneficiario);
 
                                                     // strLayoutToken selects the flow. "0" checks the
                                                     // session, then shows the confirmation dialog that
@@ -528,14 +528,14 @@ namespace DralaLix.Droid
                                                             screenOTPToken.PutExtra("pagoIp", strIp);//ip pública cliente
                                                             screenOTPToken.PutExtra("pagoNroCtaAfili", strVarNroCtaAfili);//nro de cuenta de cliente
                                                             screenOTPToken.PutExtra("pagoBcoDest", strCtaDest);//cuenta de banco
-                                                            screenOTPToken.PutExtra("pagoConcepto", strConcepto01);
+                                                            screenOTPToken.PutExtra("pagoConcepto", strConceptoISO88591);
                                                             //BUNDLE
                                                             screenOTPToken.PutExtra("montoCampo", etMontoTrans.Text);
                                                             screenOTPToken.PutExtra("celularCampo", strPreFijoCelResult + etCelularDest.Text);
-                                                            screenOTPToken.PutExtra("benefCampo", strBeneficiario01);
+                                                            screenOTPToken.PutExtra("benefCampo", strBeneficiarioISO88591);
                                                             screenOTPToken.PutExtra("cedulaCampo", strPreFijoCedResult + etCedDest.Text);
                                                             screenOTPToken.PutExtra("bancoCampo", strBancoResult);
-                                                            screenOTPToken.PutExtra("conceptoCampo", strConcepto01);
+                                                            screenOTPToken.PutExtra("conceptoCampo", strConceptoISO88591);
                                                         }
                                                     }
                                                     else if (globalVar.strLayoutToken == "0")
@@ -589,8 +589,8 @@ namespace DralaLix.Droid
                                                                 // Added to the back stack so Back closes the dialog
                                                                 // before the activity.
                                                                 trans.AddToBackStack(null);
-                                                                var dialogTeconfir = DialogConfirPago.NewInstance(null);
-                                                                dialogTeconfir.Show(trans, "dialog");
+                                                                var dialogConfirPago = DialogConfirPago.NewInstance(null);
+                                                                dialogConfirPago.Show(trans, "dialog");
                                                             }
                                                             else if (Convert.ToBoolean(resultUserState) == false)
                                                             { //Ws Consume token
@@ -602,9 +602,9 @@ namespace DralaLix.Droid
                                                                 blEstaBackground = false;
                                                                 imvContinuar.Enabled = true;
 
-                                                                Intent intentLogin1 = new Intent();
-                                                                intentLogin1.SetClass(this, typeof(LoginActivity));
-                                                                StartActivity(intentLogin1);
+                                                                Intent intentLogin = new Intent();
+                                                                intentLogin.SetClass(this, typeof(LoginActivity));
+                                                                StartActivity(intentLogin);
                                                                 Finish();
                                                             }
                                                         }
@@ -1233,7 +1233,7 @@ namespace DralaLix.Droid
                 // Beneficiary name normalised for the favourite record. The same value is stored
                 // in globalVar so the favourites screen can prefill an update.
                 strBeneficiario = instanceResetISO88591.formatISO88591(etBeneFiciario.Text);
-                strBeneficiario02 = instanceResetValueFavorito.formatString(strBeneficiario);
+                strBeneficiarioFavorito = instanceResetValueFavorito.formatString(strBeneficiario);
 
 
                 //CONDICION CHEKBOX ADD FRECUENTES
@@ -1248,7 +1248,7 @@ namespace DralaLix.Droid
 
                     //ADD FRECUENTES
                     globalVar.strCellBenefUpdateFavo = strPreFijoCelResult + " " + etCelularDest.Text;
-                    globalVar.strBenefUpdateFavo = strBeneficiario02;
+                    globalVar.strBenefUpdateFavo = strBeneficiarioFavorito;
                     globalVar.strPrefijoCedUpdateFavo = strPreFijoCedResult;
                     globalVar.strCedBenefUpdateFavo = etCedDest.Text;
                     globalVar.strBancoUpdateFavo = strBancoResult;
@@ -1256,7 +1256,7 @@ namespace DralaLix.Droid
 
                     await addFrecuWithAsyncTaskAsync(globalVar.cedulaAfili,
                                             strPreFijoCelResult + " " + etCelularDest.Text,
-                                            strBeneficiario02,
+                                            strBeneficiarioFavorito,
                                             strPreFijoCedResult + etCedDest.Text,
                                             instanceCodBancoResult.getCodBanco(strBancoResult));
 
@@ -1298,12 +1298,12 @@ namespace DralaLix.Droid
                                 // characters. The prefix is compared with "ISO" further down.
                                 var strIbsPagoMsjResp = resultFromPago.ibsPagoMsjResp.Substring(0, 3);
                                 strBeneficiario = instanceResetUTF8.formatUTF8(etBeneFiciario.Text);
-                                strBeneficiario01 = instanceResetISO88591.formatISO88591(strBeneficiario);
-                                strBeneficiario02 = instanceResetValueFavorito.formatString(strBeneficiario01);
+                                strBeneficiarioISO88591 = instanceResetISO88591.formatISO88591(strBeneficiario);
+                                strBeneficiarioFavorito = instanceResetValueFavorito.formatString(strBeneficiarioISO88591);
 
                                 strConcepto = instanceResetUTF8.formatUTF8(etConcepto.Text);
-                                strConcepto01 = instanceResetISO88591.formatISO88591(strConcepto);
-                                strConcepto02 = instanceResetValueFavorito.formatString(strConcepto01);
+                                strConceptoISO88591 = instanceResetISO88591.formatISO88591(strConcepto);
+                                strConceptoFavorito = instanceResetValueFavorito.formatString(strConceptoISO88591);
                                 //CONDICION TRANSACCION APROBADA!!!!
                                 if (resultFromPago.ibsPagoMsjResp == "P2P00OK" || resultFromPago.ibsPagoMsjResp == "P2P0000")
                                 {
@@ -1642,30 +1642,30 @@ namespace DralaLix.Droid
 
                             var strIbsPagoMsjResp = resultFromPago.ibsPagoMsjResp.Substring(0, 3);
                             strBeneficiario = etBeneFiciario.Text;
-                            strBeneficiario01 = instanceResetISO88591.formatISO88591(strBeneficiario);
-                            strBeneficiario02 = instanceResetValueFavorito.formatString(strBeneficiario01);
+                            strBeneficiarioISO88591 = instanceResetISO88591.formatISO88591(strBeneficiario);
+                            strBeneficiarioFavorito = instanceResetValueFavorito.formatString(strBeneficiarioISO88591);
 
                             strConcepto = instanceResetUTF8.formatUTF8(etConcepto.Text);
-                            strConcepto01 = instanceResetISO88591.formatISO88591(strConcepto);
-                            strConcepto02 = instanceResetValueFavorito.formatString(strConcepto01);
+                            strConceptoISO88591 = instanceResetISO88591.formatISO88591(strConcepto);
+                            strConceptoFavorito = instanceResetValueFavorito.formatString(strConceptoISO88591);
                             //CONDICION TRANSACCION APROBADA!!!!
                             if (resultFromPago.ibsPagoMsjResp == "P2P00OK" || resultFromPago.ibsPagoMsjResp == "P2P0000")
                             {
 
                                 //Crear el intent
-                                Intent screenRecibo01 = new Intent();
-                                screenRecibo01.PutExtra("ibsBenef", etBeneFiciario.Text);
-                                screenRecibo01.PutExtra("ibsCedBenef", etCedDest.Text);
-                                screenRecibo01.PutExtra("ibsCelBenef", strPreFijoCelResult + " " + etCelularDest.Text);
-                                screenRecibo01.PutExtra("ibsMonto", strMontoToIBS);
-                                screenRecibo01.PutExtra("ibsPagoAutoriOUT", resultFromPago.ibsPagoAutoriOUT);
-                                screenRecibo01.PutExtra("banco", strBancoResult);
-                                screenRecibo01.PutExtra("ibsPagoFechaServer", resultFromPago.ibsPagoFechaServer);
-                                screenRecibo01.PutExtra("grabarFrecu", blAgregarFrecu.ToString());
-                                screenRecibo01.PutExtra("prefijoCedula", strPreFijoCedResult);
-                                screenRecibo01.PutExtra("concepto", etConcepto.Text);
-                                screenRecibo01.SetClass(this, typeof(ReciboTransActivity));
-                                StartActivity(screenRecibo01);
+                                Intent screenRecibo = new Intent();
+                                screenRecibo.PutExtra("ibsBenef", etBeneFiciario.Text);
+                                screenRecibo.PutExtra("ibsCedBenef", etCedDest.Text);
+                                screenRecibo.PutExtra("ibsCelBenef", strPreFijoCelResult + " " + etCelularDest.Text);
+                                screenRecibo.PutExtra("ibsMonto", strMontoToIBS);
+                                screenRecibo.PutExtra("ibsPagoAutoriOUT", resultFromPago.ibsPagoAutoriOUT);
+                                screenRecibo.PutExtra("banco", strBancoResult);
+                                screenRecibo.PutExtra("ibsPagoFechaServer", resultFromPago.ibsPagoFechaServer);
+                                screenRecibo.PutExtra("grabarFrecu", blAgregarFrecu.ToString());
+                                screenRecibo.PutExtra("prefijoCedula", strPreFijoCedResult);
+                                screenRecibo.PutExtra("concepto", etConcepto.Text);
+                                screenRecibo.SetClass(this, typeof(ReciboTransActivity));
+                                StartActivity(screenRecibo);
                                 Finish();
 
                             }
