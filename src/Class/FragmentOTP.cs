@@ -56,7 +56,7 @@ namespace DralaLix.Droid.Class
 
         ArrayAdapter canalesAdapter;
 
-        System.Timers.Timer aTimer;
+        System.Timers.Timer tmContador;
 
         public static FragmentOTP NewInstance(Bundle bundle)
         {
@@ -78,10 +78,10 @@ namespace DralaLix.Droid.Class
 
             // System.Timers.Timer fires on a pool thread, so the handler posts the TextView updates
             // and Dismiss to the UI thread.
-            aTimer = new System.Timers.Timer();
-            aTimer.Interval = 1000;
+            tmContador = new System.Timers.Timer();
+            tmContador.Interval = 1000;
             // Hook up the Elapsed event for the timer. 
-            aTimer.Elapsed += tmContador_Elapsed;
+            tmContador.Elapsed += tmContador_Elapsed;
 
 
             var varMail = "";
@@ -156,7 +156,7 @@ namespace DralaLix.Droid.Class
                     }
                     else
                     {
-                        RunMethod01();
+                        RunValidateOTPbyCanal();
                     }
 
                 }
@@ -166,7 +166,7 @@ namespace DralaLix.Droid.Class
                 }
             };
 
-            aTimer.Start();
+            tmContador.Start();
             return view;
         }
 
@@ -210,8 +210,8 @@ namespace DralaLix.Droid.Class
 
         public override void OnDismiss(IDialogInterface dialog)
         {
-            aTimer.Stop();
-            aTimer.Dispose();
+            tmContador.Stop();
+            tmContador.Dispose();
             base.OnDismiss(dialog);
         }
 
@@ -282,7 +282,7 @@ namespace DralaLix.Droid.Class
         /// <summary>
         /// Channel 3 is validated as SMS; every other channel uses mail validation.
         /// </summary>
-        private void RunMethod01()
+        private void RunValidateOTPbyCanal()
         {
             if(canalIN == 3)
             {
