@@ -214,8 +214,8 @@ namespace DralaLix.Droid
                     }
                     transaction.AddToBackStack(null);
 
-                    DialogFragmentMsj loginDialog = DialogFragmentMsj.NewInstance(null);
-                    loginDialog.Show(transaction, "dialog");
+                    DialogFragmentMsj exitDialog = DialogFragmentMsj.NewInstance(null);
+                    exitDialog.Show(transaction, "dialog");
                 }
             };
 
@@ -392,14 +392,14 @@ namespace DralaLix.Droid
                     return;
                 }
 
-                Android.Net.Uri outputDir = Android.Net.Uri.Parse("file://" + path);
+                Android.Net.Uri uri = Android.Net.Uri.Parse("file://" + path);
 
                 Intent share = new Intent();
                 share.SetAction(Intent.ActionSend);
                 share.SetType("image/*");
                 share.PutExtra(Intent.ExtraSubject, title);
                 share.PutExtra(Intent.ExtraText, content);
-                share.PutExtra(Intent.ExtraStream, outputDir);
+                share.PutExtra(Intent.ExtraStream, uri);
                 share.AddFlags(ActivityFlags.GrantReadUriPermission);
                 StartActivity(Intent.CreateChooser(share, title));
             }

@@ -110,7 +110,7 @@ namespace DralaLix.Droid
             string varIBSmonto = Intent.GetStringExtra("ibsMonto");
             string varIBSreferencia = Intent.GetStringExtra("ibsPagoAutoriOUT");
             string varIbsbanco = Intent.GetStringExtra("banco");
-            string varIBStipoPago = Intent.GetStringExtra("ibsPagoFechaServer");
+            string varIBSfechaServer = Intent.GetStringExtra("ibsPagoFechaServer");
             // Convert.ToBoolean gives false for a missing (null) extra and accepts only "True" or
             // "False" in any case. Any other text throws FormatException, which would crash
             // OnCreate.
@@ -155,9 +155,8 @@ namespace DralaLix.Droid
 
 
             tvConcepto.Text = varConceptoISO88591;
-            // The extra named "ibsPagoFechaServer" holds the server date of the payment, not a
-            // payment type.
-            tvFechaHora.Text = instanceFormatFecha.fomatFechaVisita(varIBStipoPago);
+            // The extra named "ibsPagoFechaServer" holds the server date of the payment.
+            tvFechaHora.Text = instanceFormatFecha.fomatFechaVisita(varIBSfechaServer);
             tvBanco.Text = varIbsbanco;
 
             // The beneficiary data is kept in globals so a later favourite update can use this
@@ -307,11 +306,11 @@ namespace DralaLix.Droid
                 File imgDir = Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryDcim);
                 String path = imgDir.ToString();
 
-                View v1 = Window.DecorView.RootView;
-                v1.DrawingCacheEnabled = true;
+                View rootView = Window.DecorView.RootView;
+                rootView.DrawingCacheEnabled = true;
                 // The copy is taken from the drawing cache of the whole decor view, so it includes
                 // the status bar area and any open dialog.
-                Bitmap bm = Android.Graphics.Bitmap.CreateBitmap(v1.GetDrawingCache(true));
+                Bitmap bm = Android.Graphics.Bitmap.CreateBitmap(rootView.GetDrawingCache(true));
 
                 // TickCount counts milliseconds since boot, so two captures in the same
                 // millisecond get the same name. After about 24.9 days of uptime the value turns
@@ -358,9 +357,9 @@ namespace DralaLix.Droid
                 File imgDir = Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryDcim);
                 String path = imgDir.ToString();
 
-                View v1 = Window.DecorView.RootView;
-                v1.DrawingCacheEnabled = true;
-                Bitmap bm = Android.Graphics.Bitmap.CreateBitmap(v1.GetDrawingCache(true));
+                View rootView = Window.DecorView.RootView;
+                rootView.DrawingCacheEnabled = true;
+                Bitmap bm = Android.Graphics.Bitmap.CreateBitmap(rootView.GetDrawingCache(true));
 
                 File imagePath = new File(path, System.Environment.TickCount.ToString() + ".png");
                 MemoryStream stream = new MemoryStream();
@@ -672,20 +671,20 @@ namespace DralaLix.Droid
             {
                 // Any dialog already tagged "dialog" is removed, so only one warning is on screen at a
                 // time.
-                FragmentTransaction ft1 = FragmentManager.BeginTransaction();
-                Fragment prev1 = FragmentManager.FindFragmentByTag("dialog");
+                FragmentTransaction ft = FragmentManager.BeginTransaction();
+                Fragment prev = FragmentManager.FindFragmentByTag("dialog");
 
-                if (prev1 != null) { ft1.Remove(prev1); }
-                ft1.AddToBackStack(null);
+                if (prev != null) { ft.Remove(prev); }
+                ft.AddToBackStack(null);
 
 
                 // Create and show the dialog.
-                DialogFragmentInactividad newFragment1 = DialogFragmentInactividad.NewInstance(null);
+                DialogFragmentInactividad newFragment = DialogFragmentInactividad.NewInstance(null);
 
                 // After the warning, the countdown restarts, so the dialog repeats every 3 minutes
                 // while the screen stays idle.
-                ft1.Add(newFragment1, "dialog");
-                ft1.CommitAllowingStateLoss();
+                ft.Add(newFragment, "dialog");
+                ft.CommitAllowingStateLoss();
             });
 
             //reiniciar en evento inactividad timer
