@@ -64,7 +64,7 @@ namespace DralaLix.Droid.Class
             }
             catch (Exception ax)
             {
-                string korvat = ax.Message;
+                string exMsg = ax.Message;
                 result = false;
             }
 
