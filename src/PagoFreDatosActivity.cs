@@ -50,8 +50,8 @@ namespace DralaLix.Droid
             strMsjClienteFormat,
             strMontoToIBS,
             strConcepto,
-            strConcepto01,
-            strConcepto02;
+            strConceptoISO88591,
+            strConceptoFavorito;
 
         TextView tvCanalPago;
 
@@ -346,7 +346,7 @@ namespace DralaLix.Droid
 
                                 strConcepto = instanceUTF.formatUTF8(etConcepto.Text);
 
-                                strConcepto01 = instanceResetISO88591.formatISO88591(strConcepto);
+                                strConceptoISO88591 = instanceResetISO88591.formatISO88591(strConcepto);
 
                                 if (globalVar.strLayoutToken == "1")
                                 {
@@ -359,14 +359,14 @@ namespace DralaLix.Droid
                                     intentPagoDatos.PutExtra("pagoIp", strIp);
                                     intentPagoDatos.PutExtra("pagoNroCtaAfili", strVarNroCtaAfili);
                                     intentPagoDatos.PutExtra("pagoBcoDest", strBancoBenef);
-                                    intentPagoDatos.PutExtra("pagoConcepto", strConcepto01);
+                                    intentPagoDatos.PutExtra("pagoConcepto", strConceptoISO88591);
 
                                     intentPagoDatos.PutExtra("montoCampo", etMontoPagar.Text);
                                     intentPagoDatos.PutExtra("celularCampo", tvNroCelularBenefi.Text);
                                     intentPagoDatos.PutExtra("benefCampo", tvBeneficiario.Text);
                                     intentPagoDatos.PutExtra("cedulaCampo", tvCedBenifi.Text);
                                     intentPagoDatos.PutExtra("bancoCampo", tvBancoBenifi.Text);
-                                    intentPagoDatos.PutExtra("conceptoCampo", strConcepto01);
+                                    intentPagoDatos.PutExtra("conceptoCampo", strConceptoISO88591);
                                 }
                                 else if (globalVar.strLayoutToken == "0")
                                 {
@@ -717,8 +717,8 @@ namespace DralaLix.Droid
 
                     //ENCODE Y DECODE
                     strConcepto = instanceUTF.formatUTF8(etConcepto.Text);
-                    strConcepto01 = instanceResetISO88591.formatISO88591(strConcepto);
-                    strConcepto02 = instanceResetValueFavorito.formatString(strConcepto01);
+                    strConceptoISO88591 = instanceResetISO88591.formatISO88591(strConcepto);
+                    strConceptoFavorito = instanceResetValueFavorito.formatString(strConceptoISO88591);
 
                     string strBeneDer = instanceResetISO88591.formatISO88591(tvBeneficiario.Text);
                     string strBenefIzq = instanceResetValueFavorito.formatString(strBeneDer);
